@@ -1,0 +1,7 @@
+namespace TelvoFen.Components.Constants
+{
+    public class MenuProperties
+    {
+        public const string HorizontalAlign = "TitleAlignment";
+    }
+}

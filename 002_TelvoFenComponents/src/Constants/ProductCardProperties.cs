@@ -1,0 +1,10 @@
+namespace TelvoFen.Components.Constants
+{
+    public class ProductCardProperties
+    {
+
+        public const string ProductCode = "ProductCode";
+
+
+    }
+}

@@ -1,0 +1,13 @@
+using TelvoFen.Components.Enum;
+
+namespace TelvoFen.Components.ElementProperties
+{
+    public interface ICategoryCardSettings
+    {
+
+        int RoundedImage { get; }
+        FitImage FitImage { get; }
+
+        bool ShowCategoryName { get; }
+    }
+}

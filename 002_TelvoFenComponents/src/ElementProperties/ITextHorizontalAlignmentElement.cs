@@ -1,0 +1,9 @@
+using TelvoFen.Components.Enum;
+
+namespace TelvoFen.Components.ElementProperties
+{
+    public interface ITextHorizontalAlignmentElement
+    {
+        TextAlignment TitleAlignment { get; }
+    }
+}

@@ -1,0 +1,33 @@
+namespace TelvoFen.Components.Enum
+{
+    public enum ClipStyles
+    {
+        None,
+        Triangle,
+        Trapezoid,
+        Parallelogram,
+        Rhombus,
+        Pentagon,
+        Hexagon,
+        Heptagon,
+        Octagon,
+        Nonagon,
+        Decagon,
+        Bevel,
+        Rabbet,
+        LeftArrow,
+        RightArrow,
+        LeftPoint,
+        RightPoint,
+        LeftChevron,
+        RightChevron,
+        Star,
+        Cross,
+        Message,
+        Close,
+        Frame,
+        Inset,
+        Circle,
+        Ellipse,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TelvoFen.Components.Enum
+{
+    public enum FitImage
+    {
+        Auto,
+        Width,
+        Height,
+    }
+}

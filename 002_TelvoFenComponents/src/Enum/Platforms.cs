@@ -1,0 +1,12 @@
+using System;
+
+namespace TelvoFen.Components.Enum
+{
+    public enum Platforms
+    {
+        WEB,
+        APP,
+        SERVER,
+
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TelvoFen.Components.Enum
+{
+    public enum TextAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace TelvoFen.Components.Enum
+{
+    public enum TextOrientations
+    {
+        Horizontal,
+        Vertical,
+    }
+}

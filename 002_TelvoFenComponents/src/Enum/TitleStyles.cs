@@ -1,0 +1,13 @@
+using System;
+
+namespace TelvoFen.Components.Enum
+{
+    public enum TitleStyles
+    {
+
+       Default,   
+       Backgroundless,
+       Bottom, 
+         
+    }
+}

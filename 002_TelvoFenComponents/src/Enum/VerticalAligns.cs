@@ -1,0 +1,12 @@
+using System;
+
+namespace TelvoFen.Components.Enum
+{
+    public enum VerticalAligns
+    {
+        None,
+        Top,
+        Center,
+        Bottom,
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelvoFen.Components.Enums
+{
+    public enum ComponentNames
+    {
+        Undefined,
+        ProductsCarousel,
+        Carousel,
+    }
+}

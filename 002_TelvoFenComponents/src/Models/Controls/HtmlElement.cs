@@ -1,0 +1,9 @@
+namespace TelvoFen.Components.Models.Controls;
+
+public enum HtmlElement
+{
+    Div,
+    Button,
+    Span,
+    I
+}

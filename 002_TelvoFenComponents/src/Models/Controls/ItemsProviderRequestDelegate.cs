@@ -1,0 +1,3 @@
+namespace TelvoFen.Components.Models.Controls;
+
+public delegate Task <List<T>> ItemsProviderRequestDelegate<T>(InfiniteScrollingItemsProviderRequest data);

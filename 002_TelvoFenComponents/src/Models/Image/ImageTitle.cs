@@ -1,0 +1,11 @@
+using TelvoFen.Components.Enum;
+
+namespace TelvoFen.Components.Models.Image;
+
+public class ImageTitle
+{
+    private HorizontalAligns horizontalAlign;
+    private VerticalAligns verticalAlign;
+
+    public ImagetitleButton ImageButton { get; set; }
+}

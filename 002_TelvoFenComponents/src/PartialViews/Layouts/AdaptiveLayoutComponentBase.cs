@@ -1,0 +1,8 @@
+using TelvoFen.Components.Models.Layout;
+
+namespace TelvoFen.Components.PartialViews.Layouts
+{
+    public class AdaptiveLayoutComponentBase : AdaptiveLayoutModel
+    {
+    }
+}

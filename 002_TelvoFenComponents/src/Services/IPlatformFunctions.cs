@@ -1,0 +1,6 @@
+namespace TelvoFen.Components.Services;
+
+public interface IPlatformFunctions
+{
+    void OpenUri(string uri);
+}

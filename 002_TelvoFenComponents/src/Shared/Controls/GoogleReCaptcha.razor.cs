@@ -1,0 +1,57 @@
+using System.ComponentModel.DataAnnotations;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using TelvoFen.Components.Datas.Products;
+using TelvoFen.Components.Interfaces;
+
+namespace TelvoFen.Components.Shared.Controls;
+
+public class GoogleReCaptcha : GoogleReCaptchaBaseComponent
+{
+    
+    [Parameter]
+    public string? ReCaptchaPublicKey { get; set; }
+    
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        if (string.IsNullOrEmpty(ReCaptchaPublicKey))
+        {
+            return;
+        }
+
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "google-recaptcha");
+        builder.OpenElement(2, "input");
+        builder.AddAttribute(3, "type", "hidden");
+        builder.AddAttribute(4, "id", "sitekey");
+        builder.AddAttribute(5, "value", ReCaptchaPublicKey);
+        builder.CloseElement();
+        builder.AddMarkupContent(6, "\n        <div id=\"g-recaptcha\"></div>");
+        builder.CloseElement();
+    }
+
+    protected override void OnInitialized()
+    {
+        base.OnInitialized();
+    }
+    
+    protected override async void OnParametersSet()
+    {
+        base.OnParametersSet();
+       
+        StateHasChanged();
+
+        await Init();
+    }
+
+    public async Task<bool> Validate()
+    {
+       return await ValidateRecaptcha();
+    }
+
+    public async Task ResetCaptcha()
+    {
+        await Reset();
+    }
+}

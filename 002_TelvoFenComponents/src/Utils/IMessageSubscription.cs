@@ -1,0 +1,6 @@
+namespace TelvoFen.Components.Utils;
+
+interface IMessageSubscription
+{
+    object Subscriber { get; }
+}

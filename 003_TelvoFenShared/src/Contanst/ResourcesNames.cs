@@ -1,0 +1,9 @@
+/*
+ * Declares an empty internal class with no members.
+ */
+namespace TelvoFen.Shared.Contanst
+{
+    class ResourcesNames
+    {
+    }
+}

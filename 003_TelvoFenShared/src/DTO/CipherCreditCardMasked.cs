@@ -1,0 +1,10 @@
+/*
+ * Holds one nullable CipherCreditCardId string and nothing else.
+ */
+namespace TelvoFen.Shared.DTO
+{
+    public class CipherCreditCardMasked
+    {
+        public string? CipherCreditCardId { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Network status values, referenced as MonitorNetworkEnums.StatusTypes.ONLINE or OFFLINE.
+ */
+namespace TelvoFen.Shared.Enums
+{
+    public class MonitorNetworkEnums
+    {
+        public enum StatusTypes
+        {
+            ONLINE,
+            OFFLINE
+        }
+    }
+}

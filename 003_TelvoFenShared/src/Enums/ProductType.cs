@@ -1,0 +1,9 @@
+namespace TelvoFen.Shared.Enums;
+
+public enum ProductType
+{
+    PRODUCT,
+    COMBO,
+    GTPRODUCTS,
+    GTCOMBOPRODUCTS
+}

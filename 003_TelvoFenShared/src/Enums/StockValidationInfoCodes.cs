@@ -1,0 +1,12 @@
+namespace TelvoFen.Shared.Enums;
+
+public enum StockValidationInfoCodes 
+{
+    NONE,
+    PRODUCTDELETED,
+    UPDATESTOCK,
+    UNAVAILABLE,
+    UPDATEDPRICE,
+    EMPTYCART,
+    ORDERNOTFOUND
+}

@@ -1,0 +1,11 @@
+using TelvoFen.Components.Models.Component;
+using TelvoFen.Components.Models.Configurator;
+using System.Text.Json;
+
+namespace TelvoFen.Shared.Models.Category
+{
+    public class CategoryParameters
+    {
+        public PropertyComponentModel Property { get; set; }
+    }
+}

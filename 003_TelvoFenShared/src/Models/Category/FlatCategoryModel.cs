@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using TelvoFen.Components.Models.Component;
+using TelvoFen.Shared.Enums;
+using TelvoFen.Shared.Interfaces;
+using TelvoFen.Shared.Models.ColorItm;
+
+namespace TelvoFen.Shared.Models.Category
+{
+    public class FlatCategoryModel
+    {
+        public string CategoryName { get; set; }
+        public string UrlImage { get; set; }
+        public string UrlCategory { get; set; }
+        public bool Placeholder { get; set; }
+         
+        private static List<CategoriesModel> GetPlaceholders()
+        {
+            var list = new List<CategoriesModel>();
+
+            for (var i = 0; i < 12; i++)
+            {
+                list.Add(PLACEHOLDER);
+            }
+
+            return list;
+        }
+
+        public static CategoriesModel PLACEHOLDER = new CategoriesModel
+        {
+            Placeholder = true
+        };
+
+        public static List<CategoriesModel> PLACEHOLDERS = GetPlaceholders(); 
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace TelvoFen.Shared.Models.Tracking
+{
+    public class ListenerTypes
+    {
+        public const string StatusChanged = "STATUSCHANGED";
+    }
+}

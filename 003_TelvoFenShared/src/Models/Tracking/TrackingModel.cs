@@ -1,0 +1,8 @@
+namespace TelvoFen.Shared.Models.Tracking
+{
+    public class TrackingModel
+    {
+        public string CurrentStatusOrder { get; set; }
+        public bool IsCanceled { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TelvoFen.Shared.Models
+{
+    public class ValidateOrderModel
+    {
+        public string OrderId { get; set; }
+    }
+}

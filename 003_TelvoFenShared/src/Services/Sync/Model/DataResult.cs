@@ -1,0 +1,10 @@
+using TelvoFen.Shared.Services.Sync.Contanst;
+
+namespace TelvoFen.Shared.Services.Sync.Model
+{
+    public class DataResult<T>
+    {
+        public DataSourceTypes DataSourceType { get; set; }
+        public T Result { get; set; }
+    }
+}

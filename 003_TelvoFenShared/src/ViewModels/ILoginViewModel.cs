@@ -1,0 +1,15 @@
+using System.Threading.Tasks;
+
+namespace TelvoFen.Shared.ViewModels
+{
+    public interface ILoginViewModel
+    {
+        public string UserName { get; set; }
+        public string Password { get; set; }
+        public bool LoginWasSuccesful { get; set; }
+
+        Task<bool> LoginUser();
+        Task RecoverPassword();
+        Task SendRecoverLink();
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace TelvoFen.Utils.Attributes
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public class InjectAsScoped : Attribute
+    {
+        public InjectAsScoped()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text.Json;
+using System.Threading.Tasks;
+using TelvoFen.Shared.Feed;
+using TelvoFen.Shared.DTO.S3;
+
+namespace TelvoFen.Utils.Data.Feed;
+public class S3Feed : IS3Feed
+{
+    private readonly HttpClient _httpClient;
+
+    public S3Feed(HttpClient httpClient)
+    {
+        _httpClient = httpClient;
+    }
+
+    public async Task<List<RegulationDTO>> GetRegulations()
+    {
+        string uri = "/api/S3/Regulations?businessId=RALDELIN";
+        try
+        {
+            HttpResponseMessage response = await _httpClient.GetAsync(uri);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonSerializer.Deserialize<List<RegulationDTO>>(await response.Content.ReadAsStringAsync());
+            }
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine(ex);
+            throw;
+        }
+        return new List<RegulationDTO>();
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelvoFen.Utils.Data.LocalStorage
+{
+    public class LocalStorageGallery
+    {
+        public LocalStorageGallery()
+        {
+        }
+    }
+}

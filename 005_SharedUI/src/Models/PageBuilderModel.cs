@@ -1,0 +1,6 @@
+namespace SharedUI.Models
+{
+    public class PageBuilderModel
+    {
+    }
+}

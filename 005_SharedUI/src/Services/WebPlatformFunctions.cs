@@ -1,0 +1,11 @@
+using TelvoFen.Components.Services;
+
+namespace SharedUI.Services;
+
+public class WebPlatformFunctions: IPlatformFunctions
+{
+    public void OpenUri(string uri)
+    {
+        
+    }
+}

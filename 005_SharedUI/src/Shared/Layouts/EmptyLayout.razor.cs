@@ -1,0 +1,9 @@
+using Microsoft.AspNetCore.Components;
+
+namespace SharedUI.Shared.Layouts
+{
+    public partial class EmptyLayout : LayoutComponentBase
+    {
+
+    }
+}

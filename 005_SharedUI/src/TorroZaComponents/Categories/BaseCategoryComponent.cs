@@ -1,0 +1,28 @@
+using Microsoft.AspNetCore.Components;
+using TelvoFen.Shared.Feed;
+using TelvoFen.Shared.Models;
+using SharedUI.Pages;
+
+namespace SharedUI.TorroZaComponents.Categories
+{
+    public class BaseCategoryComponent : BaseCustomComponentRenderer
+    {
+        public List<TreeCategoryModel> categoryTreeModels;
+
+        private string CategoryCode => GetProperty(string.Empty, "CategoryCode");
+
+        [Inject] public ICatalogFeed CatalogFeed { get; set; }
+
+        protected override Task OnReadyPage()
+        {
+            GetTreeCategory();
+            return base.OnReadyPage();
+        }
+
+        private async void GetTreeCategory()
+        {
+            categoryTreeModels = await CatalogFeed.GetCategoryTreesAsync(CategoryCode);
+            this.Refresh(null);
+        }
+    }
+}

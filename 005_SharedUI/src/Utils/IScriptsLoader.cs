@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace SharedUI.Utils
+{
+    public interface IScriptsLoader
+    {
+        Task LoadScript(params string[] sources);
+    }
+}
