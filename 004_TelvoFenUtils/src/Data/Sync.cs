@@ -75,7 +75,7 @@ namespace TelvoFen.Utils.Data
 
             if (result.DataSourceType == DataSourceTypes.Api)
             {
-                await SaveStorageAsync<T>(model, data: result.Result).ConfigureAwait(false);
+                await SaveStorageAsync<T>(model, Data: result.Result).ConfigureAwait(false);
             }
 
             if (sync)

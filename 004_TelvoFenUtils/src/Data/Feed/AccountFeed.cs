@@ -3,7 +3,6 @@ using TelvoFen.Shared.Services.Sync;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Models.Account;
-using loc = TelvoFen.Shared.Resources.InfoApp.Resource;
 using TelvoFen.Shared.DTO.Account;
 using Microsoft.AspNetCore.Components;
 using TelvoFen.Shared.DTO.Cart;
@@ -14,7 +13,6 @@ using TelvoFen.Shared.Settings;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.ViewModels;
 using TelvoFen.Shared.Models.User;
-using TelvoFen.Shared.DTO.Page;
 using System;
 using System.Threading.Tasks;
 

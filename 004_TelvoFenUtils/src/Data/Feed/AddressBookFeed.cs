@@ -1,6 +1,6 @@
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Models;
-using TelvoFen.Shared.Helpers;
+using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Services.Sync.Model;
 using TelvoFen.Shared.Services.Sync;

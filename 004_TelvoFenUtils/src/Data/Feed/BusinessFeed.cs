@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TelvoFen.Components.Extensions;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Components.Enum;

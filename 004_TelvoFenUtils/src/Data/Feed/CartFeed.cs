@@ -259,7 +259,7 @@ namespace TelvoFen.Utils.Data.Feed
         /// <returns>A boolean indicating whether the update was successful or not.</returns>
         private async Task<bool> UpdateBranchOfficeDetail(OrdersDetailModel detail)
         {
-            var response = await _dataSync.Get<InsertedResultDTO>(new DataModel<InsertedResultDTO>()
+            var response = await _dataSync.Get<bool>(new DataModel<bool>()
             {
                 Uri = "api/BranchOfficeCart/UpsertCartItem",
                 PostContentParameters = new UpsertCartItemDTO
@@ -282,7 +282,7 @@ namespace TelvoFen.Utils.Data.Feed
                 SourceType = Shared.Services.Sync.Model.SourceType.WEBAPI_CORE
             });
 
-            return response?.Result?.Inserted ?? false;
+            return response?.Result ?? false;
         }
 
         public async Task<bool> ApplyCoupoCode(string couponCode)

@@ -1,7 +1,6 @@
 using TelvoFen.Shared.Comparers;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Extensions;
-using TelvoFen.Shared.Extensions.FeatureByPlan;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Models.Product;

@@ -3,7 +3,6 @@ using TelvoFen.Shared.ViewModels;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Models;
 using TelvoFen.Components.Utils;
-using TelvoFen.Shared.ViewModels.Options;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Services.Sync.Model;
 using TelvoFen.Shared.DTO;
@@ -47,8 +46,8 @@ namespace TelvoFen.Utils.Data.Feed
 
         private void SetMessages()
         {
-            _messagingCenter.Subscribe<object, string>(this, "CheckInWishList", CheckInWishList, persistent: true);
-            _messagingCenter.Subscribe<object, string>(this, "InsertInWishList", InsertInWishListResult, persistent: true);
+            _messagingCenter.Subscribe<object, string>(this, "CheckInWishList", CheckInWishList, cachedMessage: true);
+            _messagingCenter.Subscribe<object, string>(this, "InsertInWishList", InsertInWishListResult, cachedMessage: true);
         }
 
         private void CheckInWishList(object sender, string productCode)
@@ -153,7 +152,7 @@ namespace TelvoFen.Utils.Data.Feed
 
         }
 
-        public async Task<(bool Result, string MessageResult)> ToggleToWishList(string productCode)
+        public async Task<(bool, string)> ToggleToWishList(string productCode)
         {
 
             var dataResult = await DataSync.Get<HttpResult>(

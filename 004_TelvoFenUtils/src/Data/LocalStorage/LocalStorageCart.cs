@@ -175,7 +175,7 @@ namespace TelvoFen.Utils.Data.LocalStorage
                 }
             }
 
-            _ = LocalStorageService.SetItem("OrderDetail", orderDetails, true);
+            LocalStorageService.SetItem("OrderDetail", orderDetails, true);
             return orderDetails;
         }
 
@@ -257,13 +257,13 @@ namespace TelvoFen.Utils.Data.LocalStorage
                                                 .DefaultIfEmpty()
                                                 .Sum();
 
-            _ = LocalStorageService.SetItem("Order", orderHeader, true).RunAsync();
+            LocalStorageService.SetItem("Order", orderHeader, true).RunAsync();
         }
 
         private void UpdateItemQuantity(OrderModel orderHeader)
         {
 
-            _ = LocalStorageService.SetItem("NavCartCount", new MiniCartDTO
+            LocalStorageService.SetItem("NavCartCount", new MiniCartDTO
             {
                 Count = orderHeader?.ItemCount ?? 0
             }).RunAsync();

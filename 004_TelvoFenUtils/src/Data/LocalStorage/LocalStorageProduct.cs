@@ -1,7 +1,7 @@
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Utils;
-using TelvoFen.Shared.ViewModels;
+using TelvoFen.Shared.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
