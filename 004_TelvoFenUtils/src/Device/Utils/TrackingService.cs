@@ -1,5 +1,6 @@
 using System.Text.Json;
 using Microsoft.AspNetCore.SignalR.Client;
+using Microsoft.Extensions.Configuration;
 using TelvoFen.Shared.Contanst;
 using TelvoFen.Shared.Models.Tracking;
 using TelvoFen.Shared.Services;
@@ -12,6 +13,7 @@ public class TrackingService : ITrackingService, IDisposable
     private readonly IInfoUser _infoUser;
     private readonly IBusinessSettings _businessSettings;
     private readonly IRuntimeApp _runtimeApp;
+    private readonly IConfiguration _configuration;
     private HubConnection _hubConnection;
 
     public event EventHandler<ListenerModel> Listener;
@@ -19,8 +21,9 @@ public class TrackingService : ITrackingService, IDisposable
     private HubConnection Connection { get; set; }
     public string GroupName { get; set; }
 
-    public TrackingService(IRuntimeApp runtimeApp, IInfoUser infoUser, IBusinessSettings businessSettings)
+    public TrackingService(IRuntimeApp runtimeApp, IInfoUser infoUser, IBusinessSettings businessSettings, IConfiguration configuration)
     {
+        _configuration = configuration;
         _infoUser = infoUser;
         _businessSettings = businessSettings;
         _runtimeApp = runtimeApp;
@@ -31,7 +34,7 @@ public class TrackingService : ITrackingService, IDisposable
         GroupName = groupName;
         
         _hubConnection = new HubConnectionBuilder()
-            .WithUrl("https://messaging-center.example/trackingConnection", options =>
+            .WithUrl(_configuration["TrackingHub"] ?? "https://messaging-center.example/trackingConnection", options =>
             {
                 options.Headers.Add("UserId", _infoUser.Id);
                 options.Headers.Add("BusinessId", _businessSettings.BusinessId);
