@@ -7,6 +7,12 @@ namespace TelvoFen.Components.Enum
         WEB,
         APP,
         SERVER,
+        Web = WEB,
+        BROWSER = WEB,
+        App = APP,
+        MAUI = APP,
+        Mobile = APP,
+        Server = SERVER,
 
     }
 }

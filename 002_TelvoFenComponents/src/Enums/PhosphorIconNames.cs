@@ -1049,4 +1049,12 @@ public enum PhosphorIconNames
     X = 1044,
     YinYang = 1045,
     YoutubeLogo = 1046,
+    AddressBookFill = 1047,
+    CalendarFill = 1048,
+    CreditCardFill = 1049,
+    DeviceMobileFill = 1050,
+    EyeFill = 1051,
+    EyeSlashFill = 1052,
+    MapPinSimple = 1053,
+    UserFill = 1054,
 }

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using TelvoFen.Components.Authorization;
 using TelvoFen.Components.Base;
 using TelvoFen.Components.Enums;
 using TelvoFen.Components.Extensions;

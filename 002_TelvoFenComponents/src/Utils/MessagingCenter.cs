@@ -215,11 +215,12 @@ namespace TelvoFen.Components.Utils
         /// <summary>
         /// CancelFirsInQueue stops a pending timer of the same name and starts a new one, so the
         /// last call wins. CancelLastInQueue keeps the pending timer and drops the new call, so the
-        /// first call wins.
+        /// first call wins. Debounce and Retry name the first behaviour, Throttle the second.
         /// </summary>
         public enum ExecuteMode
         {
-            CancelLastInQueue, CancelFirsInQueue
+            CancelLastInQueue, CancelFirsInQueue,
+            Debounce = CancelFirsInQueue, Retry = CancelFirsInQueue, Throttle = CancelLastInQueue
         }
         static Dictionary<string, System.Timers.Timer> Data = new Dictionary<string, System.Timers.Timer>();
 

@@ -1,5 +1,4 @@
 using TelvoFen.Components.Enum;  
-using TelvoFen.Components.Initializer;  
 using TelvoFen.Components.Models.Category;  
 using TelvoFen.Components.Models.Product;  
 using TelvoFen.Components.ViewModels;  
@@ -34,7 +33,7 @@ public partial class CarouselDynamicComponent : CarouselProductComponentBase, ID
     {  
         if (this.CarouselType == "Wishlist")  
         {  
-            MessagingCenter.Subscribe<List<ProductModel>>(this, "WishList", SetProducts, cache: cache);  
+            MessagingCenter.Subscribe<List<ProductModel>>(this, "WishList", SetProducts, cachedMessage: cache);  
         }  
     }  
 

@@ -1,4 +1,3 @@
-using TelvoFen.Components.Initializer;  
 using TelvoFen.Components.Models.Category;  
 using TelvoFen.Components.Models.Product;  
 using TelvoFen.Components.ViewModels;  

@@ -1,12 +1,10 @@
 using TelvoFen.Components.Models.Product;  
 using Microsoft.AspNetCore.Components;  
-using TelvoFen.Components.Suscription;  
 using System;  
 using System.Collections.Generic;  
 using System.Linq;  
 using TelvoFen.Components.ViewModels;  
 using TelvoFen.Components.Enum;  
-using TelvoFen.Components.Initializer;  
   
 namespace TelvoFen.Components.PartialViews.Carousel  
 {  
@@ -34,7 +32,7 @@ namespace TelvoFen.Components.PartialViews.Carousel
   
             this.Product = ProductModel.GetPlaceholders(12);  
   
-            MessagingCenter.Subscribe<List<ProductModel>>(this, this.Component.Id, SetProducts, cache: true);  
+            MessagingCenter.Subscribe<List<ProductModel>>(this, this.Component.Id, SetProducts, cachedMessage: true);  
   
             MessagingCenter.Subscribe<string>(this, "ReSubscribe", ReSubscribe);  
             MessagingCenter.Subscribe<string>(this, $"{this.Component.Id}-UnSubscribe", UnSubscribe);  
@@ -48,7 +46,7 @@ namespace TelvoFen.Components.PartialViews.Carousel
         /// <param name="cache">Gets or sets if the listener are cachable.</param>  
         public virtual void Subscribe(bool cache)  
         {  
-            MessagingCenter.Subscribe<List<ProductModel>>(this, this.CarouselType, SetProducts, cache: cache);  
+            MessagingCenter.Subscribe<List<ProductModel>>(this, this.CarouselType, SetProducts, cachedMessage: cache);  
         }  
   
         /// <summary>  

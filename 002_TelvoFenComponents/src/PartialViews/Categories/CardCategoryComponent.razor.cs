@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using TelvoFen.Components.Components.ContentComponent.Settings;
 using TelvoFen.Components.ElementProperties;
 using TelvoFen.Components.Enums;
 using TelvoFen.Components.Models.Category;

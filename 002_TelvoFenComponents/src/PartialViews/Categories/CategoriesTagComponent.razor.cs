@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using TelvoFen.Components.Components.ContentComponent.Settings;
 using TelvoFen.Components.Models.Category;
 using TelvoFen.Components.Utils;
 

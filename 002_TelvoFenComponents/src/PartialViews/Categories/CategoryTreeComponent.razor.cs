@@ -1,5 +1,4 @@
 using TelvoFen.Components.Models.Category;
-using TelvoFen.Components.Components.ContentComponent.Settings;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using TelvoFen.Components.Utils;

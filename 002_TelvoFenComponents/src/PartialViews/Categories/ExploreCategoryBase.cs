@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using TelvoFen.Components.Components.ContentComponent.Settings;
 using TelvoFen.Components.ElementProperties;
 using TelvoFen.Components.Enum;
 using TelvoFen.Components.Models.Category;

@@ -70,7 +70,7 @@ namespace TelvoFen.Components.PartialViews.Header
 
         protected void SetHideSearch(object sender, bool hideSearch)
         {
-            SetProperty("hideSearch", hideSearch);
+            SetProperty("HideSearch", hideSearch);
             Refresh();
         }
 

@@ -1,8 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using TelvoFen.Components.Datas.Products;
-using TelvoFen.Components.Interfaces;
 
 namespace TelvoFen.Components.Shared.Controls;
 

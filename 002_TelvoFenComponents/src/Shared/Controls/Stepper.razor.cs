@@ -33,7 +33,7 @@ namespace TelvoFen.Components.Shared.Controls
                 builder.OpenComponent<PhosphorIcon>(5);
                 builder.AddComponentParameter(6, "IconName", PhosphorIconNames.Trash);
                 builder.AddComponentParameter(7, "Weight", IconWeight.Bold);
-                builder.AddComponentParameter(8, "HtmlElement", "HtmlElement.Button");
+                builder.AddComponentParameter(8, "HtmlElement", "Button");
                 builder.AddComponentParameter(9, "CssClass", "trash ph-lg");
                 builder.CloseComponent();
                 builder.CloseElement();

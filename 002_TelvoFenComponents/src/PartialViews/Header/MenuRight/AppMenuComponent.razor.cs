@@ -2,12 +2,9 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
-using TelvoFen.Components.Constant;
 using TelvoFen.Components.Enum;
 using TelvoFen.Components.Enums;
 using TelvoFen.Components.Extensions;
-using TelvoFen.Components.Helpers;
-using TelvoFen.Components.Middleware.InterceptorErrorHandling;
 using TelvoFen.Components.Models.Category;
 using TelvoFen.Components.Models.Menu;
 using TelvoFen.Components.Models.Product;
@@ -15,6 +12,7 @@ using TelvoFen.Components.Models.User;
 using TelvoFen.Components.Shared.Controls;
 using TelvoFen.Components.Shared.Controls.Accordion;
 using TelvoFen.Components.Shared.Icons;
+using TelvoFen.Components.Utils;
 using TelvoFen.Components.ViewModels;
 
 namespace TelvoFen.Components.PartialViews.Header.MenuRight;
@@ -77,7 +75,7 @@ public class AppMenuComponent : HeaderComponentBase, IDisposable
             string fullName = User?.FullName;
             builder.OpenElement(6, "div");
             builder.AddAttribute(7, "class", "img-profile");
-            builder.AddContent(8, fullName == null ? null : StringExtensions.GetTwoFirstLetters(fullName));
+            builder.AddContent(8, fullName == null ? null : UserUtils.GetTwoFirstLetters(fullName));
             builder.CloseElement();
         }
         builder.OpenElement(9, "label");

@@ -5,10 +5,8 @@
  */
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using TelvoFen.Components.Events;
 using TelvoFen.Components.Shared;
 using TelvoFen.Components.ViewModels;
-using TelvoFen.Components.Web;
 
 namespace TelvoFen.Components.PartialViews.Header.Minimalist;
 

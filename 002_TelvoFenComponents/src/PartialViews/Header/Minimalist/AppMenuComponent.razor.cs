@@ -13,7 +13,7 @@ namespace TelvoFen.Components.PartialViews.Header.Minimalist
     using Models.Category;
     using Models.Menu;
     using Models.Product;
-    using Models.Store;
+    using Constants;
     using Models.User;
     using Shared.Controls;
     using Shared.Icons;
@@ -54,11 +54,11 @@ namespace TelvoFen.Components.PartialViews.Header.Minimalist
             // The menu starts closed even though the property initializer says true, so the first
             // toggle opens it: false becomes true, and SideBar.Toggle(true) is called.
             CollapseNavMenu = false;
-            MessagingCenter.Subscribe<List<MenuItems>>(this, MessageToken.AppMenu, SetAppMenu, true);
+            MessagingCenter.Subscribe<List<MenuItems>>(this, MessaginCenterNames.AppMenu, SetAppMenu, true);
             // The category tree is keyed by this component's own Id rather than a shared token, so
             // only a sender using that Id reaches this menu.
             MessagingCenter.Subscribe<List<CategoryTreeItemModel>>(this, Component.Id, SetCategoryTreeModel, true);
-            MessagingCenter.Subscribe<List<ProductModel>>(this, MessageToken.MostViewedProducts, SetMostViewedProducts, true);
+            MessagingCenter.Subscribe<List<ProductModel>>(this, MessaginCenterNames.MostViewedProducts, SetMostViewedProducts, true);
             // Any component can open or close the menu by sending this string token; the header's
             // ToggleMenu does so.
             MessagingCenter.Subscribe<bool>(this, "ToggleNavMenu", ToggleNavMenu, false);
@@ -71,7 +71,7 @@ namespace TelvoFen.Components.PartialViews.Header.Minimalist
         /// </summary>
         private void GoToSignOut()
         {
-            MessagingCenter.Send<object, bool>(this, MessageToken.GoToSignOut, true);
+            MessagingCenter.Send<object, bool>(this, MessaginCenterNames.GoToSignOut, true);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace TelvoFen.Components.PartialViews.Header.Minimalist
         /// </summary>
         private void GoToSignIn()
         {
-            MessagingCenter.Send<object, bool>(this, MessageToken.GoToLogin, true);
+            MessagingCenter.Send<object, bool>(this, MessaginCenterNames.GoToLogin, true);
         }
 
         /// <summary>

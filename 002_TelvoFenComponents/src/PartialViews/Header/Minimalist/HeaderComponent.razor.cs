@@ -9,8 +9,7 @@
 namespace TelvoFen.Components.PartialViews.Header.Minimalist
 {
     using Enums;
-    using Http;
-    using InputModels.Graph.Shared.CartCriteria;
+    using Constants;
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Web;
     using Microsoft.JSInterop;
@@ -129,12 +128,12 @@ namespace TelvoFen.Components.PartialViews.Header.Minimalist
 
         private void GoBack()
         {
-            _messagingCenter.Send<object, bool>(this, MessageToken.OnGoBack, true);
+            _messagingCenter.Send<object, bool>(this, MessaginCenterNames.OnGoBack, true);
         }
 
         private void Share()
         {
-            _messagingCenter.Send<object, bool>(this, MessageToken.OnShare, true);
+            _messagingCenter.Send<object, bool>(this, MessaginCenterNames.OnShare, true);
         }
 
         /// <summary>
@@ -152,7 +151,7 @@ namespace TelvoFen.Components.PartialViews.Header.Minimalist
         /// </summary>
         private void GoToCart()
         {
-            MessagingCenter.Send<object, bool>(this, MessageToken.GoToShoppingCart, true);
+            MessagingCenter.Send<object, bool>(this, MessaginCenterNames.GoToShoppingCart, true);
         }
 
         void IDisposable.Dispose()

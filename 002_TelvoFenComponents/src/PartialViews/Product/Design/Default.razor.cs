@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using Microsoft.Extensions.Primitives;
 using TelvoFen.Components.Models.Product;
 using TelvoFen.Components.Models.Controls;
-using TelvoFen.Components.Helpers;
 
 namespace TelvoFen.Components.PartialViews.Product.Design
 {

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components.Web;
 using System;
 using System.Web;
 using TelvoFen.Components.Enums;
-using TelvoFen.Components.Models.Order;
 
 namespace TelvoFen.Components.PartialViews.Product.Design.Button
 {

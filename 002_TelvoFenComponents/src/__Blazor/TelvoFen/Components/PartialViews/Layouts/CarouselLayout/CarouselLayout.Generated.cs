@@ -79,21 +79,21 @@ using Microsoft.AspNetCore.Components;
 #nullable disable
 #nullable restore
 #line 2 "C:\Users\evriro\TelvoFen\TelvoFen\TelvoFen.Components\PartialViews\Layouts\CarouselLayout\CarouselLayout.razor"
-using TelvoFen.Components.Shared;
+using global::TelvoFen.Components.Shared;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 3 "C:\Users\evriro\TelvoFen\TelvoFen\TelvoFen.Components\PartialViews\Layouts\CarouselLayout\CarouselLayout.razor"
-using TelvoFen.Components.Shared.Controls;
+using global::TelvoFen.Components.Shared.Controls;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 4 "C:\Users\evriro\TelvoFen\TelvoFen\TelvoFen.Components\PartialViews\Layouts\CarouselLayout\CarouselLayout.razor"
-using TelvoFen.Components.Models.Carousel;
+using global::TelvoFen.Components.Models.Carousel;
 
 #line default
 #line hidden
