@@ -13,7 +13,8 @@ namespace TelvoFen.Shared.Enums
             Medium = 768,
             Large = 991,
             ExtraLarge = 1200,
-            ExtraExtraLarge = 1400
+            ExtraExtraLarge = 1400,
+            ExtraSmall = XSmall
         }
     }
 }

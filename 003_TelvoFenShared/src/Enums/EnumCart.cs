@@ -10,6 +10,10 @@ namespace TelvoFen.Shared.Enums
             INSERT,
             UPDATE,
             DELETE,
+            Create = INSERT,
+            Add = INSERT,
+            Update = UPDATE,
+            Delete = DELETE
         }
     }
 }

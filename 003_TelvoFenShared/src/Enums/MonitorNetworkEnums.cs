@@ -8,7 +8,10 @@ namespace TelvoFen.Shared.Enums
         public enum StatusTypes
         {
             ONLINE,
-            OFFLINE
+            OFFLINE,
+            Online = ONLINE,
+            Connected = ONLINE,
+            Disconnected = OFFLINE
         }
     }
 }

@@ -5,5 +5,7 @@ public enum ProductType
     PRODUCT,
     COMBO,
     GTPRODUCTS,
-    GTCOMBOPRODUCTS
+    GTCOMBOPRODUCTS,
+    Product = PRODUCT,
+    Combo = COMBO
 }

@@ -4,6 +4,11 @@ namespace TelvoFen.Shared.Services.Sync.Model
     {
         LocalStorage = 0,
         ServiceApi = 1,
-        None = 2
+        None = 2,
+
+        // Names callers use for the same meanings.
+        Local = LocalStorage,
+        Api = ServiceApi,
+        Exception = None
     }
 }
