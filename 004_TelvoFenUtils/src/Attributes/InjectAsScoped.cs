@@ -1,5 +1,3 @@
-using System.ComponentModel.DataAnnotations;
-
 namespace TelvoFen.Utils.Attributes
 {
     [AttributeUsage(AttributeTargets.Class)]

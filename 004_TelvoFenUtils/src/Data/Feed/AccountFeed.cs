@@ -5,14 +5,11 @@ using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Models.Account;
 using TelvoFen.Shared.DTO.Account;
 using Microsoft.AspNetCore.Components;
-using TelvoFen.Shared.DTO.Cart;
 using TelvoFen.Shared.DTO.User;
 using TelvoFen.Shared.Models.Relationship;
 using TelvoFen.Shared.DTO;
-using TelvoFen.Shared.Settings;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.ViewModels;
-using TelvoFen.Shared.Models.User;
 using System;
 using System.Threading.Tasks;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Services;
@@ -18,7 +17,6 @@ using TelvoFen.Components.Services;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.DTO.Cart;
 using TelvoFen.Shared.Models.Checkout;
-using Tasks = System.Threading.Tasks;
 
 namespace TelvoFen.Utils.Data.Feed
 {

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using TelvoFen.Components.Enum;
-using TelvoFen.Shared;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Models;

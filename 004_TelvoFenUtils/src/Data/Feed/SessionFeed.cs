@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Models.Session;
 using TelvoFen.Shared.Services;
-using TelvoFen.Shared.Services.Sync.Model;
 using TelvoFen.Shared.ViewModels;
 
 

@@ -2,7 +2,6 @@ using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Services.Sync;
 using TelvoFen.Shared.Services.Sync.Model;
 using TelvoFen.Shared.ViewModels;
-using TelvoFen.Shared;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.DTO.Wallet;
 

@@ -1,6 +1,5 @@
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Services;
-using TelvoFen.Shared.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

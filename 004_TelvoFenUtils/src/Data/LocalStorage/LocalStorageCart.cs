@@ -1,5 +1,3 @@
-using Microsoft.AspNetCore.Components;
-using TelvoFen.Shared;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Extensions;

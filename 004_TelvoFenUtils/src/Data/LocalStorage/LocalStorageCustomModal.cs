@@ -1,5 +1,4 @@
 using TelvoFen.Shared.Services;
-using TelvoFen.Shared.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,7 +1,5 @@
 using Microsoft.AspNetCore.SignalR.Client;
-using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
-using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Utils;

@@ -1,7 +1,5 @@
-using System.Net.Http.Json;
 using System.Text.Json.Serialization;
 using Microsoft.JSInterop;
-using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Services;
 using static TelvoFen.Shared.Enums.DisplaySizesEnum;
