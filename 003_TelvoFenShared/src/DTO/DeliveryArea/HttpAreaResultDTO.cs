@@ -1,7 +1,7 @@
 /*
  * Whether an address lies in a delivery area, and the branch office that serves it.
  */
-using TelvoFen.Shared.Models;
+using TelvoFen.Shared.Models.BranchOffice;
 
 namespace TelvoFen.Shared.DTO.DeliveryArea;
 

@@ -1,5 +1,4 @@
 using TelvoFen.Shared.DTO;
-using TelvoFen.Shared.Models.Customer;
 
 namespace TelvoFen.Shared.Models.Checkout
 {

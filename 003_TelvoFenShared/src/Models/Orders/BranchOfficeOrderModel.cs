@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using TelvoFen.Shared.Models.UserRating;
 
 namespace TelvoFen.Shared.Models.Orders
 {

@@ -1,0 +1,9 @@
+/*
+ * One line of a branch-office order.
+ */
+namespace TelvoFen.Shared.Models.Orders
+{
+    public class BranchOfficeOrderDetailModel
+    {
+    }
+}
