@@ -84,7 +84,7 @@ namespace TelvoFen.Shared.Extensions
 
             if (Regex.IsMatch(number, "^4"))
                 return CreditCardTypes.Visa;
-            if (Regex.IsMatch(number, "^(5[1-5]|2(2[2-9][1-9]|2[3-9]|[3-6]|7[01]|720))"))
+            if (Regex.IsMatch(number, "^(5[1-5]|222[1-9]|22[3-9]|2[3-6]|27[01]|2720)"))
                 return CreditCardTypes.Mastercard;
             if (Regex.IsMatch(number, "^3[47]"))
                 return CreditCardTypes.AmericanExpress;
