@@ -1,3 +1,4 @@
+using System.Text.Json;
 using Microsoft.AspNetCore.Components;
 using TelvoFen.Shared.Constant;
 using TelvoFen.Shared.Extensions;
@@ -55,11 +56,15 @@ namespace TelvoFen.Device.Utils
 
             if (string.IsNullOrEmpty(type)) return;
 
-            OnMessage?.Invoke(this, new PayloadNotification(type, value));
-
             switch (type)
             {
                 case "OrderStatusChange":
+                    OnMessage?.Invoke(this, new PayloadNotification
+                    {
+                        Payload = JsonSerializer.Serialize(new { StatusCode = value.SplitOrEmpty('|', 1) })
+                    });
+                    _navigationManager.NavigateTo($"/Orders/{value.SplitOrEmpty('|', 0)}");
+                    break;
                 case "OrderCanceled":
                     _navigationManager.NavigateTo($"/Orders/{value.SplitOrEmpty('|', 0)}");
                     break;
