@@ -1,4 +1,3 @@
-using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.DTO.Requests;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Models;
