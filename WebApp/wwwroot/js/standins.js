@@ -80,7 +80,9 @@
                 var img = document.createElement('img');
                 img.src = icon;
                 img.alt = '';
+                // A missing or blank (1x1 placeholder) icon is drawn as a dot.
                 img.onerror = function () { img.remove(); el.textContent = '\u25CF'; };
+                img.onload = function () { if (img.naturalWidth <= 1) img.onerror(); };
                 el.appendChild(img);
             } else {
                 el.textContent = '\u25CF';
