@@ -493,7 +493,6 @@
             var standalone = (window.matchMedia && window.matchMedia('(display-mode: standalone)').matches) ||
                 navigator.standalone === true;
             return {
-                isInitialized: true,
                 deviceId: deviceId(),
                 displayMode: standalone ? 'standalone' : 'browser',
                 platform: navigator.platform || '',
