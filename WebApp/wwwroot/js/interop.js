@@ -138,6 +138,8 @@
 
     /* ---------- lazy images: copy data-src to src (002 LazyLoadImage) ---------- */
 
+    var noPicture = '/_content/Evritor.Pwa.Components/images/nopic.webp';
+
     function refreshImage(img) {
         if (!img || !img.getAttribute) {
             return;
@@ -149,6 +151,12 @@
         }
         img.__mcSource = source;
         img.addEventListener('load', function () { img.classList.remove('loading-image'); }, { once: true });
+        // The component's own onerror fallback is spent by the first, empty src: keep the same fallback.
+        img.addEventListener('error', function () {
+            if (img.getAttribute('src') !== noPicture) {
+                img.src = noPicture;
+            }
+        }, { once: true });
         img.src = source;
     }
 
