@@ -6,7 +6,6 @@
  * wish-list callback, the sign-in state and the server time. The two steps chain: ToProductModel,
  * then ToProductComponentModel with the store's currency symbol and tax percentage.
  */
-using TelvoFen.Shared;
 using TelvoFen.Shared.Models;
 
 
@@ -75,13 +74,13 @@ namespace TelvoFen.Shared.Extensions
         /// so 1234.50 shows as 1,234.5. A null ProductName leaves the detail link ending in a
         /// slash. The image link prefixes ResourceLink with a fixed Amazon S3 address.
         /// </summary>
-        public static Components.Models.Product.ProductModel ToProductComponentModel(this ProductModel product, string currencySymbol, Func<string, Task<(bool isOk, string message)>> insertToWishList, DateTime serverTime, bool isAuthenticated = false, decimal businessTax = 0)
+        public static global::TelvoFen.Components.Models.Product.ProductModel ToProductComponentModel(this ProductModel product, string currencySymbol, Func<string, Task<(bool isOk, string message)>> insertToWishList, DateTime serverTime, bool isAuthenticated = false, decimal businessTax = 0)
         {
             // The discount block is built only when WithDiscount is set and Discount is not null;
             // otherwise it is null. A "DOLAR" royalties type shows a fixed amount, such as "-$5".
             // Any other type treats DiscountValue as a fraction, so 0.15 shows as "-15%". The
             // discounted price uses the product-level DiscountValue with no tax added.
-            var productComponentModel = new Components.Models.Product.ProductModel()
+            var productComponentModel = new global::TelvoFen.Components.Models.Product.ProductModel()
             {
                 PriceFormatted = currencySymbol + " " + (product.Price + (product.CollectTax ? product.Price * (businessTax / 100) : 0)).ToString("#,##0.##"),
                 ToggleToWishList = insertToWishList,
@@ -97,7 +96,7 @@ namespace TelvoFen.Shared.Extensions
                 ServerTime = serverTime,
                 InStock = product.InStock,
                 ProductType = product.ProductType,
-                Discount = product.WithDiscount && product.Discount != null ? new Components.Models.Product.DiscountModel
+                Discount = product.WithDiscount && product.Discount != null ? new global::TelvoFen.Components.Models.Product.DiscountModel
                 {
                     PromotionEndsInLabel = Shared.Services.Localization.LocalizationService.GetString("PromotionEndsInLabel"),
                     EndDate = product.Discount.EndDate,

@@ -33,27 +33,27 @@ namespace TelvoFen.Shared.Models
 
             if (!string.IsNullOrEmpty(this.Facebook) && !HideFacebookIcon)
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.FacebookLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.FacebookLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.Facebook));
 
             if (!string.IsNullOrEmpty(this.Whatsapp))
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.WhatsappLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.WhatsappLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.Whatsapp));
 
             if (!string.IsNullOrEmpty(this.Twitter))
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.TwitterLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.TwitterLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.Twitter));
 
             if (!string.IsNullOrEmpty(this.Instagram))
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.InstagramLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.InstagramLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.Instagram));
 
             if (!string.IsNullOrEmpty(this.Youtube))
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.YoutubeLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.YoutubeLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.Youtube));
 
             if (!string.IsNullOrEmpty(this.Tripadvisor))
@@ -63,17 +63,17 @@ namespace TelvoFen.Shared.Models
 
             if (!string.IsNullOrEmpty(this.Linkedin))
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.LinkedinLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.LinkedinLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.Linkedin));
 
             if (!string.IsNullOrEmpty(this.Pinterest))
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.PinterestLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.PinterestLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.Pinterest));
 
             if (!string.IsNullOrEmpty(this.TikTok))
                 socialMediaList.Add(new SocialMedia(
-                    cssClass: $"ph-{nameof(Components.Enums.PhosphorIconNames.TiktokLogo).ToCssVariableName()}{cssDefaultSuffix}",
+                    cssClass: $"ph-{nameof(global::TelvoFen.Components.Enums.PhosphorIconNames.TiktokLogo).ToCssVariableName()}{cssDefaultSuffix}",
                     url: this.TikTok));
 
             return socialMediaList;

@@ -38,7 +38,7 @@ namespace TelvoFen.Shared.Models
             }
         }
 
-        public static IEnumerable<CategoriesModel> ConvertToCategoryModel(List<TreeCategoryModel> category)
+        public static IEnumerable<global::TelvoFen.Components.Models.Category.CategoriesModel> ConvertToCategoryModel(List<TreeCategoryModel> category)
         {
             foreach (var item in category)
             {
@@ -74,9 +74,9 @@ namespace TelvoFen.Shared.Models
             return result;
         }
 
-        public static implicit operator CategoriesModel(TreeCategoryModel category)
+        public static implicit operator global::TelvoFen.Components.Models.Category.CategoriesModel(TreeCategoryModel category)
         {
-            CategoriesModel result = new CategoriesModel
+            global::TelvoFen.Components.Models.Category.CategoriesModel result = new global::TelvoFen.Components.Models.Category.CategoriesModel
             {
                 UrlImage = category.ImageFileName?.GetUrlImage(),
                 CategoryName = string.IsNullOrEmpty(category.CategoryName) ? category.CategoryCode : category.CategoryName,

@@ -11,7 +11,7 @@ namespace TelvoFen.Shared.Services
             _cache = new Dictionary<string, CacheItem>();
         }
 
-        public async Task<object> RetrieveFromCacheOrFetch(string uri, object data = default, CacheStrategy cacheStrategy = CacheStrategy.NoCache, TimeSpan? cacheDuration = null, Func<(bool, object), Task<(object, bool)>> fallback = null)
+        public async Task<object> RetrieveFromCacheOrFetch(string uri, object data = default, CacheStrategy cacheStrategy = CacheStrategy.NoCache, TimeSpan? cacheDuration = null, Func<(bool isFromCache, object value), Task<(object, bool)>> fallback = null)
         {
             try
             {

@@ -17,5 +17,5 @@ public interface IRegisterViewModel
     bool RegisterWasSuccesful { get; set; }
     Dictionary<string, string> CustomFields { get; set; }
 
-    Task<(bool RegisterWasSuccesful, bool EnableSendVerificationEmail)> RegisterUser();
+    Task<(bool Success, bool Exists)> RegisterUser();
 }

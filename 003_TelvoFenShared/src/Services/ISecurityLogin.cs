@@ -12,5 +12,5 @@ public interface ISecurityLogin
     /// Determines whether [is authentication to show credit card] [the specified default time]].
     /// </summary>
     /// <returns></returns>
-    Task<(bool, DateTime)> IsAuthToShowCreditCard();
+    Task<(bool authToShowCreditCard, DateTime lasAuthToShowCreditCard)> IsAuthToShowCreditCard();
 }

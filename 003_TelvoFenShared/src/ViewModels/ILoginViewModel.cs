@@ -9,7 +9,5 @@ namespace TelvoFen.Shared.ViewModels
         public bool LoginWasSuccesful { get; set; }
 
         Task<bool> LoginUser();
-        Task RecoverPassword();
-        Task SendRecoverLink();
     }
 }

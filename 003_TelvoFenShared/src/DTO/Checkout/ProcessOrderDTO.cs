@@ -7,9 +7,6 @@
  * and SkipSaveCreditCard are plain flags that the code consuming this request reads.
  */
 using TelvoFen.Shared.Models.Checkout;
-using TelvoFen.Shared.Models.EnabledSiteExtendedFieldsModel;
-using TelvoFen.Shared.Models.EnableSiteExtendFieldsModel;
-using TelvoFen.Shared.Models.OrderDerails;
 
 namespace TelvoFen.Shared.DTO.Checkout;
 

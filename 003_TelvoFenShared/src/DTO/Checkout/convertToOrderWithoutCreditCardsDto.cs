@@ -3,10 +3,7 @@
  * data, order id, caller IP, language, currency, and the total and shipping amount. Both amounts
  * start at zero when not set.
  */
-using TelvoFen.Shared.Mappers;
 using TelvoFen.Shared.Models;
-using TelvoFen.Shared.Requests.BinOrders;
-using TelvoFen.Shared.Requests.Complements;
 using System.Text.Json.Serialization;
 
 namespace TelvoFen.Shared.DTO.Checkout;

@@ -20,15 +20,15 @@ namespace TelvoFen.Shared.Models.Account
 
         public void AuthToShowCreditCard(bool auth)
         {
-            TaskExtension.RunAsync(_localStorageService.SetItem<bool>("AuthToShowCreditCard", auth, encrypt: true, false));
-            TaskExtension.RunAsync(_localStorageService.SetItem<string>("LasAuthToShowCreditCard", DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture), encrypt: true, false));
+            TaskExtension.RunAsync(_localStorageService.SetItem<bool>("AuthToShowCreditCard", auth, protectLocalStorage: true, false));
+            TaskExtension.RunAsync(_localStorageService.SetItem<string>("LasAuthToShowCreditCard", DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture), protectLocalStorage: true, false));
         }
 
         public async Task<(bool authToShowCreditCard, DateTime lasAuthToShowCreditCard)> IsAuthToShowCreditCard()
         {
             var task_results = await TaskExecutor.WhenAll(
-                _localStorageService.GetItemAsync<bool>("AuthToShowCreditCard", encrypted: true, false),
-                _localStorageService.GetItemAsync<string>("LasAuthToShowCreditCard", encrypted: true, false)
+                _localStorageService.GetItemAsync<bool>("AuthToShowCreditCard", protectLocalStorage: true, false),
+                _localStorageService.GetItemAsync<string>("LasAuthToShowCreditCard", protectLocalStorage: true, false)
                 );
 
             DateTime.TryParseExact(task_results.Item2, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var dt);

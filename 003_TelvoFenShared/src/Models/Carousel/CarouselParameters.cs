@@ -1,5 +1,4 @@
 using TelvoFen.Components.Models.Component;
-using TelvoFen.Shared.Models.ColorItm;
 
 namespace TelvoFen.Shared.Models.Carousel
 {

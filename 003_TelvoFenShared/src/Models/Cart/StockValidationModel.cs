@@ -1,6 +1,5 @@
 using TelvoFen.Shared.Enums;
 using System.Collections.Generic;
-using TelvoFen.Shared.Services.Business.Orders.Models;
 
 namespace TelvoFen.Shared.Models.Cart
 {

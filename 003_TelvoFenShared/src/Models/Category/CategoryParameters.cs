@@ -1,5 +1,4 @@
 using TelvoFen.Components.Models.Component;
-using TelvoFen.Components.Models.Configurator;
 using System.Text.Json;
 
 namespace TelvoFen.Shared.Models.Category

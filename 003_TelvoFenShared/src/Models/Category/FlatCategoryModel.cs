@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using TelvoFen.Components.Models.Component;
 using TelvoFen.Shared.Enums;
-using TelvoFen.Shared.Interfaces;
-using TelvoFen.Shared.Models.ColorItm;
 
 namespace TelvoFen.Shared.Models.Category
 {

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Text.Json.Serialization;
-using TelvoFen.Shared.Services.Sync.Contanst;
 
 namespace TelvoFen.Shared.Services.Sync.Model
 {

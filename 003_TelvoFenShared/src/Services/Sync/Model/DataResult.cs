@@ -1,4 +1,3 @@
-using TelvoFen.Shared.Services.Sync.Contanst;
 
 namespace TelvoFen.Shared.Services.Sync.Model
 {
