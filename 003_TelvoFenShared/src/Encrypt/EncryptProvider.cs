@@ -1,10 +1,10 @@
 /*
- * Reversible encryption of the values the app keeps in protected storage. The UTF-8 bytes of a
- * text are XORed with HiddenKey (byte i with HiddenKey[i % HiddenKey.Length]) and written as
- * Base64; decryption reverses the steps. The JavaScript side (dataSyncLocalStorage.*Encrypted*)
- * receives the same HiddenKey and applies the same scheme. Objects are encrypted as their JSON.
+ * Reversible encryption of the values the app keeps in protected storage, the same scheme the
+ * JavaScript side (WebApp storage.js, dataSyncLocalStorage.*Encrypted*) applies with the same
+ * HiddenKey: each UTF-16 code unit i of the text is XORed with (HiddenKey[i % HiddenKey.Length] &
+ * 0xFFFF), written as two bytes (little-endian), and the bytes are Base64. Decryption reverses the
+ * steps. Objects are encrypted as their JSON.
  */
-using System.Text;
 using System.Text.Json;
 using TelvoFen.Shared.Contanst;
 
@@ -26,7 +26,15 @@ public class EncryptProvider : IEncryptProvider
         if (string.IsNullOrEmpty(input))
             return Task.FromResult(input);
 
-        return Task.FromResult(Convert.ToBase64String(Xor(Encoding.UTF8.GetBytes(input))));
+        var bytes = new byte[input.Length * 2];
+        for (int i = 0; i < input.Length; i++)
+        {
+            int unit = input[i] ^ KeyAt(i);
+            bytes[i * 2] = (byte)(unit & 0xFF);
+            bytes[i * 2 + 1] = (byte)((unit >> 8) & 0xFF);
+        }
+
+        return Task.FromResult(Convert.ToBase64String(bytes));
     }
 
     public Task<string> TextDecrypt(string input)
@@ -34,7 +42,14 @@ public class EncryptProvider : IEncryptProvider
         if (string.IsNullOrEmpty(input))
             return Task.FromResult(input);
 
-        return Task.FromResult(Encoding.UTF8.GetString(Xor(Convert.FromBase64String(input))));
+        byte[] bytes = Convert.FromBase64String(input);
+        var units = new char[bytes.Length / 2];
+        for (int i = 0; i < units.Length; i++)
+        {
+            units[i] = (char)((bytes[i * 2] | (bytes[i * 2 + 1] << 8)) ^ KeyAt(i));
+        }
+
+        return Task.FromResult(new string(units));
     }
 
     public Task<string> Encrypt<T>(T input)
@@ -52,13 +67,8 @@ public class EncryptProvider : IEncryptProvider
         return JsonSerializer.Deserialize<T>(json, SerializerOption.Default);
     }
 
-    private static byte[] Xor(byte[] data)
+    private static int KeyAt(int index)
     {
-        var result = new byte[data.Length];
-        for (int i = 0; i < data.Length; i++)
-        {
-            result[i] = (byte)(data[i] ^ (HiddenKey[i % HiddenKey.Length] & 0xFF));
-        }
-        return result;
+        return HiddenKey[index % HiddenKey.Length] & 0xFFFF;
     }
 }
