@@ -2,10 +2,10 @@ namespace TelvoFen.Components.Models.Footer;
 
 public class SocialMedia
 {
-    public SocialMedia(string icon, string href)
+    public SocialMedia(string cssClass, string url)
     {
-        Icon = icon;
-        Href = href;
+        Icon = cssClass;
+        Href = url;
     }
 
     public SocialMedia()
