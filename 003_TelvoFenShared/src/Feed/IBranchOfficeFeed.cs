@@ -11,7 +11,7 @@ public interface IBranchOfficeFeed
     void SaveSelectedBranchOffice(BranchOfficeModel branchOffice);
     void SaveSelectedAddress(UserAddressModel userAddress);
     void SaveServiceType(string serviceType);
-    Task<(bool result, BranchOfficeModel branch)> AvailableAddress(UserAddressModel address, bool saveAddress = true);
+    Task<(bool valid, BranchOfficeModel branchOffice)> AvailableAddress(UserAddressModel address, bool saveAddress = true);
     Task<List<BranchOfficeHourModel>> GetOpeningHours();
     Task<HttpResult> ValidateAvailability(DateTime date, bool skipHoursInAdvance = false);
 }

@@ -28,7 +28,7 @@ public interface IWishListFeed
     /// If the product exists, then it rmeoves it, otherwise insert it.
     /// </summary>
     /// <returns></returns>
-    Task<(bool, string)> ToggleToWishList(string productCode);
+    Task<(bool Result, string MessageResult)> ToggleToWishList(string productCode);
 
     /// <summary>
     /// Checks if the product is wish.

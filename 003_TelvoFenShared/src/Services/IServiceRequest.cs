@@ -54,7 +54,7 @@ public interface IServiceRequest
     /// <param name="cacheStrategy">CacheStrategy.NoCache</param>
     /// <param name="cacheDuration">CacheDuration, default 24 horus</param>
     /// <returns></returns>
-    Task<string> PostAsJsonStringAsync(string url, object data, CancellationToken? cancellationToken = null, bool validateSecurityToken = false, CacheStrategy cacheStrategy = CacheStrategy.NoCache, TimeSpan? cacheDuration = null);
+    Task<string> PostAsJsonStringAsync(string url, object data = null, CancellationToken? cancellationToken = null, bool validateSecurityToken = false, CacheStrategy cacheStrategy = CacheStrategy.NoCache, TimeSpan? cacheDuration = null);
 
     /// <summary>
     /// Uploads the file.

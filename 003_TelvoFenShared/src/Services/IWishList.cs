@@ -14,7 +14,7 @@ namespace TelvoFen.Shared.Services
         void MarkWishProduct(ProductModel product);
         void MarkWishProducts(List<ProductModel> products);
 
-        Task<(bool Result, string LogType)> ToggleToWishList(string productCode);
+        Task<(bool success, string result)> ToggleToWishList(string productCode);
         Task<bool> ToggleWish(ProductCatalogModel product);
         Task<bool> ToggleWish(ProductModel product);
 

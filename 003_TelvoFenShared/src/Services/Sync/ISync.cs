@@ -12,8 +12,8 @@ namespace TelvoFen.Shared.Services.Sync
         /// Start queue
         /// </summary>
         /// <param name="model"></param>
-        /// <param name="destroyLast">Cancells the previous existing request</param>
-        Task<DataResult<T>> Get<T>(DataModel<T> model, bool destroyLast = false);
+        /// <param name="back">Cancells the previous existing request</param>
+        Task<DataResult<T>> Get<T>(DataModel<T> model, bool back = false);
 
         void CancelQueue(string queueName);
         void AddToQueue(CancellationTokenSource tokenSource, string queueName);
