@@ -259,10 +259,10 @@ namespace TelvoFen.Utils.Data.Feed
                 return await _localStorageBranchOffice.GetBranchOfficeAddress($"BranchOfficeAddress_{_branchOfficeSettings.UserAddress.AddressId}");
 
             var valid = await AvailableAddress(_branchOfficeSettings.UserAddress);
-            return valid.branch;
+            return valid.branchOffice;
         }
 
-        public async Task<(bool result, BranchOfficeModel branch)> AvailableAddress(UserAddressModel address, bool saveAddress = true)
+        public async Task<(bool valid, BranchOfficeModel branchOffice)> AvailableAddress(UserAddressModel address, bool saveAddress = true)
         {
             var dataModel = new DataModel<HttpAreaResultDTO>
             {

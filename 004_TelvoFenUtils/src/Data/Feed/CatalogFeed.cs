@@ -119,7 +119,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
         }
 
         CreateCatalogDataModel();
-        await _dataSync.Get(CatalogDataModel, destroyLast: false).ConfigureAwait(false);
+        await _dataSync.Get(CatalogDataModel, back: false).ConfigureAwait(false);
 
     }
 
@@ -148,7 +148,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
             {
                 ReadyCategoryDetail?.Invoke(this, EventArgs.Empty);
             }
-        }, destroyLast: false);
+        }, back: false);
     }
 
     //Obtiene el codigo de categoria a partir del codigo de producto
@@ -194,7 +194,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
         };
         _dataSync.CancelQueue("AllBrands");
         _dataSync.AddToQueue(brand.TokenSource, "AllBrands");
-        var apiResult = ((await _dataSync.Get(brand, destroyLast: false))).Result;
+        var apiResult = ((await _dataSync.Get(brand, back: false))).Result;
         return apiResult?.Where(brand => !string.IsNullOrEmpty(brand))?.Distinct()?.OrderBy(brand => brand)?.ToList() ?? new List<string>();
     }
 
@@ -212,7 +212,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
             CacheDuration = TimeSpan.FromSeconds(10) // La validaci칩n se realiza en el cancel queue
         };
 
-        var _api = await _dataSync.Get(catalog, destroyLast: false);
+        var _api = await _dataSync.Get(catalog, back: false);
         return _api?.Result ?? new List<CategoriesModel>();
     }
 
@@ -227,7 +227,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
             catalogTree.AsyncError = DataSync_AsyncError;
             _dataSync.CancelQueue("CategoryTree");
             _dataSync.AddToQueue(catalogTree.TokenSource, "CategoryTree");
-            _dataSync.Get(catalogTree, destroyLast: false).RunAsync();
+            _dataSync.Get(catalogTree, back: false).RunAsync();
         }
         else
         {
@@ -237,24 +237,24 @@ public class CatalogFeed : ICatalogFeed, IDisposable
 
     public async Task<List<TreeCategoryModel>> GetCategoryTreesAsync(string catalog, string categoryCode, bool saveInLocalStorage = true)
     {
-        var _api = await _dataSync.Get(GetTreeCategoryDataSync(catalog, categoryCode, saveInLocalStorage), destroyLast: false);
+        var _api = await _dataSync.Get(GetTreeCategoryDataSync(catalog, categoryCode, saveInLocalStorage), back: false);
         return _api?.Result;
     }
     public async Task<List<TreeCategoryModel>> GetCategoryTreesAsync(string categoryCode)
     {
-        var _api = await _dataSync.Get(GetTreeCategoryDataSync(categoryCode, string.Empty, false), destroyLast: false);
+        var _api = await _dataSync.Get(GetTreeCategoryDataSync(categoryCode, string.Empty, false), back: false);
         return _api?.Result;
     }
 
     public async Task<List<TreeCategoryModel>> GetCategoryTreesAsync(string catalog, string categoryCode, bool saveInLocalStorage = true, bool isCatalog = true)
     {
-        var _api = await _dataSync.Get(GetTreeCategoryDataSync(catalog, categoryCode, saveInLocalStorage), destroyLast: false);
+        var _api = await _dataSync.Get(GetTreeCategoryDataSync(catalog, categoryCode, saveInLocalStorage), back: false);
         return _api?.Result;
     }
 
     public async Task<List<TreeCategoryModel>> GetCategoryTreesAsync(string categoryCode, bool isCatalog = true)
     {
-        var _api = await _dataSync.Get(GetTreeCategoryDataSync(categoryCode, string.Empty, false), destroyLast: false);
+        var _api = await _dataSync.Get(GetTreeCategoryDataSync(categoryCode, string.Empty, false), back: false);
         return _api?.Result;
     }
 
@@ -367,7 +367,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
             PostContentParameters = filter,
             DataResult = (data) => OnCatalogFound?.Invoke(this, data?.Result),
             AsyncError = DataSync_AsyncError
-        }, destroyLast: false))?.Result;
+        }, back: false))?.Result;
     }
 
     public event EventHandler<CatalogModel> OnCatalogFound;
@@ -395,7 +395,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
 
             _dataSync.CancelQueue(uniqueQueue);
             _dataSync.AddToQueue(dataModel.TokenSource, uniqueQueue);
-            _dataSync.Get(dataModel, destroyLast: false).RunAsync();
+            _dataSync.Get(dataModel, back: false).RunAsync();
         }
         else
         {
@@ -464,7 +464,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
             RequestType = RequestTypes.Http,
             Uri = $"api/Catalog/ProductDeals/{_BusinessSettings.BusinessId}/{_BusinessSettings.Language}",
             SourceType = SourceType.Api
-        }, destroyLast: false);
+        }, back: false);
 
         return productModel.Result;
     }

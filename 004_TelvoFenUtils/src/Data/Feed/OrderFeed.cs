@@ -93,7 +93,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = "api/Order/OrdersUser/" + _infoUser.Id + "/" + _businessSettings.BusinessId,
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
 
             return result.Result ?? new List<OrderModel>();
         }
@@ -114,7 +114,7 @@ namespace TelvoFen.Utils.Data.Feed
             }
             
             PrepareDataServiceOrder();
-            _dataSync.Get<OrderModel>(_dataServiceOrder, destroyLast: false).RunAsync();
+            _dataSync.Get<OrderModel>(_dataServiceOrder, back: false).RunAsync();
         }
         
         public async Task<OrderModel> GetOrderHeaderAsync()
@@ -135,7 +135,7 @@ namespace TelvoFen.Utils.Data.Feed
             PrepareDataServiceOrder();
             _dataServiceOrder.SourceType = _monitorStatusNetwork.Online ? SourceType.Networks : SourceType.LocalDatabase;
             
-            var result = await _dataSync.Get<OrderModel>(_dataServiceOrder, destroyLast: false);
+            var result = await _dataSync.Get<OrderModel>(_dataServiceOrder, back: false);
             return result?.Result;
         }
         
@@ -147,7 +147,7 @@ namespace TelvoFen.Utils.Data.Feed
             }
             
             PrepareDateServiceOrderDetail();
-            _dataSync.Get<List<OrdersDetailModel>>(_dataServiceOrderDetail, destroyLast: false).RunAsync();
+            _dataSync.Get<List<OrdersDetailModel>>(_dataServiceOrderDetail, back: false).RunAsync();
         }
 
         public async Task<string> GenerateOrderId()
@@ -158,7 +158,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = $"api/Order/ValidateOrder/{orderId}/{_infoUser.Id}/{_businessSettings.BusinessId}",
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
 
             orderId = response.Result?.OrderId;
             if (string.IsNullOrEmpty(orderId?.Trim()))
@@ -175,7 +175,7 @@ namespace TelvoFen.Utils.Data.Feed
             PrepareDateServiceOrderDetail();
             _dataServiceOrderDetail.SourceType = _monitorStatusNetwork.Online ? SourceType.Networks : SourceType.LocalDatabase;
             
-            var result = await _dataSync.Get<List<OrdersDetailModel>>(_dataServiceOrderDetail, destroyLast: false);
+            var result = await _dataSync.Get<List<OrdersDetailModel>>(_dataServiceOrderDetail, back: false);
             return result?.Result;
         }
 
@@ -209,7 +209,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = uri,
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
 
             return result.Result ?? new List<OrdersDetailModel>();
         }
@@ -221,7 +221,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = $"api/Order/SingleOrder/{orderId}",
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
             
             return result.Result;
         }
@@ -234,7 +234,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = $"api/Order/OrderProperties/{orderId}/{properties}",
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
             
             return result.Result;
         }
@@ -247,7 +247,7 @@ namespace TelvoFen.Utils.Data.Feed
                 RequestType = RequestTypes.Post,
                 SourceType = _monitorStatusNetwork.Online ? SourceType.LocalDatabaseAndNetworks : SourceType.LocalDatabase,
                 LocalStorageName = "StatusOrders"
-            }, destroyLast: false);
+            }, back: false);
             
             return result.Result;
         }
@@ -260,7 +260,7 @@ namespace TelvoFen.Utils.Data.Feed
                 RequestType = RequestTypes.Post,
                 SourceType = _monitorStatusNetwork.Online ? SourceType.LocalDatabaseAndNetworks : SourceType.LocalDatabase,
                 LocalStorageName = "StatusOrders" + orderId
-            }, destroyLast: false);
+            }, back: false);
             
             return result.Result;
         }
@@ -364,7 +364,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = "api/Order/OrderNotification/" + orderId,
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
             
             return result.Result ?? new OrderEmailNotification();
         }
@@ -383,7 +383,7 @@ namespace TelvoFen.Utils.Data.Feed
                     Language = _businessSettings.Language
                 },
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
 
             return result != null;
         }
@@ -404,7 +404,7 @@ namespace TelvoFen.Utils.Data.Feed
                     DeliveryDate = deliveryDateValue
                 },
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
 
             return response.Result;
         }
@@ -416,7 +416,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = $"api/DeliveryArea/Route/{_branchOfficeSettings.BranchOffice.Latitude}/{_branchOfficeSettings.BranchOffice.Longitude}/{_businessSettings.BusinessId}/{_branchOfficeSettings.BranchOffice.DeliveryAreaId}/{_branchOfficeSettings.BranchOffice.BrachOfficeId}",
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.NetworksAndLocalDatabase
-            }, destroyLast: false);
+            }, back: false);
             
             return result.Result;
         }

@@ -68,17 +68,17 @@ namespace TelvoFen.Utils.Data.Feed
 
         private async Task InsertSession(string sessionId)
         {
-            await _serviceRequest.PostAsJsonStringAsync($"api/VisitLogs/InsertSession/{_businessSettings.BusinessId}/{sessionId}/{_infoUser.Id}", null);
+            await _serviceRequest.PostAsJsonStringAsync($"api/VisitLogs/InsertSession/{_businessSettings.BusinessId}/{sessionId}/{_infoUser.Id}");
         }
 
         public async Task SaveSession()
         {
-            await _serviceRequest.PostAsJsonStringAsync($"api/VisitLogs/SaveSession/{await GetSessionId()}/{_infoUser.Id}", null);
+            await _serviceRequest.PostAsJsonStringAsync($"api/VisitLogs/SaveSession/{await GetSessionId()}/{_infoUser.Id}");
         }
 
         public async Task SaveVisitLog()
         {
-            await _serviceRequest.PostAsJsonStringAsync($"api/VisitLogs/{_businessSettings.BusinessId}/{await GetSessionId()}/{_infoUser.Id}?url={Uri.EscapeDataString(_navigationManager.Uri)}", null);
+            await _serviceRequest.PostAsJsonStringAsync($"api/VisitLogs/{_businessSettings.BusinessId}/{await GetSessionId()}/{_infoUser.Id}?url={Uri.EscapeDataString(_navigationManager.Uri)}");
         }
     }
 }

@@ -152,7 +152,7 @@ namespace TelvoFen.Utils.Data.Feed
 
         }
 
-        public async Task<(bool, string)> ToggleToWishList(string productCode)
+        public async Task<(bool Result, string MessageResult)> ToggleToWishList(string productCode)
         {
 
             var dataResult = await DataSync.Get<HttpResult>(
