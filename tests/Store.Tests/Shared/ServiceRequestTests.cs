@@ -29,6 +29,8 @@ public class ServiceRequestTests
 
     private RecordedRequest OrdersCall() => Assert.Single(_server.To("GET api/Orders"));
 
+    private int TokenFetches() => _server.Requests.Count(r => r.Path == "api/Token");
+
     [Fact]
     public async Task Every_call_carries_the_business_user_language_key_and_roles_headers_and_no_token_unasked()
     {
@@ -51,7 +53,7 @@ public class ServiceRequestTests
 
         Assert.Equal("Bearer stored-token", Assert.Single(_server.To("GET api/Token/Validate")).Header("Authorization"));
         Assert.Equal("Bearer stored-token", OrdersCall().Header("Authorization"));
-        Assert.Empty(_server.To("GET api/Token").Where(r => r.Path == "api/Token"));
+        Assert.Equal(0, TokenFetches());
     }
 
     [Theory]
@@ -66,7 +68,7 @@ public class ServiceRequestTests
         await _request.GetAsync<HttpResult>("api/Orders", validateSecurityToken: true);
 
         Assert.Equal(stored == null ? 0 : 1, _server.To("GET api/Token/Validate").Count);
-        Assert.Single(_server.To("GET api/Token").Where(r => r.Path == "api/Token"));
+        Assert.Equal(1, TokenFetches());
         Assert.Equal("Bearer new-token", OrdersCall().Header("Authorization"));
         await Eventually.True(() => _storage.Items.TryGetValue("Token", out var t) && (string)t == "new-token");
         Assert.Equal("new-token", _storage.Items["Token"]);
