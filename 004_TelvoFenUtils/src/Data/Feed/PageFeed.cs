@@ -14,6 +14,7 @@ using TelvoFen.Shared.Services.Sync.Model;
 using TelvoFen.Shared.ViewModels;
 using TelvoFen.Utils.Data.LocalStorage;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.Configuration;
 
 namespace TelvoFen.Utils.Data.Feed
 {
@@ -25,6 +26,7 @@ namespace TelvoFen.Utils.Data.Feed
         private readonly LocalStoragePages _localStoragePages;
         private readonly IBusinessSettings _businessSettings;
         private readonly NavigationManager _navigationManager;
+        private readonly IConfiguration _configuration;
         public List<TemplatesModel> AllPages { get; set; }
 
         public PageFeed(ISync dataSync
@@ -32,8 +34,10 @@ namespace TelvoFen.Utils.Data.Feed
             , IRuntimeApp runtimeApp
             , IBusinessSettings businessSettings
             , IMonitorStatusNetwork monitorStatusNetwork
-            , NavigationManager navigationManager)
+            , NavigationManager navigationManager
+            , IConfiguration configuration)
         {
+            _configuration = configuration;
             _runtimeApp = runtimeApp;
             _monitorStatusNetwork = monitorStatusNetwork;
             _sync = dataSync;
@@ -153,7 +157,7 @@ namespace TelvoFen.Utils.Data.Feed
             try
             {
                 using HttpClient client = new();
-                return await client.GetFromJsonAsync<List<TemplatesModel>>("https://storage.example/" + businessId + "/Pwa/Content/" + (_runtimeApp.Platform == Platforms.App ? "App" : "Web") + "/components.json?v=" + new Random().Next(0, 100));
+                return await client.GetFromJsonAsync<List<TemplatesModel>>((_configuration["PageTemplates"] ?? "https://storage.example/") + businessId + "/Pwa/Content/" + (_runtimeApp.Platform == Platforms.App ? "App" : "Web") + "/components.json?v=" + new Random().Next(0, 100));
             }
             catch (Exception)
             {
