@@ -22,7 +22,7 @@ namespace SharedUI.Pages.Checkout
 {
     [Authorize]
     [Route("/checkout/address")]
-    public partial class SelectAddress
+    public partial class SelectAddress : ComponentBase
     {
         [Inject]
         private ILocalizationService _localizationService { get; set; }
