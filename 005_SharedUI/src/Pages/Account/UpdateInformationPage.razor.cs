@@ -37,7 +37,7 @@ namespace SharedUI.Pages.Account
             var updateResult = await _accountFeed.UpdateAccountInformation(Model.GenderCode, Model.DateOfBirth.ToString("yyyy-MM-dd"));
             if (!updateResult)
             {
-                await _toast.Show(_localizationService.GetString("GenericErrorMessage"), type: "error");
+                await _toast.Show(_localizationService.GetString("GenericErrorMessage"), icon: "error");
                 return;
             }
 
@@ -46,7 +46,7 @@ namespace SharedUI.Pages.Account
             _infoUser.CustomFields!.GenderCode = Model.GenderCode;
             _infoUser.CustomFields.DateOfBirth = Model.DateOfBirth.ToString("yyyy-MM-dd");
 
-            await _toast.Show(_localizationService.GetString("DataUpdatedSuccessfully"), type: "success");
+            await _toast.Show(_localizationService.GetString("DataUpdatedSuccessfully"), icon: "success");
 
             await SuccessFullyUpdate.InvokeAsync();
         }
