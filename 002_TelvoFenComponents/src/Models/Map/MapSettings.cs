@@ -19,6 +19,12 @@ public class MapSettings
     [JsonPropertyName("mapType")] 
     public string MapType { get; set; }
 
+    [JsonPropertyName("showSearchAddress")]
+    public bool ShowSearchAddress { get; set; }
+
+    [JsonPropertyName("interactiveMarker")]
+    public bool InteractiveMarker { get; set; }
+
     public string Id => Guid.NewGuid().ToString();
 }
 

@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Models.Tracking;
 using SharedUI.Shared.Controls;
-using SharedUI.Models.Map;
+using TelvoFen.Components.Models.Map;
 
 namespace SharedUI.Pages.Orders
 {
@@ -60,15 +60,15 @@ namespace SharedUI.Pages.Orders
 
         async void MapReady()
         {
-            await MapComponent.AddMarkers(new List<Models.Map.MarkerIcon>() {
+            await MapComponent.AddMarkers(new List<MarkerIcon>() {
 
-                new Models.Map.MarkerIcon(){
+                new MarkerIcon(){
                     Id = "BranchhOffice",
                     Latitude = _branchOfficeSettings.BranchOffice?.GetLatitude() ?? 0d,
                     Longitude = _branchOfficeSettings.BranchOffice?.GetLongitude() ?? 0d,
                     Icon = "_content/UI/images/branch-office.png"
                 },
-                new Models.Map.MarkerIcon(){
+                new MarkerIcon(){
                     Id = "DeliveryMarker",
                     Latitude = _branchOfficeSettings.BranchOffice?.GetLatitude() ?? 0d,
                     Longitude = _branchOfficeSettings.BranchOffice?.GetLongitude() ?? 0d,

@@ -10,7 +10,7 @@ using TelvoFen.Shared.Feed.Google;
 using TelvoFen.Shared.Models.Google;
 using TelvoFen.Shared.Models.Tracking;
 using TelvoFen.Shared.Services;
-using SharedUI.Models.Map;
+using TelvoFen.Components.Models.Map;
 
 namespace SharedUI.Shared.Controls
 {

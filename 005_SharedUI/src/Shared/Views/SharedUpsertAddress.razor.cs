@@ -10,7 +10,7 @@ using TelvoFen.Shared.Security;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.ViewModels;
 using SharedUI.Extensions;
-using SharedUI.Models.Map;
+using TelvoFen.Components.Models.Map;
 using SharedUI.Shared.Controls;
 using SharedUI.Shared.Controls.Dialog;
 using SharedUI.Shared.Layout;
