@@ -41,7 +41,7 @@ public partial class Footer : IDisposable
     public TabControl.ItemTab[] Tabs { get; set; }
 
     public bool IsDefaultDesign =>
-        FooterComponent?.GetValueAs<string>("Design", "Simple") == "Default";
+        ((TelvoFen.Components.Models.Component.PropertyComponentModel)FooterComponent)?.GetValueAs<string>("Design", "Simple") == "Default";
 
     protected override async Task OnInitializedAsync()
     {

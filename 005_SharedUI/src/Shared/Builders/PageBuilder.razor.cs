@@ -230,6 +230,14 @@ namespace SharedUI.Shared.Builders
             });
         }
 
+        /// <summary>
+        /// Has the page's script start the entrance animations of the components just built.
+        /// </summary>
+        private void InitAnimations()
+        {
+            _jsRuntime.InvokeVoidAsync("animations.reInit");
+        }
+
         private void Refresh(Action action = null)
         {
             InvokeAsync(() =>
