@@ -526,7 +526,7 @@ namespace SharedUI.Pages.Catalog
             {
                 // The tree arrives asynchronously through OnTreeCategoryReady, so no shortcuts are
                 // built on this path.
-                CatalogFeed.CategoryTreeWithEvent(Catalog, string.Empty, omitInventary: true);
+                CatalogFeed.CategoryTreeWithEvent(Catalog, string.Empty);
             }
             else
             {

@@ -57,6 +57,6 @@ public class RecentPurchases : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
-        _products = await _productsFeed.GetMostSellerProducts();
+        _products = await _productsFeed.GetMostSellerProducts(12, "Catalog");
     }
 }

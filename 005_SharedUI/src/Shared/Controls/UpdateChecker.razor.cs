@@ -121,7 +121,7 @@ public class UpdateChecker : ComponentBase
             if (!_monitorStatusNetwork.Online)
                 return (false, string.Empty);
 
-            var currentVersion = await _localStorage.GetItemAsync<int?>(key: "VersionApp", encryption: false, useContext: false);
+            var currentVersion = await _localStorage.GetItemAsync<int?>(key: "VersionApp", protectLocalStorage: false, compressData: false);
 
             var version = await _sync.Get<HttpResult>(new DataModel<HttpResult>
             {
@@ -143,7 +143,7 @@ public class UpdateChecker : ComponentBase
             // stored; a later value of 8 exceeds 7 and prompts.
             if (!currentVersion.HasValue && newVersion >= 0)
             {
-                await _localStorage.SetItem<int?>(key: "VersionApp", value: newVersion, encryption: false, useContext: false);
+                await _localStorage.SetItem<int?>(key: "VersionApp", data: newVersion, protectLocalStorage: false, compressData: false);
                 return (false, string.Empty);
             }
 
@@ -169,7 +169,7 @@ public class UpdateChecker : ComponentBase
 
         // Storing the new version before reloading makes the next check find it equal, so the
         // dialog does not reappear.
-        await _localStorage.SetItem<int?>(key: "VersionApp", value: VersionCode, encryption: false, useContext: false);
+        await _localStorage.SetItem<int?>(key: "VersionApp", data: VersionCode, protectLocalStorage: false, compressData: false);
         await _jsRuntime.InvokeVoidAsync("pwaStorage.skipWaiting");
 
         // Any mode other than the two listed clears nothing but still reloads.
