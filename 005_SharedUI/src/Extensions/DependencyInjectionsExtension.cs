@@ -51,6 +51,7 @@ namespace SharedUI.Extensions
 
             services.AddScoped<TelvoFen.Shared.Services.ILocalStorageService, LocalStorageService>();
             services.AddScoped<IPlatformFunctions, WebPlatformFunctions>();
+            services.AddScoped<ISpecificEventPlatform, WebEventPlatform>();
 
             return services;
         }
