@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using static TelvoFen.Shared.Extensions.ResourcesExtension;
 
 namespace SharedUI.Common
 {

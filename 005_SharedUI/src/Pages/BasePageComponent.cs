@@ -3,7 +3,6 @@ using System;
 using System.Threading.Tasks;
 using TelvoFen.Components.Base;
 using TelvoFen.Components.Services;
-using TelvoFen.Components.Services.Navigation;
 using TelvoFen.Shared.Services;
 
 namespace SharedUI.Pages

@@ -16,8 +16,6 @@ using TelvoFen.Shared.Utils;
 using TelvoFen.Shared.ViewModels;
 using TelvoFen.Utils.Device.SignalR;
 using SharedUI.Analytics.Services;
-using Device = TelvoFen.Utils.Device.Device;
-using WishList = TelvoFen.Shared.Models.WishList;
 using System.Net.Http;
 
 namespace SharedUI.Utils;

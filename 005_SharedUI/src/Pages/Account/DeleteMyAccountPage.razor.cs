@@ -8,8 +8,6 @@ namespace SharedUI.Pages.Account
     using TelvoFen.Shared.DTO;
     using TelvoFen.Shared.Extensions;
     using TelvoFen.Shared.Feed;
-    using TelvoFen.Shared.Interfaces;
-    using TelvoFen.Shared.Request;
     using SharedUI.Extensions;
     using SharedUI.Shared.Controls;
     using SharedUI.Shared.Controls.Dialog;

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using TelvoFen.Components.Services;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Services;
-using TelvoFen.Shared.Validators;
 
 
 namespace SharedUI.Pages.Account;

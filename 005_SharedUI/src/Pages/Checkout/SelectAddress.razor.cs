@@ -13,7 +13,6 @@ using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Components.Models.Controls;
 using TelvoFen.Components.Enums;
-using TelvoFen.Shared.Models.Enums;
 using SharedUI.Extensions;
 using TelvoFen.Components.Shared.Icons;
 using SharedUI.Shared.Controls.Dialog;

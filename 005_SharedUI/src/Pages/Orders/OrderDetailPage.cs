@@ -11,7 +11,6 @@ using TelvoFen.Shared.Models.Tracking;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.ViewModels;
 using SharedUI.Models;
-using SharedUI.Pages.Products;
 using SharedUI.Shared.Controls;
 using SharedUI.Utils.Print;
 using TelvoFen.Components.Utils;
@@ -19,9 +18,7 @@ using TelvoFen.Components.Shared.Icons;
 using TelvoFen.Components.Enums;
 using TelvoFen.Components.Models.Controls;
 using TelvoFen.Components.Services;
-using TelvoFen.Shared.Models.Orders.DeliveryAddress;
 using Microsoft.AspNetCore.Components.Forms;
-using SharedUI.Pages.User;
 
 namespace SharedUI.Pages.Orders;
 

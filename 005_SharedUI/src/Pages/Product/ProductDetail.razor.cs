@@ -30,7 +30,6 @@ using SharedUI.Shared;
 using SharedUI.Shared.Builders;
 using SharedUI.Shared.Controls;
 using SharedUI.Shared.Controls.Dialog;
-using SharedUI.Shared.Extensions;
 
 namespace SharedUI.Pages.Product;
 

@@ -3,9 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using SharedUI.Shared.Builders;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Services;
-using TelvoFen.Components.Helpers;
-using SharedUI.Shared.Types.Events;
-using TelvoFen.Components.Builders;
 using TelvoFen.Components.Models.Component;
 
 namespace SharedUI.Shared.Builders;

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using SharedUI.Shared.Types.Events;
 using TelvoFen.Shared.Services.Localization;
 using TelvoFen.Shared.Models.Business;
 using TelvoFen.Shared.Feed;

@@ -2,7 +2,6 @@ using System;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using SharedUI.Shared.Types.Events;
 using TelvoFen.Shared.Constant;
 using System.Linq;
 using TelvoFen.Shared.Feed;

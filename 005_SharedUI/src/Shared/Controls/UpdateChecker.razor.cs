@@ -15,7 +15,6 @@ using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Services.Sync;
 using TelvoFen.Shared.Services.Sync.Model;
-using TelvoFen.Utils.Constant;
 using SharedUI.Shared.Controls.Dialog;
 
 namespace SharedUI.Shared.Controls;

@@ -3,17 +3,14 @@ using Microsoft.AspNetCore.Components.Forms;
 using TelvoFen.Components.Services;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Feed;
-using TelvoFen.Shared.Helpers;
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Models.BranchOffice;
-using TelvoFen.Shared.Security;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.ViewModels;
 using SharedUI.Extensions;
 using TelvoFen.Components.Models.Map;
 using SharedUI.Shared.Controls;
 using SharedUI.Shared.Controls.Dialog;
-using SharedUI.Shared.Layout;
 
 namespace SharedUI.Shared.Views;
 
