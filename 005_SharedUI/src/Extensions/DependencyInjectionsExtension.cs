@@ -47,6 +47,7 @@ namespace SharedUI.Extensions
                 HostEnvironment = new Uri(builder.HostEnvironment.BaseAddress)
             };
             services.AddScoped<IRuntimeApp>(_ => runtimeApp);
+            GeoLocation.ServiceUrl = builder.Configuration["GeoLocation"] ?? GeoLocation.ServiceUrl;
             services.AddApplicationDependecies(runtimeApp);
 
             services.AddScoped<TelvoFen.Shared.Services.ILocalStorageService, LocalStorageService>();

@@ -8,6 +8,11 @@ namespace SharedUI.Utils;
 
 public class GeoLocation
 {
+    /// <summary>
+    /// Address of the IP geolocation service up to its query, set from the "GeoLocation" setting.
+    /// </summary>
+    public static string ServiceUrl { get; set; } = "https://api.ipgeolocation.io/ipgeo?apiKey=YOUR_IPGEOLOCATION_API_KEY";
+
     public static async Task<string> GetOriginTransaction(string ip)
     {
         try
@@ -15,7 +20,7 @@ public class GeoLocation
             using var client = new HttpClient();
             client.Timeout = TimeSpan.FromSeconds(3);
             var response = await client.GetAsync(
-                "https://api.ipgeolocation.io/ipgeo?apiKey=YOUR_IPGEOLOCATION_API_KEY&ip=" + ip);
+                ServiceUrl + "&ip=" + ip);
             var result = await response.Content.ReadFromJsonAsync<GeoLocationModel>();
             return result == null ? string.Empty : $"{result.CountryName}-{result.CountryCapital}, {result.City}/{result.StateProv}";
         }
