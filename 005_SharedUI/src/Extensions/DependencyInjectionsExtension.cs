@@ -165,6 +165,7 @@ namespace SharedUI.Extensions
             
             services.AddScoped<Models.ContactModel>();
             services.AddTransient<ISubscriptionFormModel, Models.SubscriptionFormModel>();
+            services.AddTransient<Models.SubscriptionFormModel>();
 
             services.AddTransient<IJsInteropCheckout, JsInteropCheckout>();
             services.AddTransient<IMyServiceFactory, MyServiceFactory>();
