@@ -230,7 +230,7 @@ public partial class Startup : IStartup
             {
                 var key = keys.FirstOrDefault(c => c?.ToLower()?.Contains(item) ?? false);
                 if (!string.IsNullOrEmpty(key?.Trim()))
-                    _ = _localStorageService.RemoveItemAsync(key);
+                    _localStorageService.RemoveItemAsync(key);
             }
         }
         catch (Exception ex)

@@ -6,6 +6,7 @@ using SharedUI.Shared.Controls;
 using SharedUI.Utils;
 using TelvoFen.Components.Models.Controls;
 using TelvoFen.Components.Services;
+using TelvoFen.Components.Shared.Controls;
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.ViewModels;
 using TelvoFen.Shared.Feed;

@@ -26,6 +26,7 @@ using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.ViewModels;
 using SharedUI.Extensions;
+using TimerUtils = SharedUI.Extensions.TimerUtils;
 using SharedUI.Shared;
 using SharedUI.Shared.Builders;
 using SharedUI.Shared.Controls;
@@ -925,7 +926,7 @@ public class ProductDetail : ComponentBase, IDisposable
 
         // A missing or zero step setting falls back to 1; a setting of 0.5 gives a step and
         // minimum of 0.5.
-        Step = (_businessSettings?.CustomFields?.StepProductQuantity ?? 0) == 0 ? 1 : _businessSettings.CustomFields.StepProductQuantity;
+        Step = (_businessSettings?.CustomFields?.StepProductQuantity ?? 0) == 0 ? 1 : _businessSettings.CustomFields.StepProductQuantity ?? 1;
 
         await base.OnInitializedAsync();
     }

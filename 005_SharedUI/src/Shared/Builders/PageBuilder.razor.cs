@@ -298,7 +298,7 @@ namespace SharedUI.Shared.Builders
         {
             foreach (var menuName in MenuNameSubscriptions)
             {
-                _ = _menuFeed.GetMenuByName(menuName)
+                _menuFeed.GetMenuByName(menuName)
                     .RunAsync(menu =>
                     {
                         _messagingCenter.Send<object, List<MenuItems>>(this, menuName, menu?.Select(item => new MenuItems
@@ -333,7 +333,7 @@ namespace SharedUI.Shared.Builders
                     continue;
                 }
 
-                _ = TaskExecutor.RunAsync<List<ProductModel>>(
+                TaskExecutor.RunAsync<List<ProductModel>>(
                     () => item.CarouselType switch
                     {
                         "MostViewedProducts" => _productsFeed?.GetMostViewedProductsByUser(quantity, 1),
@@ -349,7 +349,7 @@ namespace SharedUI.Shared.Builders
 
         private void PreviewProducts(CarouselParameters item, int quantity)
         {
-            _ = TaskExecutor.RunAsync<List<ProductModel>>(
+            TaskExecutor.RunAsync<List<ProductModel>>(
                     async () => (await _productsFeed?.GetCarouselProductsAsync($"{"New"}:{quantity}", "WITHOUTCUSTOMFIELDS", "WITHOUTCOMBOS"))?.New,
                     result => OnCompletedCarousel(item, result));
         }
@@ -505,7 +505,7 @@ namespace SharedUI.Shared.Builders
             var productsParameters = GetCarouselParameters();
             if (!string.IsNullOrEmpty(productsParameters))
             {
-                _ = _productsFeed.GetCarouselProductsAsync(productsParameters, "WITHOUTCUSTOMFIELDS", "WITHOUTCOMBOS")
+                _productsFeed.GetCarouselProductsAsync(productsParameters, "WITHOUTCUSTOMFIELDS", "WITHOUTCOMBOS")
                     .RunAsync(carousel =>
                     {
                         var products = carousel?.Featured?.Select(p => p.ToProductComponentModel(_businessSettings.CurrencySymbol, _wishList.ToggleToWishList, ServerTime, _infoUser.IsAuthenticated, _businessSettings.BusinessTax)).ToList();
@@ -533,7 +533,7 @@ namespace SharedUI.Shared.Builders
             {
                 if (parameter.Property.Type == "TelvoFen.Components.PartialViews.Carousel.CarouselMostSellerProductComponent")
                 {
-                    _ = _productsFeed.GetMostSellerProducts(parameter.Property.GetValueAs<int>("ChildCount", 12), parameter.Property.GetValueAs<string>("CategoryCode", string.Empty))
+                    _productsFeed.GetMostSellerProducts(parameter.Property.GetValueAs<int>("ChildCount", 12), parameter.Property.GetValueAs<string>("CategoryCode", string.Empty))
                         .RunAsync(products =>
                         {
                             var productModels = products?.Select(p => p.ToProductComponentModel(_businessSettings.CurrencySymbol, _wishList.ToggleToWishList, ServerTime, _infoUser.IsAuthenticated, _businessSettings.BusinessTax)).ToList();
@@ -555,7 +555,7 @@ namespace SharedUI.Shared.Builders
                         12, 
                         parameter.Properties)
                         .Append(childCount);
-                    _ = _productsFeed.GetDiscountProductsAsync(
+                    _productsFeed.GetDiscountProductsAsync(
                         parameter.Properties.GetValueAs<int>("ChildCount", childCounts.DefaultIfEmpty().Max()), "DEFAULT", true)
                         .RunAsync(products =>
                         {
@@ -572,7 +572,7 @@ namespace SharedUI.Shared.Builders
 
             if (Messages.Contains("DealOfTheDay"))
             {
-                _ = _productsFeed.GetDiscountProductsAsync(1, "BESTDISCOUNT", false)
+                _productsFeed.GetDiscountProductsAsync(1, "BESTDISCOUNT", false)
                     .RunAsync(products =>
                     {
                         var productModels = products?.Select(p => p.ToProductComponentModel(_businessSettings.CurrencySymbol, _wishList.ToggleToWishList, ServerTime, _infoUser.IsAuthenticated, _businessSettings.BusinessTax)).ToList();
@@ -599,7 +599,7 @@ namespace SharedUI.Shared.Builders
                 return;
             }
 
-            _ = _productsFeed.GetSelecteProductsAsync(productsProductCodes)
+            _productsFeed.GetSelecteProductsAsync(productsProductCodes)
                 .RunAsync(products =>
                 {
                     foreach (var parameter in CarouselParameters)

@@ -147,7 +147,7 @@ namespace SharedUI.Shared.Controls
                 UrlDetail = "/Product/Detail/" + Product.ProductCode + "/" + (Product.ProductName?.FriendlyQueryString() ?? string.Empty),
                 UrlImage = "https://s3.amazonaws.com/" + Product.ResourceLink,
                 ServerTime = ServerDate,
-                Discount = !Product.WithDiscount || Product.Discount is null ? null : new DiscountModel
+                Discount = !Product.WithDiscount || Product.Discount is null ? null : new TelvoFen.Components.Models.Product.DiscountModel
                 {
                     PromotionEndsInLabel = LocalizationService.GetString("PromotionEndsInLabel"),
                     EndDate = Product.Discount.EndDate,

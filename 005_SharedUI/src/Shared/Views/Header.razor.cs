@@ -13,6 +13,7 @@ using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.ViewModels;
 using SharedUI.Extensions;
+using TimerUtils = SharedUI.Extensions.TimerUtils;
 using SharedUI.Shared.Builders;
 using SharedUI.Shared.Controls.Dialog;
 
@@ -157,7 +158,7 @@ public partial class Header : IDisposable
 
     protected void Catalog_OnPropertyChanged(object sender, ICatalogFeed catalog)
     {
-        _messagingCenter.Send(this, "MostViewedProducts", catalog.MostViewed?.Select(sm => (TelvoFen.Components.Models.Product.ProductModel)sm).ToList());
+        _messagingCenter.Send(this, "MostViewedProducts", catalog.MostViewed?.Select(sm => sm.ToProductComponentModel(_businessSettings.CurrencySymbol, _wishList.ToggleToWishList, ServerTime, User?.IsAuthenticated ?? false, _businessSettings.BusinessTax)).ToList());
     }
 
     void IDisposable.Dispose()

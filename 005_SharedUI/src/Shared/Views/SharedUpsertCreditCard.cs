@@ -6,6 +6,7 @@ namespace SharedUI.Shared.Views
     using System;
     using System.Threading.Tasks;
     using global::Microsoft.AspNetCore.Components;
+    using global::Microsoft.AspNetCore.Components.Forms;
 #nullable restore
 #line 1 "/src/SharedUI/Shared/Views/SharedUpsertCreditCard.razor"
 using SharedUI.Shared.Controls.Dialog;

@@ -16,7 +16,6 @@ using TelvoFen.Components.Services;
 using TelvoFen.Components.ViewModels;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Extensions;
-using TelvoFen.Shared.Helpers;
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Services;
 using SharedUI.Extensions;
