@@ -73,7 +73,7 @@ namespace SharedUI.Common
             return success;
         }
 
-        public async Task<(bool Result, string LogType)> ToggleToWishList(string productCode)
+        public async Task<(bool success, string result)> ToggleToWishList(string productCode)
         {
             (bool success, string result) = await _wishListFeed.ToggleToWishList(productCode);
 
