@@ -14,6 +14,8 @@ namespace TelvoFen.Shared.Services.Sync.Model
         ApiFirstAfterLocal = FirstLocalStorageAfterApi,
         BothSides = FirstLocalStorageAfterApi,
         BoomSides = FirstLocalStorageAfterApi,
+        LocalStorageAndService = FirstLocalStorageAfterApi,
+        LocalDatabaseAndNetworks = FirstLocalStorageAfterApi,
         Empty = FirstLocalStorageAfterApi,
         Auto = FirstLocalStorageAfterApi,
 
@@ -57,8 +59,6 @@ namespace TelvoFen.Shared.Services.Sync.Model
         // Local storage when it holds the value, else the API (and the answer saved).
         LocalBeforeApi = OnlyLocalStorageIfExist,
         LOCAL_THEN_NET = OnlyLocalStorageIfExist,
-        LocalStorageAndService = OnlyLocalStorageIfExist,
-        LocalDatabaseAndNetworks = OnlyLocalStorageIfExist,
         CLOUD_WITH_LOCAL = OnlyLocalStorageIfExist
     }
 }
