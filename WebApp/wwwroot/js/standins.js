@@ -270,4 +270,25 @@
             }
         }
     };
+    /* ---------- mcCheckout: stand-in for the card payment script (billing service); it never takes a payment ---------- */
+
+    var checkoutRef = null;
+    window.mcCheckout = {
+        initialize: function (dotnetRef) {
+            checkoutRef = dotnetRef;
+        },
+        // Every card payment is answered as not paid.
+        pay: function () {
+            if (checkoutRef) {
+                checkoutRef.invokeMethodAsync('onError', { successPayment: false, responseMessage: 'El pago con tarjeta no está disponible.' });
+            }
+        }
+    };
+
+    /* ---------- installPrompt: no service worker here, so the browser never offers an install ---------- */
+
+    window.installPrompt = {
+        register: function () { },
+        prompt: function () { }
+    };
 })();
