@@ -12,7 +12,11 @@ builder.Services.ConfigureHttpJsonOptions(options =>
     options.SerializerOptions.PropertyNamingPolicy = null;
     options.SerializerOptions.DictionaryKeyPolicy = null;
 });
-builder.Services.AddSignalR().AddJsonProtocol(options => options.PayloadSerializerOptions.PropertyNamingPolicy = null);
+builder.Services.AddSignalR().AddJsonProtocol(options =>
+{
+    options.PayloadSerializerOptions.PropertyNamingPolicy = null;
+    options.PayloadSerializerOptions.PropertyNameCaseInsensitive = true;
+});
 builder.Services.AddSingleton<Store>();
 
 var app = builder.Build();
