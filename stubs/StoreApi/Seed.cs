@@ -1,6 +1,7 @@
 // Stands in for the store backend's database contents: the shape of Data/seed.json, read once at start.
 using System.Text.Json;
 using TelvoFen.Shared.DTO.Business;
+using TelvoFen.Shared.DTO.S3;
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Models.BankAccount;
 using TelvoFen.Shared.Models.Business;
@@ -32,7 +33,7 @@ public sealed class Seed
     public TransferTypeSettings TransferSettings { get; set; }
     public Dictionary<string, string> TermsAndConditions { get; set; } = [];
     public List<CustomModalModel> CustomModals { get; set; } = [];
-    public List<SeedRegulation> Regulations { get; set; } = [];
+    public List<RegulationDTO> Regulations { get; set; } = [];
     public List<SeedBlogCategory> Blog { get; set; } = [];
     public SeedPoints Points { get; set; } = new();
     public SeedReferralProgram ReferralProgram { get; set; }
@@ -114,8 +115,6 @@ public sealed class SeedCoupon
 public sealed record SeedGiftCode(string Code, decimal Amount);
 
 public sealed record SeedPlace(string PlaceId, string Description, decimal Lat, decimal Lng);
-
-public sealed record SeedRegulation(string Name, string Url);
 
 public sealed record SeedPost(string Id, string Title, string Html);
 

@@ -583,7 +583,7 @@ public static class CartEndpoints
                 saved.CreditCardType = masked != null ? saved.CreditCardType : CardType(digits);
                 saved.ExpirationDate = new DateTime(year, month, 1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 saved.SaveCreditCard = true;
-                saved.CreditCard = new CreditCardData
+                saved.CreditCard = new TelvoFen.Shared.Models.CreditCardData
                 {
                     // Only the masked number is kept; the security code is never stored.
                     CCNumber = masked ?? new string('*', Math.Max(0, digits.Length - 4)) + digits[^4..],

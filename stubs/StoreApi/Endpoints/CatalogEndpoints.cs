@@ -29,7 +29,7 @@ public static class CatalogEndpoints
             lock (s.Gate)
             {
                 var userId = ctx.UserId(s);
-                string branchOffice = null;
+                var branchOffice = Api.Clean(filter?.BranchOfficeId);
                 var items = s.Products.OrderBy(p => p.SortOrder).ToList();
                 var catalog = new CatalogModel
                 {
@@ -479,7 +479,7 @@ public static class CatalogEndpoints
         return score;
     }
 
-    private static string Fold(string text)
+    internal static string Fold(string text)
     {
         var normalized = (text ?? string.Empty).ToLowerInvariant().Normalize(NormalizationForm.FormD);
         return new string(normalized.Where(c => CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark).ToArray());

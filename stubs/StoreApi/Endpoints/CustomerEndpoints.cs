@@ -4,9 +4,11 @@ using System.Globalization;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.DTO.BranchOffices;
 using TelvoFen.Shared.DTO.DeliveryArea;
+using TelvoFen.Shared.DTO.User;
 using TelvoFen.Shared.DTO.Wallet;
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Models.BranchOffice;
+using TelvoFen.Shared.Models.Google;
 
 namespace StoreApi.Endpoints;
 
@@ -330,8 +332,8 @@ public static class CustomerEndpoints
             Results.Json(new { MailListId = "newsletter", BusinessId = s.Business(Api.Clean(biz)).BusinessId, Name = "Boletín de ofertas", Active = true }));
         app.MapAny("api/MailList/Subscribe", async (HttpContext ctx, Store s) =>
         {
-            var subscription = await ctx.Body<Dictionary<string, object>>() ?? [];
-            var email = subscription.FirstOrDefault(p => p.Key.Equals("Email", StringComparison.OrdinalIgnoreCase)).Value?.ToString();
+            var subscription = await ctx.Body<MailListDTO>();
+            var email = subscription?.Email?.Trim();
             if (string.IsNullOrWhiteSpace(email) || !email.Contains('@'))
             {
                 return Results.Json(Api.Failed("A valid e-mail is required."));
@@ -344,7 +346,7 @@ public static class CustomerEndpoints
                     return Results.Json(Api.Failed("ALREADYSUBSCRIBED"));
                 }
 
-                s.Messages.Add(new Subscriber(email, subscription.FirstOrDefault(p => p.Key.Contains("Name", StringComparison.OrdinalIgnoreCase)).Value?.ToString(), DateTime.Now));
+                s.Messages.Add(new Subscriber(email, subscription.UserName, DateTime.Now));
                 AccountEndpoints.Mail(s, email, "Suscripción confirmada", "Recibirás nuestras ofertas en este correo.");
                 return Results.Json(Api.Done());
             }
@@ -354,17 +356,23 @@ public static class CustomerEndpoints
         app.MapAny("api/GoogleMap/place/autocomplete/{input}", (Store s, string input) =>
         {
             var text = Api.Clean(input)?.Trim() ?? string.Empty;
-            var predictions = s.Seed.Places.Where(p => text.Length > 0 && text.Split(' ', StringSplitOptions.RemoveEmptyEntries)
-                    .All(word => p.Description.Contains(word, StringComparison.OrdinalIgnoreCase)))
-                .Select(p => new { Description = p.Description, PlaceId = p.PlaceId }).ToList();
-            return Results.Json(new { Predictions = predictions, Status = predictions.Count > 0 ? "OK" : "ZERO_RESULTS" });
+            return Results.Json(new GoogleAutoCompleteModel
+            {
+                Predictions = s.Seed.Places.Where(p => text.Length > 0 && CatalogEndpoints.Fold(text).Split(' ', StringSplitOptions.RemoveEmptyEntries)
+                        .All(word => CatalogEndpoints.Fold(p.Description).Contains(word)))
+                    .Select(p => new Prediction { Description = p.Description, PlaceId = p.PlaceId }).ToList(),
+            });
         });
         app.MapAny("api/GoogleMap/place/details/{placeId}", (Store s, string placeId) =>
         {
             var place = s.Seed.Places.FirstOrDefault(p => p.PlaceId == Api.Clean(placeId));
-            return Results.Json(place == null
-                ? new { Result = (object)null, Status = "NOT_FOUND" }
-                : new { Result = (object)new { FormattedAddress = place.Description, PlaceId = place.PlaceId, Geometry = new { Location = new { Lat = place.Lat, Lng = place.Lng } } }, Status = "OK" });
+            return Results.Json(place == null ? new GooglePlaceDetailModel() : new GooglePlaceDetailModel
+            {
+                Result = new GooglePlaceDetailModel.PlaceResult
+                {
+                    Geometry = new GooglePlaceDetailModel.PlaceGeometry { Location = new GooglePlaceDetailModel.PlaceLocation { Lat = (double)place.Lat, Lng = (double)place.Lng } },
+                },
+            });
         });
         app.MapAny("api/GoogleReCaptcha/ReCaptchaPublicKey", (Store s) => Results.Text(s.ReCaptchaPublicKey));
         app.MapAny("api/GoogleReCaptcha/Validate", async (HttpContext ctx) =>

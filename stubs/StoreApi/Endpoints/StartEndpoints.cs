@@ -193,7 +193,18 @@ public static class StartEndpoints
             // Stands in for the outside IP-geolocation service: every address of this machine is placed at the business address.
             var business = s.Seed.Businesses[0];
             var city = business.Address?.Split(',').LastOrDefault()?.Trim() ?? string.Empty;
-            return Results.Json(new { Ip = ip, CountryName = "Colombia", CountryCode2 = business.CountryCode, CountryCapital = "Bogotá", StateProv = "Bogotá D.C.", City = city });
+            var answer = new Dictionary<string, string>
+            {
+                ["ip"] = ip, ["country_name"] = "Colombia", ["country_code2"] = business.CountryCode, ["country_capital"] = "Bogotá", ["state_prov"] = "Bogotá D.C.", ["city"] = city,
+            };
+
+            // The service answers in snake_case; the same values go out under the C# names too, for a reader without name attributes.
+            foreach (var (key, value) in answer.ToList())
+            {
+                answer[string.Concat(key.Split('_').Select(part => char.ToUpperInvariant(part[0]) + part[1..]))] = value;
+            }
+
+            return Results.Json(answer);
         });
     }
 
