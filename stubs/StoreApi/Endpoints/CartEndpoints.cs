@@ -804,7 +804,7 @@ public static class CartEndpoints
                 PaymentStatus = head.PaymentStatus, OrderIdSequence = head.OrderIdSequence, TransactionID = head.TransactionID, ErrorCode = head.ErrorCode,
                 ErrorDescription = head.ErrorDescription, DiscountRate = head.DiscountRate, WalletAmountRedeem = head.WalletAmountRedeem,
                 PointsAmountRedeem = head.PointsAmountRedeem, TotalPages = totalPages, StatusOrder = head.CustomOrderStatu?.Name, Driver = head.Driver,
-                BranchOffice = office,
+                BranchOffice = office?.ToModel(),
                 CustomOrderStatu = head.CustomOrderStatu == null ? null : new OrdersStatusModel
                 {
                     Code = head.CustomOrderStatu.Code, Name = head.CustomOrderStatu.Name, Description = head.CustomOrderStatu.Description,

@@ -261,7 +261,7 @@ public static class CustomerEndpoints
         });
         app.MapAny("api/BranchOffice/User/{biz}/{uid}", (HttpContext ctx, Store s, string uid) =>
         {
-            lock (s.Gate) return Results.Json<BranchOfficeModel>(s.BranchOffice(ctx.Account(s, uid)?.BranchOfficeId));
+            lock (s.Gate) return Results.Json(s.BranchOffice(ctx.Account(s, uid)?.BranchOfficeId)?.ToModel());
         });
         app.MapAny("api/BranchOffice/Default/{biz}/{serviceType}", (Store s, string biz, string serviceType) =>
         {
@@ -269,7 +269,7 @@ public static class CustomerEndpoints
             var office = Api.Clean(serviceType) == "OrderPicking"
                 ? offices.FirstOrDefault(o => o.DefaultPickup == true && o.PickUp == true) ?? offices.FirstOrDefault(o => o.PickUp == true)
                 : offices.FirstOrDefault(o => o.DefaultDelivery == true && o.Delivery == true) ?? offices.FirstOrDefault(o => o.Delivery == true);
-            return Results.Json<BranchOfficeModel>(office);
+            return Results.Json(office?.ToModel());
         });
         app.MapAny("api/BranchOffice/OpeningHours/{bo}/{serviceType}", (Store s, string bo) =>
         {
@@ -309,7 +309,7 @@ public static class CustomerEndpoints
             var office = s.BranchOffices(Api.Clean(biz)).Where(o => o.Delivery == true)
                 .Select(o => (Office: o, Km: Distance(latitude, longitude, o.GetLatitude(), o.GetLongitude())))
                 .Where(x => x.Km <= x.Office.RadiusKm).OrderBy(x => x.Km).Select(x => x.Office).FirstOrDefault();
-            return Results.Json(new HttpAreaResultDTO { Success = office != null, BranchOffice = office });
+            return Results.Json(new HttpAreaResultDTO { Success = office != null, BranchOffice = office?.ToModel() });
         });
 
         // ----- Contact form and mail list -----
