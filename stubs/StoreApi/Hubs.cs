@@ -1,5 +1,4 @@
-// Stands in for the store's messaging center: the connectivity hub (/connection), the order-tracking hub
-// (/trackingConnection), and stand-in-only routes that move an order along (status, courier location) so live parts show.
+// Stands in for the store's messaging center: hubs /connection and /trackingConnection, plus POST /stub/orders/{id}/status|location.
 using System.Text.Json;
 using Microsoft.AspNetCore.SignalR;
 using StoreApi.Endpoints;

@@ -40,7 +40,7 @@ public sealed class Seed
     public List<SeedUser> Users { get; set; } = [];
 
     public static Seed Load(string path) =>
-        JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), new JsonSerializerOptions(JsonSerializerDefaults.Web) { PropertyNamingPolicy = null })
+        JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), new JsonSerializerOptions(JsonSerializerDefaults.Web) { PropertyNamingPolicy = null, ReadCommentHandling = JsonCommentHandling.Skip })
         ?? throw new InvalidOperationException("Empty seed file " + path);
 }
 

@@ -1,6 +1,4 @@
-// Stands in for the store backend's account routes: sign-up, sign-in (session cookie, bearer tokens, access token),
-// password changes and recovery, e-mail confirmation, lockout, deletion, user fields and preferences, and referrals.
-// Mail the backend would send is kept in an outbox (GET /stub/outbox) and written to the console.
+// Stands in for the store backend's account and referral routes (sign-up/in, passwords, e-mail confirmation, lockout); its mail goes to GET /stub/outbox.
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.DTO.Account;
 using TelvoFen.Shared.DTO.User;

@@ -1,5 +1,4 @@
-// Stands in for the store backend's cart, checkout, order, credit-card and branch-office cart/order routes, and for the
-// card payment gateway (billing): POST /stub/billing/pay checks the payment token and always answers unpaid (declined).
+// Stands in for the store backend's cart, checkout, order and card routes, and for the card gateway (POST /stub/billing/pay, always declined).
 using System.Globalization;
 using System.Text.Json;
 using TelvoFen.Shared.DTO;

@@ -1,5 +1,4 @@
-// Stands in for the store backend's catalog routes: categories, products, carousels, search, reviews and browsing history,
-// for the business as a whole and per branch office.
+// Stands in for the store backend's catalog routes: categories, products, carousels, search, reviews and browsing history.
 using System.Globalization;
 using System.IO.Compression;
 using System.Text;

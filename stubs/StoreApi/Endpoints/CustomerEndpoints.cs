@@ -1,5 +1,4 @@
-// Stands in for the store backend's customer routes (address book, wish list, points, wallet, inbox, routes, branch offices,
-// delivery areas, contact form, mail list) and for the outside Google Places and reCAPTCHA services, answered from the seed.
+// Stands in for the store backend's customer routes and for the outside Google Places and reCAPTCHA services.
 using System.Globalization;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.DTO.BranchOffices;

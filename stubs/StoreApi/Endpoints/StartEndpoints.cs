@@ -1,5 +1,4 @@
-// Stands in for the store backend's start-up routes: tokens, business settings, CMS pages and menus, styles, sessions,
-// plus local equivalents of the outside page-templates file and IP-geolocation service.
+// Stands in for the store backend's start-up routes and for the outside page-templates file and IP-geolocation service.
 using System.Globalization;
 using TelvoFen.Shared.Comparers;
 using TelvoFen.Shared.DTO;
