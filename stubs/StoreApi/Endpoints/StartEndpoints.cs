@@ -124,6 +124,8 @@ public static class StartEndpoints
         app.MapAny("api/PWAPages/{biz}/{lang}", (Store s, string biz) => Results.Json(Templates(s, Api.Clean(biz))));
         app.MapGet("{biz}/Pwa/Content/{platform}/components.json", (Store s, string biz, string platform) =>
             Results.Json(Templates(s, biz).Where(t => t.TemplatePlatforms?.Contains(platform, StringComparer.OrdinalIgnoreCase) ?? true)));
+        app.MapGet("Pwa/Content/{platform}/components.json", (Store s, string platform) =>
+            Results.Json(Templates(s, null).Where(t => t.TemplatePlatforms?.Contains(platform, StringComparer.OrdinalIgnoreCase) ?? true)));
         app.MapAny("api/Styles/ThemeColor/{templateId}", (Store s, HttpContext ctx) =>
             Results.Json(new HttpStringResult { Value = s.Business(ctx.BusinessId()).ThemeColor }));
         app.MapAny("api/Styles/Theme/Color/{colorName}/{templateId}", (Store s, HttpContext ctx, string colorName) =>
