@@ -444,7 +444,7 @@ public static class AccountEndpoints
     {
         ctx.StartSession(s, account);
         var cart = Api.Clean(localOrderId) is string orderId && s.Orders.TryGetValue(orderId, out var order) && order.IsCart ? order : null;
-        if (cart != null && cart.Head.UserId != account.Id)
+        if (cart != null && cart.Head.UserId == "Anonimo")
         {
             cart.Head.UserId = account.Id;
             cart.Head.UserEmail = account.Email;

@@ -272,7 +272,8 @@ public static class CartEndpoints
                     .OrderByDescending(o => o.Head.LastModified).FirstOrDefault();
                 if (id != null && s.Orders.TryGetValue(id, out var known))
                 {
-                    if (known.IsCart && (account == null || known.Head.UserId == account.Id || known.Head.UserId == "Anonimo"))
+                    // A cart stays with its owner: an anonymous cart may be taken over at sign-in, a customer's cart is not handed to others.
+                    if (known.IsCart && (known.Head.UserId == "Anonimo" || known.Head.UserId == account?.Id))
                     {
                         s.Cart(id, account?.Id, Api.Clean(biz));
                         return Results.Json(new ValidateOrderModel { OrderId = id });
