@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Services;
@@ -18,7 +17,6 @@ using TelvoFen.Components.Services;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.DTO.Cart;
 using TelvoFen.Shared.Models.Checkout;
-using Tasks = System.Threading.Tasks;
 
 namespace TelvoFen.Utils.Data.Feed
 {
@@ -259,7 +257,7 @@ namespace TelvoFen.Utils.Data.Feed
         /// <returns>A boolean indicating whether the update was successful or not.</returns>
         private async Task<bool> UpdateBranchOfficeDetail(OrdersDetailModel detail)
         {
-            var response = await _dataSync.Get<InsertedResultDTO>(new DataModel<InsertedResultDTO>()
+            var response = await _dataSync.Get<bool>(new DataModel<bool>()
             {
                 Uri = "api/BranchOfficeCart/UpsertCartItem",
                 PostContentParameters = new UpsertCartItemDTO
@@ -282,7 +280,7 @@ namespace TelvoFen.Utils.Data.Feed
                 SourceType = Shared.Services.Sync.Model.SourceType.WEBAPI_CORE
             });
 
-            return response?.Result?.Inserted ?? false;
+            return response?.Result ?? false;
         }
 
         public async Task<bool> ApplyCoupoCode(string couponCode)

@@ -1,5 +1,3 @@
-using Microsoft.AspNetCore.Components;
-using TelvoFen.Shared;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Extensions;
@@ -175,7 +173,7 @@ namespace TelvoFen.Utils.Data.LocalStorage
                 }
             }
 
-            _ = LocalStorageService.SetItem("OrderDetail", orderDetails, true);
+            LocalStorageService.SetItem("OrderDetail", orderDetails, true);
             return orderDetails;
         }
 
@@ -257,13 +255,13 @@ namespace TelvoFen.Utils.Data.LocalStorage
                                                 .DefaultIfEmpty()
                                                 .Sum();
 
-            _ = LocalStorageService.SetItem("Order", orderHeader, true).RunAsync();
+            LocalStorageService.SetItem("Order", orderHeader, true).RunAsync();
         }
 
         private void UpdateItemQuantity(OrderModel orderHeader)
         {
 
-            _ = LocalStorageService.SetItem("NavCartCount", new MiniCartDTO
+            LocalStorageService.SetItem("NavCartCount", new MiniCartDTO
             {
                 Count = orderHeader?.ItemCount ?? 0
             }).RunAsync();
