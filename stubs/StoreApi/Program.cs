@@ -5,6 +5,9 @@ using StoreApi.Endpoints;
 
 var builder = WebApplication.CreateBuilder(args);
 
+// Serve the client's files (WebApp's wwwroot and _framework) from the build output in every environment, not only in Development.
+builder.WebHost.UseStaticWebAssets();
+
 builder.Services.ConfigureHttpJsonOptions(options =>
 {
     // The client reads responses case-insensitively, but a few readers (tracking, regulations, CMS property values) are
