@@ -6,6 +6,8 @@ namespace Android.App;
 public sealed class ActivityAttribute : Attribute
 {
     public string? Label { get; set; }
+
+    public bool MainLauncher { get; set; }
 }
 
 [AttributeUsage(AttributeTargets.Class)]

@@ -1,0 +1,37 @@
+using AppStore_40.Persistence.Sqlite;
+using AppStore_40.Platforms.Android.Services;
+using Microsoft.Extensions.DependencyInjection;
+using Plugin.Firebase.CloudMessaging;
+using SharedUI.Extensions;
+using TelvoFen.Shared.Services;
+using TelvoFen.Shared.Services.App;
+
+namespace AppStore_40
+{
+    /// <summary>
+    /// The app's composition: the shared app services of 005, with the Android app's own SQLite storage,
+    /// platform events and push messaging in place of the web ones.
+    /// </summary>
+    public static class MauiProgram
+    {
+        public static IServiceProvider CreateMauiApp()
+        {
+            var settings = new AppSettings
+            {
+                BusinessId = Environment.GetEnvironmentVariable("STORE_BUSINESS_ID") ?? string.Empty,
+                HostEnvironment = Environment.GetEnvironmentVariable("STORE_HOST_ENVIRONMENT") ?? "http://127.0.0.1:5080/"
+            };
+
+            var services = new ServiceCollection();
+            services.AddMauiBlazorWebView();
+            services.AddAppDependecies(settings);
+
+            services.AddSingleton(new SqliteConnectionService(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "StoreDB.db")));
+            services.AddScoped<ILocalStorageService, Services.LocalStorageService>();
+            services.AddScoped<ISpecificEventPlatform, AndroidEventPlatform>();
+            services.AddSingleton(CrossFirebaseCloudMessaging.Current);
+
+            return services.BuildServiceProvider();
+        }
+    }
+}
