@@ -1,12 +1,10 @@
 using AppStore_40.Persistence.Model;
 using AppStore_40.Persistence.Sqlite;
 using Microsoft.JSInterop;
-using TelvoFen.Shared.Constant;
 using TelvoFen.Shared.Contanst;
 using TelvoFen.Shared.Encrypt;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Services;
-using System.Security.Claims;
 using System.Text.Json;
 
 namespace AppStore_40.Services

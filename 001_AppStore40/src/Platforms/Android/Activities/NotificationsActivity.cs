@@ -3,7 +3,6 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using TelvoFen.Shared.Services;
-using System.Text;
 using TelvoFen.Shared.Constant;
 
 namespace AppStore_40.Platforms.Android.Activities
