@@ -3,6 +3,8 @@ using AppStore_40.Platforms.Android.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Plugin.Firebase.CloudMessaging;
 using SharedUI.Extensions;
+using SharedUI.Services;
+using TelvoFen.Components.Services;
 using TelvoFen.Shared.Services;
 using TelvoFen.Shared.Services.App;
 
@@ -30,6 +32,8 @@ namespace AppStore_40
             services.AddScoped<ILocalStorageService, Services.LocalStorageService>();
             services.AddScoped<ISpecificEventPlatform, AndroidEventPlatform>();
             services.AddSingleton(CrossFirebaseCloudMessaging.Current);
+            // AddAppDependecies registers none; the components' links (LinkComponent) need one.
+            services.AddScoped<IPlatformFunctions, WebPlatformFunctions>();
 
             return services.BuildServiceProvider();
         }
