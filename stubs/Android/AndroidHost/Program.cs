@@ -3,7 +3,8 @@
 // Prints what the app does at each step.
 //   dotnet run --project stubs/Android/AndroidHost
 // The app's start-up asks the store's API (STORE_HOST_ENVIRONMENT, by default http://127.0.0.1:5080/,
-// started with `dotnet run --project stubs/StoreApi`); without it the start-up says so and the rest still runs.
+// started with `dotnet run --project stubs/StoreApi`; STORE_BUSINESS_ID names the business); if the
+// start-up does not finish, the host says why and the rest still runs.
 using Android.App;
 using Android.Content;
 using AppStore_40;
@@ -50,12 +51,12 @@ Console.WriteLine("== Push token: the app's start-up is ready, the token goes to
 var startup = services.GetRequiredService<IStartup>();
 try
 {
-    // The web view's page calls back loadedCompleted once it has loaded.
-    await startup.LoadedCompleted();
+    // What the app's root component does once the web view has loaded it.
+    await startup.LoadInitializeData(services.GetRequiredService<IRuntimeApp>().BusinessId);
 }
 catch (Exception ex)
 {
-    Console.WriteLine($"start-up could not reach the store's API: {ex.GetType().Name}: {ex.Message}");
+    Console.WriteLine($"start-up did not finish: {ex.GetType().Name} in {ex.TargetSite?.DeclaringType?.Name}.{ex.TargetSite?.Name}: {ex.Message}");
 }
 var token = await CrossFirebaseCloudMessaging.Current.GetTokenAsync();
 Console.WriteLine($"Firebase token: {token}");
