@@ -1,5 +1,6 @@
 using AppStore_40.Persistence.Sqlite;
 using AppStore_40.Platforms.Android.Services;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Plugin.Firebase.CloudMessaging;
 using SharedUI.Extensions;
@@ -18,13 +19,19 @@ namespace AppStore_40
     {
         public static IServiceProvider CreateMauiApp()
         {
+            // The settings shipped in the app (appsettings.json); STORE_-prefixed environment variables override them.
+            IConfiguration configuration = new ConfigurationBuilder()
+                .AddJsonStream(typeof(MauiProgram).Assembly.GetManifestResourceStream("AppStore_40.appsettings.json"))
+                .AddEnvironmentVariables("STORE_")
+                .Build();
             var settings = new AppSettings
             {
-                BusinessId = Environment.GetEnvironmentVariable("STORE_BUSINESS_ID") ?? string.Empty,
-                HostEnvironment = Environment.GetEnvironmentVariable("STORE_HOST_ENVIRONMENT") ?? "http://127.0.0.1:5080/"
+                BusinessId = configuration["BusinessId"],
+                HostEnvironment = configuration["HostEnvironment"]
             };
 
             var services = new ServiceCollection();
+            services.AddSingleton(configuration);
             services.AddMauiBlazorWebView();
             services.AddAppDependecies(settings);
 

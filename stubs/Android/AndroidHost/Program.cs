@@ -2,9 +2,9 @@
 // push token and delivering push messages, the user tapping a notification and sharing a link.
 // Prints what the app does at each step.
 //   dotnet run --project stubs/Android/AndroidHost
-// The app's start-up asks the store's API (STORE_HOST_ENVIRONMENT, by default http://127.0.0.1:5080/,
-// started with `dotnet run --project stubs/StoreApi`; STORE_BUSINESS_ID names the business); if the
-// start-up does not finish, the host says why and the rest still runs.
+// The app's start-up asks the store's API (its setting HostEnvironment, http://127.0.0.1:5080/ unless
+// STORE_HostEnvironment says otherwise, started with `dotnet run --project stubs/StoreApi`; STORE_BusinessId
+// names the business); if the start-up does not finish, the host says why and the rest still runs.
 using Android.App;
 using Android.Content;
 using AppStore_40;
