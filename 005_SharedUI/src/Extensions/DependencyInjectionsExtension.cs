@@ -47,10 +47,12 @@ namespace SharedUI.Extensions
                 HostEnvironment = new Uri(builder.HostEnvironment.BaseAddress)
             };
             services.AddScoped<IRuntimeApp>(_ => runtimeApp);
+            GeoLocation.ServiceUrl = builder.Configuration["GeoLocation"] ?? GeoLocation.ServiceUrl;
             services.AddApplicationDependecies(runtimeApp);
 
             services.AddScoped<TelvoFen.Shared.Services.ILocalStorageService, LocalStorageService>();
             services.AddScoped<IPlatformFunctions, WebPlatformFunctions>();
+            services.AddScoped<ISpecificEventPlatform, WebEventPlatform>();
 
             return services;
         }
@@ -163,6 +165,7 @@ namespace SharedUI.Extensions
             
             services.AddScoped<Models.ContactModel>();
             services.AddTransient<ISubscriptionFormModel, Models.SubscriptionFormModel>();
+            services.AddTransient<Models.SubscriptionFormModel>();
 
             services.AddTransient<IJsInteropCheckout, JsInteropCheckout>();
             services.AddTransient<IMyServiceFactory, MyServiceFactory>();

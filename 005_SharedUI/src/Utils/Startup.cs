@@ -16,8 +16,6 @@ using TelvoFen.Shared.Utils;
 using TelvoFen.Shared.ViewModels;
 using TelvoFen.Utils.Device.SignalR;
 using SharedUI.Analytics.Services;
-using Device = TelvoFen.Utils.Device.Device;
-using WishList = TelvoFen.Shared.Models.WishList;
 using System.Net.Http;
 
 namespace SharedUI.Utils;
@@ -232,7 +230,7 @@ public partial class Startup : IStartup
             {
                 var key = keys.FirstOrDefault(c => c?.ToLower()?.Contains(item) ?? false);
                 if (!string.IsNullOrEmpty(key?.Trim()))
-                    _ = _localStorageService.RemoveItemAsync(key);
+                    _localStorageService.RemoveItemAsync(key);
             }
         }
         catch (Exception ex)
