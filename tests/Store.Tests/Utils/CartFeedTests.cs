@@ -59,6 +59,7 @@ public class CartFeedTests : IDisposable
 
         _cart.AddToCart("EGG12", 2, "PRODUCT", "no cracks");
         await Eventually.True(() => inserted.Contains(true));
+        Assert.Contains(true, inserted);
         _cart.GetItemCount(); // what 005 Cart does once the insert succeeded
 
         await Eventually.True(() => _counts.Contains(2) && _headers.Any(h => h?.SubTotal == 6));
@@ -100,8 +101,12 @@ public class CartFeedTests : IDisposable
 
     [Theory]
     [InlineData("update", "POST api/Cart/UpdateCartItem", true)]
+    [InlineData("update", "POST api/Cart/UpdateCartItem", false)]
+    [InlineData("delete", "POST api/Cart/DeleteItem", true)]
     [InlineData("delete", "POST api/Cart/DeleteItem", false)]
     [InlineData("coupon", "POST api/Cart/InsertCoupon/order1/EGGS10/biz1", true)]
+    [InlineData("coupon", "POST api/Cart/InsertCoupon/order1/EGGS10/biz1", false)]
+    [InlineData("no coupon", "POST api/Cart/DeleteCoupon/order1", true)]
     [InlineData("no coupon", "POST api/Cart/DeleteCoupon/order1", false)]
     public async Task Line_and_coupon_changes_go_to_their_route_and_answer_what_the_server_says(string change, string route, bool success)
     {

@@ -41,6 +41,7 @@ public class SyncTests : IDisposable
         _store.Storage.Items["MenuMain"] = new HttpResult { Data = "local" };
 
         var result = await _sync.Get(Model(SourceType.ApiRequest, request));
+        await Task.Delay(300);
 
         Assert.Equal((DataSourceTypes.Api, answer), (result.DataSourceType, result.Result.Data));
         Assert.Equal(verb, Assert.Single(_store.Server.Requests).Method);
