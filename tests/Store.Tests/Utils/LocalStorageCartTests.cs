@@ -51,6 +51,17 @@ public class LocalStorageCartTests : IDisposable
         Assert.Empty(_store.Server.Requests);
     }
 
+    [Fact(Skip = "Fault: CartFeed.UpdateQuantity queues with upsert = true, so a second change adds to the first (2, 3, 4 gives 7)")]
+    public async Task Offline_a_second_quantity_change_to_the_same_line_sets_it_as_the_first_did()
+    {
+        await QueueOfflineChange();
+
+        await _cart.UpdateQuantity(Line("EGG12", 4));
+
+        Assert.Equal(4m, Assert.Single(Pending()).ItemCart.Quantity);
+        Assert.Equal(4, LocalOrder().ItemCount);
+    }
+
     [Fact]
     public async Task Offline_a_removed_line_is_queued_as_a_delete_and_leaves_the_local_cart()
     {

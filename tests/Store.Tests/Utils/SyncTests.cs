@@ -122,6 +122,20 @@ public class SyncTests : IDisposable
         Assert.Equal((DataSourceTypes.Api, "server"), (result.DataSourceType, result.Result.Data));
     }
 
+    [Fact]
+    public async Task A_background_refresh_that_the_save_condition_refuses_leaves_the_stored_value()
+    {
+        _store.Storage.Items["MenuMain"] = new HttpResult { Data = "local" };
+        var model = Model(SourceType.FirstLocalStorageAfterApi);
+        model.SaveConditionalPredicate = fresh => fresh != null;
+        await _store.SetOnline(false); // the refresh yields nothing
+
+        await _sync.Get(model);
+        await Task.Delay(300);
+
+        Assert.Equal("local", Stored());
+    }
+
     [Theory]
     [InlineData(SourceType.ApiRequest)]
     [InlineData(SourceType.ApiRequestAndSaveLocal)]
