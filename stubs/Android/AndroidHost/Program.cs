@@ -51,8 +51,7 @@ Console.WriteLine("== Push token: the app's start-up is ready, the token goes to
 var startup = services.GetRequiredService<IStartup>();
 try
 {
-    // What the app's root component does once the web view has loaded it.
-    await startup.LoadInitializeData(services.GetRequiredService<IRuntimeApp>().BusinessId);
+    await main.StartAsync();
 }
 catch (Exception ex)
 {

@@ -2,6 +2,7 @@ using Android.App;
 using Android.OS;
 using Microsoft.Extensions.DependencyInjection;
 using TelvoFen.Shared.Services;
+using TelvoFen.Shared.ViewModels;
 
 namespace AppStore_40
 {
@@ -23,6 +24,19 @@ namespace AppStore_40
             Services.GetRequiredService<ISpecificEventPlatform>().RegisterApp();
             // Sets INotifications.Instance and AppConfigurations.InitializedApp, and routes the notification that started the app.
             Services.GetRequiredService<INotifications>().Register();
+        }
+
+        /// <summary>
+        /// What the app's root component does once the web view has loaded it: the shared business feed
+        /// reads the business from the API only in the browser, so the app hands it in, then starts.
+        /// </summary>
+        public async Task StartAsync()
+        {
+            var businessId = Services.GetRequiredService<IRuntimeApp>().BusinessId;
+            var startup = Services.GetRequiredService<IStartup>();
+            startup.SetPersistanceBusiness(await Services.GetRequiredService<IServiceRequest>()
+                .PostAsJsonAsync<BusinessSettings>($"api/Business/GetBusinessByURL/{businessId}", null));
+            await startup.LoadInitializeData(businessId);
         }
     }
 }
