@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
 using TelvoFen.Components.Enum;
 using TelvoFen.Shared.DTO;
@@ -117,6 +118,7 @@ public partial class Startup : IStartup
             RemoveLoading();
 
         await _businessFeed.GetBusiness(BusinessId);
+        await _serviceProvider.GetRequiredService<TelvoFen.Components.Services.ILocalizationService>().LoadResourcesAsync();
 
         await _infoUser.GetClaimsPrincipal();
 
