@@ -92,7 +92,7 @@ public static class AccountEndpoints
                 s.AddPoints(account, s.Seed.Points.SignUpPoints, "SIGNUP", "Bienvenida");
                 s.Notify(account.Id, businessId, "¡Bienvenido a " + s.Business(businessId).BusinessName + "!", "Tu cuenta está lista", "Usa el cupón BIENVENIDO10 en tu primera compra.");
                 SendConfirmation(ctx, s, account);
-                return SignIn(ctx, s, account, create.LocalOrderId);
+                return SignIn(ctx, s, account, create.LocalOrderId, existed: false);
             }
         });
         app.MapAny("api/Account/getcurrentuser", (HttpContext ctx, Store s) =>
@@ -109,6 +109,12 @@ public static class AccountEndpoints
             {
                 var userId = ctx.UserId(s);
                 ctx.EndSession(s);
+                if (s.FindAccount(userId) is Account account)
+                {
+                    // The access token the browser keeps for signing in again is revoked with the session.
+                    account.AccessToken = Store.NewCode(48);
+                }
+
                 foreach (var token in s.Tokens.Where(t => t.Value.UserId == userId).Select(t => t.Key).ToList())
                 {
                     s.Tokens.Remove(token);
@@ -440,7 +446,7 @@ public static class AccountEndpoints
         });
     }
 
-    private static IResult SignIn(HttpContext ctx, Store s, Account account, string localOrderId)
+    private static IResult SignIn(HttpContext ctx, Store s, Account account, string localOrderId, bool existed = true)
     {
         ctx.StartSession(s, account);
         var cart = Api.Clean(localOrderId) is string orderId && s.Orders.TryGetValue(orderId, out var order) && order.IsCart ? order : null;
@@ -450,7 +456,9 @@ public static class AccountEndpoints
             cart.Head.UserEmail = account.Email;
         }
 
-        return Results.Json(s.ToDto(account));
+        var user = s.ToDto(account);
+        user.Exists = existed;
+        return Results.Json(user);
     }
 
     private static string ResetPassword(Account account, string newPassword)

@@ -115,7 +115,7 @@ namespace SharedUI.Pages.Account
 
         public void ReturnToAccount()
         {
-            _navigationManager.NavigateTo("/Update/Account");
+            _navigationManager.NavigateTo("/Account");
         }
 
 
