@@ -64,7 +64,7 @@ namespace SharedUI.Common
 
         public void AddToCart(string productCode, decimal quantity, string productType, string json = "")
         {
-            this.CartFeed.AddToCart(productCode, quantity, productType, json, "");
+            this.CartFeed.AddToCart(productCode, quantity, productType, "", json);
         }
 
         public void AddToCart(string productCode, decimal quantity, string productType, string comments, string json = "")

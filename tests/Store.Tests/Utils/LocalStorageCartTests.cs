@@ -51,7 +51,7 @@ public class LocalStorageCartTests : IDisposable
         Assert.Empty(_store.Server.Requests);
     }
 
-    [Fact(Skip = "Fault: CartFeed.UpdateQuantity queues with upsert = true, so a second change adds to the first (2, 3, 4 gives 7)")]
+    [Fact]
     public async Task Offline_a_second_quantity_change_to_the_same_line_sets_it_as_the_first_did()
     {
         await QueueOfflineChange();

@@ -215,7 +215,7 @@ namespace TelvoFen.Utils.Data.Feed
                     Quantity = (int)detail.Quantity,
                     ComboExtraJson = string.Empty,
                     IP = string.Empty
-                }, EnumCart.UpdateTypes.Update);
+                }, EnumCart.UpdateTypes.Update, false);
                 return true;
             }
         }

@@ -136,7 +136,7 @@ namespace TelvoFen.Utils.Data.LocalStorage
                                 p.QtyGeneralProduct = product.Quantity;
                                 p.Quantity = item.ItemCart.Quantity;
                                 p.UnitDiscountAmount = product.WithDiscount ? product.Price - product.DiscountValue : 0.0M;
-                                p.UnitTaxAmount = product.CollectTax ? (product.Price - product.DiscountValue) * BusinessSettings.BusinessTax : 0;
+                                p.UnitTaxAmount = product.CollectTax ? (product.WithDiscount ? product.DiscountValue : product.Price) * BusinessSettings.BusinessTax : 0;
                             }
                             else
                             {
@@ -154,7 +154,7 @@ namespace TelvoFen.Utils.Data.LocalStorage
                                     QtyGeneralProduct = product.Quantity,
                                     Quantity = item.ItemCart.Quantity,
                                     UnitDiscountAmount = product.WithDiscount ? product.Price - product.DiscountValue : 0.0M,
-                                    UnitTaxAmount = product.CollectTax ? (product.Price - product.DiscountValue) * BusinessSettings.BusinessTax : 0
+                                    UnitTaxAmount = product.CollectTax ? (product.WithDiscount ? product.DiscountValue : product.Price) * BusinessSettings.BusinessTax : 0
                                 };
 
                                 if (product.ProductType == "COMBO" && product.ComboIsModifiable)
