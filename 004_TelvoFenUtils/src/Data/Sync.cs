@@ -66,7 +66,7 @@ namespace TelvoFen.Utils.Data
             var result = new DataResult<T>();
             T data = await GetStorageAsync<T>(model.LocalStorageName, model.ProtectLocalStorage,model.CompressData,model).ConfigureAwait(false);
             result.DataSourceType = DataSourceTypes.Local;
-            if (data == null || (model.ValidateForGetApi != null && await model.ValidateForGetApi(data).ConfigureAwait(false)))
+            if (data == null || string.IsNullOrEmpty(model.LocalStorageName) || (model.ValidateForGetApi != null && await model.ValidateForGetApi(data).ConfigureAwait(false)))
             {                
                 data = await GetRequest<T>(model).ConfigureAwait(false);
                 result.DataSourceType = DataSourceTypes.Api;

@@ -49,8 +49,12 @@ namespace SharedUI.Common
                 var claimConfirmedEmail = new Claim("ConfirmedEmailClaim", user.EmailConfirmed.ToString());
                 var claimToken = new Claim("Token", user.Token.ToString());
                 var claimScheduledDeletion = new Claim("ScheduledDeletionJson", JsonSerializer.Serialize(user.ScheduledDeletion) ?? string.Empty);
+                var claimPrefixPhoneCode = new Claim("PrefixPhoneCode", user.PrefixPhoneCode ?? string.Empty);
+                var claimPhoneNumber = new Claim("PhoneNumber", user.PhoneNumber ?? string.Empty);
+                var claimRoles = new Claim("Roles", string.Join(",", user.RolesList ?? new List<string>()));
+                var claimPasswordPredefined = new Claim("IsPasswordPredefined", user.IsPasswordPredefined.GetValueOrDefault().ToString());
 
-                var identity = new ClaimsIdentity(new[] { claimName, claimEmail, claimNameID, claimGivenName, claimSurname, claimLocked, claimConfirmedEmail, claimToken, claimScheduledDeletion }, "serverAuth");
+                var identity = new ClaimsIdentity(new[] { claimName, claimEmail, claimNameID, claimGivenName, claimSurname, claimLocked, claimConfirmedEmail, claimToken, claimScheduledDeletion, claimPrefixPhoneCode, claimPhoneNumber, claimRoles, claimPasswordPredefined }, "serverAuth");
 
                 return new AuthenticationState(new ClaimsPrincipal(identity));
             }

@@ -75,7 +75,7 @@ public static class Api
     {
         var session = Store.NewCode(40);
         store.Sessions[session] = account.Id;
-        context.Response.Cookies.Append(SessionCookie, session, new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = "/", IsEssential = true });
+        context.Response.Cookies.Append(SessionCookie, session, new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = "/", IsEssential = true, Expires = DateTimeOffset.UtcNow.AddDays(30) });
     }
 
     public static void EndSession(this HttpContext context, Store store)
