@@ -28,8 +28,8 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/SignUp");
 
         Fill(app, "main input.mc-input", "Marta", "Ríos", "88887777", "001-050505-0000E", "marta@example.com", "Marta123*");
-        app.Find("main select.mc-select").Change("+52");
-        app.Find("main form").Submit();
+        await app.InvokeAsync(() => app.Find("main select.mc-select").Change("+52"));
+        await app.InvokeAsync(() => app.Find("main form").Submit());
 
         app.WaitForAssertion(() => Assert.Equal(Get<NavigationManager>().BaseUri, Get<NavigationManager>().Uri), Wait);
         var account = Api.Store.FindAccount("marta@example.com");
@@ -323,14 +323,14 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
     private static void Fill(IRenderedComponent<WebApp.App> app, string selector, params string[] values)
     {
         for (var i = 0; i < values.Length; i++)
-            app.FindAll(selector)[i].Change(values[i]);
+            app.InvokeAsync(() => app.FindAll(selector)[i].Change(values[i])).GetAwaiter().GetResult();
     }
 
     /// <summary>Types the values into the inputs the selector finds, in order, as the browser's input events.</summary>
     private static void Type(IRenderedComponent<WebApp.App> app, string selector, params string[] values)
     {
         for (var i = 0; i < values.Length; i++)
-            app.FindAll(selector)[i].Input(values[i]);
+            app.InvokeAsync(() => app.FindAll(selector)[i].Input(values[i])).GetAwaiter().GetResult();
     }
 
     private MailMessage LastMail(string to, string subject)
