@@ -269,7 +269,7 @@ namespace TelvoFen.Utils.Data
                     }
                     else
                     {
-                        TaskExecutor.RunAsync(() => _localStorageService.SetItem(model.LocalStorageName, Data, model.ProtectLocalStorage, model.CompressData), () => { }, model.Token);
+                        _localStorageService.SetItem(model.LocalStorageName, Data, model.ProtectLocalStorage, model.CompressData).RunAsync(() => { }, model.Token);
                     }
                 }                                
             }          

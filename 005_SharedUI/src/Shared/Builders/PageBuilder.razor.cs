@@ -152,7 +152,9 @@ namespace SharedUI.Shared.Builders
 
         protected override async Task OnParametersSetAsync()
         {
-            if (!LoadedComponents)
+            // A parent's render can set the parameters again while OnInitializedAsync still waits for the server time;
+            // the data is loaded once it is known, by the call that follows OnInitializedAsync.
+            if (!LoadedComponents && ServerTime != default)
             {
                 if (BuildComponents())
                 {
