@@ -14,7 +14,7 @@ public class AppConfigurations
     public static string NotificationType { get; set; } = null;
     public static string NotificationValue { get; set; } = null;
 
-    public const string UrlS3 = "https://s3.amazonaws.com/";
+    public static string UrlS3 { get; set; } = "https://s3.amazonaws.com/";
 
     public const string UrlCDN = "https://cdn-resources.example/";
 

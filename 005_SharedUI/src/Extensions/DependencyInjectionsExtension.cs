@@ -48,6 +48,7 @@ namespace SharedUI.Extensions
             };
             services.AddScoped<IRuntimeApp>(_ => runtimeApp);
             GeoLocation.ServiceUrl = builder.Configuration["GeoLocation"] ?? GeoLocation.ServiceUrl;
+            TelvoFen.Shared.Constant.AppConfigurations.UrlS3 = builder.Configuration["Storage"] ?? TelvoFen.Shared.Constant.AppConfigurations.UrlS3;
             services.AddApplicationDependecies(runtimeApp);
 
             services.AddScoped<TelvoFen.Shared.Services.ILocalStorageService, LocalStorageService>();

@@ -16,7 +16,7 @@ public class FooterService : BaseService, IFooterService
 
     public void StartService(PropertyComponentModel component)
     {
-        SetProperty<string>("BusinessLogo", "https://s3.amazonaws.com/" + _businessSettings.BusinessLogo, component);
+        SetProperty<string>("BusinessLogo", AppConfigurations.UrlS3 + _businessSettings.BusinessLogo, component);
         SetProperty("SocialMedia", _businessSettings.SocialMediaList?.ToList(), component);
         SetProperty<string>("BusinessName", _businessSettings.BusinessName, component);
         SetProperty<string>("BusinessEmail", _businessSettings.ContactMailToList, component);
@@ -24,5 +24,6 @@ public class FooterService : BaseService, IFooterService
         SetProperty<string>("BusinessAddress", _businessSettings.Address, component);
         SetProperty<string>("ContactTitle", LocalizationService.GetString("ContactUs"), component);
         SetProperty<string>("AddressTitle", LocalizationService.GetString("Address"), component);
+        component.Refresh("Properties");
     }
 }

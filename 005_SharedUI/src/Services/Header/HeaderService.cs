@@ -47,7 +47,7 @@ public class HeaderService : BaseService, IHeaderService
     {
  
         string logo = string.IsNullOrEmpty(_businessSettings.BusinessLogo?.Trim()) ? Configuration.ShowPlaceholders ? "/online.storage/TORLAFEN/PWA/images/tu-logo.png" : string.Empty : _businessSettings.BusinessLogo;
-        SetProperty<string>("BusinessLogo", "https://s3.amazonaws.com/" + logo, component);
+        SetProperty<string>("BusinessLogo", AppConfigurations.UrlS3 + logo, component);
         SetProperty<string>("BusinessName", _businessSettings.BusinessName, component);
         SetProperty<string>("PlaceholderSearch", _localizationService.GetString("Search"), component);
         SetProperty<string>("HelloLabel", _localizationService.GetString("Hello"), component);
