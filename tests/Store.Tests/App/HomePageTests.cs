@@ -15,6 +15,8 @@ public class HomePageTests : StoreAppTest, IClassFixture<StoreAppFixture>
                 .FirstOrDefault(e => e.QuerySelector(".item-caption")?.TextContent == "Café en grano Sierra Alta 500 g");
             Assert.NotNull(card);
             Assert.Contains("$ 12.5", card.TextContent);
+            Assert.Contains("Café en grano", app.Find(".mc-category-tree").TextContent);
+            Assert.Contains("TelvoFen Market", app.Find("footer .copyright").TextContent);
         }, TimeSpan.FromSeconds(20));
     }
 }

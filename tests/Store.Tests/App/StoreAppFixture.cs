@@ -112,6 +112,7 @@ public abstract class StoreAppTest : BunitContext
         Services.AddSingleton<IConfiguration>(Configuration);
         Services.AddScoped<IRuntimeApp>(_ => runtimeApp);
         GeoLocation.ServiceUrl = Configuration["GeoLocation"] ?? GeoLocation.ServiceUrl;
+        TelvoFen.Shared.Constant.AppConfigurations.UrlS3 = Configuration["Storage"] ?? TelvoFen.Shared.Constant.AppConfigurations.UrlS3;
         Services.AddApplicationDependecies(runtimeApp);
         Services.AddScoped<ILocalStorageService, TelvoFen.Shared.Services.LocalStorage.LocalStorageService>();
         Services.AddScoped<TelvoFen.Components.Services.IPlatformFunctions, SharedUI.Services.WebPlatformFunctions>();
