@@ -115,8 +115,8 @@ public abstract class StoreAppTest : BunitContext
         TelvoFen.Shared.Constant.AppConfigurations.UrlS3 = Configuration["Storage"] ?? TelvoFen.Shared.Constant.AppConfigurations.UrlS3;
         Services.AddApplicationDependecies(runtimeApp);
         Services.AddScoped<ILocalStorageService, TelvoFen.Shared.Services.LocalStorage.LocalStorageService>();
-        Services.AddScoped<TelvoFen.Components.Services.IPlatformFunctions, SharedUI.Services.WebPlatformFunctions>();
-        Services.AddScoped<ISpecificEventPlatform, SharedUI.Services.WebEventPlatform>();
+        Services.AddScoped<TelvoFen.Components.Services.IPlatformFunctions, global::SharedUI.Services.WebPlatformFunctions>();
+        Services.AddScoped<ISpecificEventPlatform, global::SharedUI.Services.WebEventPlatform>();
         // bunit's placeholders give way to the real authorization, as in WebApp.
         Services.RemoveAll<Microsoft.AspNetCore.Authorization.IAuthorizationService>();
         Services.RemoveAll<Microsoft.AspNetCore.Authorization.IAuthorizationPolicyProvider>();
@@ -187,7 +187,7 @@ public abstract class StoreAppTest : BunitContext
         where TComponent : IComponent
     {
         var settings = Get<IBusinessSettings>();
-        var business = new SharedUI.Models.BusinessConfiguration
+        var business = new global::SharedUI.Models.BusinessConfiguration
         {
             BusinessId = settings.BusinessId,
             BusinessName = settings.BusinessName,
