@@ -132,8 +132,8 @@ public partial class Startup : IStartup
         if (_runtimeApp.Platform == Platforms.MAUI)
             RemoveLoading();
 
-        OnReadyRequiredService?.Invoke(this, EventArgs.Empty);
         IsLoaded = true;
+        OnReadyRequiredService?.Invoke(this, EventArgs.Empty);
     }
 
     public void LoadSecondaryResources()

@@ -688,7 +688,7 @@ namespace SharedUI.Pages.Catalog
                 builder.OpenComponent<Carousel<GalleryFileModel>>(10);
                 builder.AddComponentParameter(11, "Items", CategoryBannerList);
                 builder.AddComponentParameter(12, "Settings", CarouselDefaultSettings.BannerSlide);
-                builder.AddComponentParameter(13, "Id", "category-banner");
+                builder.AddComponentParameter(13, "DataId", "category-banner");
                 builder.AddComponentParameter(14, "ItemTemplate", (RenderFragment<GalleryFileModel>)(slide => slideBuilder =>
                 {
                     slideBuilder.OpenElement(15, "img");

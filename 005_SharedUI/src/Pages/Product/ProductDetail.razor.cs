@@ -701,7 +701,7 @@ public class ProductDetail : ComponentBase, IDisposable
             builder.OpenComponent<Carousel<ProductModel>>(211);
             builder.AddComponentParameter(212, "Items", this.Product.Related);
             builder.AddComponentParameter(213, "Settings", CarouselDefaultSettings.Default);
-            builder.AddComponentParameter(214, "ChildContent", (RenderFragment<ProductModel>)(product => card =>
+            builder.AddComponentParameter(214, "ItemTemplate", (RenderFragment<ProductModel>)(product => card =>
             {
                 card.OpenElement(215, "section");
                 card.AddAttribute(216, "class", "mc-card");
