@@ -169,6 +169,12 @@ public static class CatalogEndpoints
                 code = category.ParentCategory;
             }
 
+            // The path starts at the catalog: the breadcrumb links its categories under the first entry and lists the rest.
+            if (code != null)
+            {
+                path.Insert(0, new CategoryPathModel { CategoryCode = code, CategoryName = code });
+            }
+
             return Results.Json(path);
         });
         app.MapAny("api/Products/SelectedProducts/{biz}/{lang}/{bo}", async (HttpContext ctx, Store s, string bo) =>
