@@ -353,6 +353,9 @@ public class ProductDetail : ComponentBase, IDisposable
         if (!_businessSettings.HasFeature("PWADisableCart"))
         {
             builder.OpenComponent<WishListButton>(69);
+            // Keyed by the code: the button listens for its product's wish-list messages from the
+            // moment it is made, so it is made again once the product (or another one) has loaded.
+            builder.SetKey(this.Product?.ProductCode);
             builder.AddComponentParameter(70, "ProductCode", this.Product?.ProductCode);
             builder.AddComponentParameter(71, "Class", "button-action");
             builder.CloseComponent();
@@ -704,6 +707,9 @@ public class ProductDetail : ComponentBase, IDisposable
             builder.AddComponentParameter(214, "ItemTemplate", (RenderFragment<ProductModel>)(product => card =>
             {
                 card.OpenElement(215, "section");
+                // ProductCard builds its view of the product once, when made: keyed by code, the
+                // cards are made anew when another product's related products replace these.
+                card.SetKey(product.ProductCode);
                 card.AddAttribute(216, "class", "mc-card");
                 card.OpenComponent<ProductCard>(217);
                 card.AddComponentParameter(218, "Product", product);

@@ -149,16 +149,16 @@ public partial class Header : IDisposable
 
     public void ToggleNavMenu()
     {
-        _messagingCenter.Send(this, "ToggleNavMenu", true);
+        _messagingCenter.Send<object, bool>(this, "ToggleNavMenu", true);
     }
     public void Cart_UpdatedItemCount(object sender, int count)
     {
-        _messagingCenter.Send(this, "Quantity", count);
+        _messagingCenter.Send<object, int>(this, "Quantity", count);
     }
 
     protected void Catalog_OnPropertyChanged(object sender, ICatalogFeed catalog)
     {
-        _messagingCenter.Send(this, "MostViewedProducts", catalog.MostViewed?.Select(sm => sm.ToProductComponentModel(_businessSettings.CurrencySymbol, _wishList.ToggleToWishList, ServerTime, User?.IsAuthenticated ?? false, _businessSettings.BusinessTax)).ToList());
+        _messagingCenter.SendAnonymously(this, "MostViewedProducts", catalog.MostViewed?.Select(sm => sm.ToProductComponentModel(_businessSettings.CurrencySymbol, _wishList.ToggleToWishList, ServerTime, User?.IsAuthenticated ?? false, _businessSettings.BusinessTax)).ToList());
     }
 
     void IDisposable.Dispose()
