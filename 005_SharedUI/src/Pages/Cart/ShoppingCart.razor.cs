@@ -356,6 +356,13 @@ namespace SharedUI.Pages.Cart
                     content.CloseElement();
                     content.CloseElement();
 
+                    // The coupon modal and DeleteCoupon were never reachable: open the one, or remove the applied coupon with the other.
+                    content.OpenElement(104, "button");
+                    content.AddAttribute(105, "class", "mc-btn mc-btn-primary mc-btn-outline w-100 mt-2 cart-btn-coupon");
+                    content.AddAttribute(106, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, string.IsNullOrEmpty(Order.CouponId) ? OpenModalCoupon : DeleteCoupon));
+                    content.AddContent(107, string.IsNullOrEmpty(Order.CouponId) ? _localizationService.GetString("EnterCouponCode") : _localizationService.GetString("DeleteCoupon") + " " + Order.CouponId);
+                    content.CloseElement();
+
                     if (_monitorStatusNetwork.Online && !BusinessSettings.HasFeature("PWADisableCheckout"))
                     {
                         content.OpenElement(70, "div");
