@@ -277,11 +277,16 @@
         initialize: function (dotnetRef) {
             checkoutRef = dotnetRef;
         },
-        // Every card payment is answered as not paid.
-        pay: function () {
-            if (checkoutRef) {
-                checkoutRef.invokeMethodAsync('onError', { successPayment: false, responseMessage: 'El pago con tarjeta no está disponible.' });
+        // The payment (its token) goes to the billing stand-in (StoreApi stub/billing/pay), which answers every card payment as not paid.
+        pay: function (model) {
+            if (!checkoutRef) {
+                return;
             }
+
+            fetch('stub/billing/pay', { method: 'POST', headers: { 'Content-Type': 'application/json' }, body: JSON.stringify({ token: model && model.token }) })
+                .then(function (response) { return response.json(); })
+                .then(function (result) { checkoutRef.invokeMethodAsync('onError', { successPayment: false, responseMessage: result.Message || result.message }); })
+                .catch(function () { checkoutRef.invokeMethodAsync('onError', { successPayment: false, responseMessage: 'El pago con tarjeta no está disponible.' }); });
         }
     };
 

@@ -193,9 +193,9 @@ public static class CartEndpoints
                     ["TransferTypeId"] = delivery?.TransferTypeId, ["TransferTypeDescription"] = delivery?.TransferTypeDescription,
                     ["TransferVerification"] = delivery?.TransferVeritifcation, ["TransferVerificationValue"] = delivery?.TransferVeritifcationValue,
                 };
-                if (delivery?.TransferVeritifcation == "verificationCode" && string.IsNullOrWhiteSpace(delivery.TransferVeritifcationValue))
+                if (delivery?.TransferVeritifcation is "verificationCode" or "screenshot" && string.IsNullOrWhiteSpace(delivery.TransferVeritifcationValue))
                 {
-                    return Results.Json(Api.Failed("A transfer reference is required."));
+                    return Results.Json(Api.Failed("A transfer reference or voucher is required."));
                 }
 
                 return Results.Json(Place(ctx, s, transfer?.OrderData?.OrderId, delivery?.DeliveryMethod, "BankTransferPayment", delivery?.DeliveryDateTimeString, data,

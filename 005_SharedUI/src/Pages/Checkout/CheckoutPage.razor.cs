@@ -960,6 +960,8 @@ namespace SharedUI.Pages.Checkout
                     RenderRedeemWallet(builder);
                 }
 
+                RenderCashOnDelivery(builder);
+
                 if (BusinessSettings.HasFeature("TransferPayment"))
                 {
                     RenderBankTransferPayment(builder);
@@ -1332,6 +1334,41 @@ namespace SharedUI.Pages.Checkout
 
             builder.AddMarkupContent(220, "\r\n\r\n            ");
             builder.AddMarkupContent(221, "<div class=\"checkout-detail-line checkout-detail-divider\"><label class=\"mc-divider\"></label></div>");
+            builder.CloseElement();
+        }
+
+        // SelectCashOnDelivery and the page's CashOnDelivery branch had no option on the page: this is it, shaped like the bank transfer one.
+        private void RenderCashOnDelivery(RenderTreeBuilder builder)
+        {
+            builder.OpenElement(500, "div");
+            builder.AddAttribute(501, "class", "section-checkout mt-0");
+
+            builder.OpenElement(502, "div");
+            builder.AddAttribute(503, "class", "checkout-payment-method-item");
+            builder.OpenElement(504, "div");
+            builder.AddAttribute(505, "class", "checkout-global-text");
+            builder.OpenComponent<PhosphorIcon>(506);
+            builder.AddComponentParameter(507, "IconName", PhosphorIconNames.Money);
+            builder.AddComponentParameter(508, "Weight", IconWeight.Regular);
+            builder.AddComponentParameter(509, "CssClass", "ph-lg");
+            builder.CloseComponent();
+            builder.OpenElement(510, "label");
+            builder.AddAttribute(511, "class", "global-font-size");
+            builder.AddAttribute(512, "for", "CashOnDelivery");
+            builder.AddContent(513, _localizationService.GetString("CashOnDelivery"));
+            builder.CloseElement();
+            builder.CloseElement();
+
+            builder.OpenComponent<RadioButton>(514);
+            builder.AddComponentParameter(515, "Id", "CashOnDelivery");
+            builder.AddComponentParameter(516, "SelectedValue", CheckoutData.SelectedPaymentMethod);
+            builder.AddComponentParameter(517, "ValueRadio", "CashOnDelivery");
+            builder.AddComponentParameter(518, "CheckedValueChanged", EventCallback.Factory.Create<string>(this, SelectCashOnDelivery));
+            builder.AddComponentParameter(519, "CheckboxStyle", true);
+            builder.AddComponentParameter(520, "Name", "PaymentMethod");
+            builder.CloseComponent();
+            builder.CloseElement();
+
             builder.CloseElement();
         }
 

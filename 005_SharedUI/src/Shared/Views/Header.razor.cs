@@ -153,7 +153,7 @@ public partial class Header : IDisposable
     }
     public void Cart_UpdatedItemCount(object sender, int count)
     {
-        _messagingCenter.Send(this, "Quantity", count);
+        _messagingCenter.Send<object, int>(this, "Quantity", count);
     }
 
     protected void Catalog_OnPropertyChanged(object sender, ICatalogFeed catalog)
