@@ -97,9 +97,11 @@ public static class CartEndpoints
                         continue;
                     }
 
-                    // The client queues absolute quantities: a delete removes the line, anything else sets it.
+                    // The client queues absolute quantities: a delete removes the line, anything else sets it. Offline it may not know a
+                    // line's id and makes one up, so a product that is no combo is found by its code, as LocalStorageCart finds it.
                     var quantity = change.UpdateType == EnumCart.UpdateTypes.DELETE ? 0 : change.ItemCart.Quantity;
-                    s.UpsertLine(cart, product, quantity, Api.Clean(change.ItemCart.GroupItemId), change.ItemCart.Comments, add: false);
+                    var groupItemId = change.ItemCart.ProductType == "COMBO" ? Api.Clean(change.ItemCart.GroupItemId) : null;
+                    s.UpsertLine(cart, product, quantity, groupItemId, change.ItemCart.Comments, add: false);
                 }
 
                 return Results.Json(Api.Done());

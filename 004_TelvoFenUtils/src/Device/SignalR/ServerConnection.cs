@@ -58,7 +58,8 @@ namespace TelvoFen.Utils.Device.SignalR
         [JSInvokable("JSStatusChanged")]
         public void JSStatusChanged(StatusTypes statusType)
         {
-            if ((statusType == StatusTypes.Connected && HubConnection?.State== HubConnectionState.Connected) || statusType == StatusTypes.Disconnected)
+            // Back online is confirmed by the hub where there is one; without a hub (started only when the app opens offline) the browser's word stands.
+            if ((statusType == StatusTypes.Connected && (HubConnection == null || HubConnection.State == HubConnectionState.Connected)) || statusType == StatusTypes.Disconnected)
             {
                 OnStatusChanged?.Invoke(this, statusType);
             }

@@ -27,7 +27,6 @@ namespace TelvoFen.Shared.Services.Sync.Model
         Remote = OnlyApi,
         Service = OnlyApi,
         DataBase = OnlyApi,
-        Networks = OnlyApi,
         NET = OnlyApi,
         CLOUD = OnlyApi,
         WEBAPI_CORE = OnlyApi,
@@ -42,6 +41,8 @@ namespace TelvoFen.Shared.Services.Sync.Model
         ServiceAndSave = OnlyApiButSaveInLocalStorage,
         OnlineApiAndStorage = OnlyApiButSaveInLocalStorage,
         NetworksAndLocalDatabase = OnlyApiButSaveInLocalStorage,
+        // OrderFeed reads the cart online from Networks and offline from LocalDatabase under the same name, so Networks keeps what it read.
+        Networks = OnlyApiButSaveInLocalStorage,
         DataBaseAndIndexDb = OnlyApiButSaveInLocalStorage,
         NET_THEN_LOCAL = OnlyApiButSaveInLocalStorage,
         FORCE_CLOUD_WITH_LOCAL = OnlyApiButSaveInLocalStorage,
