@@ -1,0 +1,120 @@
+using TelvoFen.Shared.Enums;
+using TelvoFen.Shared.Models;
+using TelvoFen.Shared.Services;
+using TelvoFen.Utils.Device.SignalR;
+
+namespace Store.Tests.App;
+
+/// <summary>The cart (/Cart, the mini cart and the offline queue) through the app's own services and pages over StoreApi.</summary>
+public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
+{
+    public CartTests(StoreAppFixture api) : base(api) { }
+
+    private StoreApi.OrderRec ServerCart() => Api.Store.Orders[Get<IInfoUser>().OrderId];
+
+    private async Task<IRenderedComponent<WebApp.App>> CartWith(params string[] productCodes)
+    {
+        await StartAsync();
+        foreach (var code in productCodes)
+        {
+            Get<ICart>().AddToCart(code, 1, "PRODUCT");
+            await Eventually(() => ServerCart().Lines.Any(l => l.IdReference == code));
+        }
+
+        return await RenderAppAsync("/Cart");
+    }
+
+    private static async Task Eventually(Func<bool> condition)
+    {
+        var until = DateTime.UtcNow.AddSeconds(15);
+        while (!condition() && DateTime.UtcNow < until)
+            await Task.Delay(50);
+        Assert.True(condition());
+    }
+
+    private static string Summary(IRenderedComponent<WebApp.App> app) => app.Find(".cart-detail").TextContent;
+
+    [Fact]
+    public async Task The_cart_lists_its_lines_and_follows_a_quantity_change_and_a_deleted_line_in_its_totals()
+    {
+        var app = await CartWith("P005", "P001");
+        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".minicart-item").Count), TimeSpan.FromSeconds(10));
+        var eggs = app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Huevos de gallina AA x30"));
+        Assert.Contains("$8.82", eggs.TextContent);
+        Assert.NotNull(eggs.QuerySelector(".product-image img"));
+        Assert.Contains("Total$19.44", Summary(app).Replace(" ", string.Empty));
+
+        eggs.QuerySelector("button.add").Click();
+        await Eventually(() => ServerCart().Lines.Single(l => l.IdReference == "P005").Quantity == 2);
+        app.WaitForAssertion(() => Assert.Contains("Total$28.26", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+
+        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click();
+        app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), TimeSpan.FromSeconds(10));
+        Assert.DoesNotContain(ServerCart().Lines, l => l.IdReference == "P001");
+        app.WaitForAssertion(() => Assert.Contains("Total$17.64", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public async Task A_seeded_coupon_lowers_the_total_until_it_is_removed_and_an_unknown_one_is_refused_with_the_codes_message()
+    {
+        var app = await CartWith("P005");
+        app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+
+        app.Find("button.cart-btn-coupon").Click();
+        app.Find(".mc-modal-body input.form-control").Change("NOEXISTE");
+        app.Find(".mc-modal-body button.mc-btn-primary").Click();
+        app.WaitForAssertion(() => Assert.Contains("El cupón no es válido.", app.Find(".dialog-container").TextContent), TimeSpan.FromSeconds(10));
+        Assert.Null(ServerCart().Coupon);
+        app.Find(".dialog-container button").Click();
+
+        app.Find("button.cart-btn-coupon").Click();
+        app.Find(".mc-modal-body input.form-control").Change("BIENVENIDO10");
+        app.Find(".mc-modal-body button.mc-btn-primary").Click();
+        app.WaitForAssertion(() => Assert.Contains("Total$7.94", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+        Assert.Contains("BIENVENIDO10", app.Find("button.cart-btn-coupon").TextContent);
+
+        app.Find("button.cart-btn-coupon").Click();
+        app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+        Assert.Null(ServerCart().Coupon);
+    }
+
+    [Fact]
+    public async Task An_empty_cart_says_so()
+    {
+        var app = await CartWith();
+
+        app.WaitForAssertion(() => Assert.Contains("Tu carrito está vacío", app.Find(".cart-empty").TextContent), TimeSpan.FromSeconds(10));
+        Assert.Empty(app.FindAll(".minicart-item"));
+    }
+
+    [Fact]
+    public async Task The_header_mini_cart_shows_the_item_count()
+    {
+        var app = await CartWith("P005", "P001");
+
+        app.WaitForAssertion(() => Assert.Equal("2", app.Find(".badge-item-cart").TextContent.Trim()), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public async Task Changes_made_offline_are_queued_and_sent_when_back_online()
+    {
+        var app = await CartWith("P005", "P001");
+        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".minicart-item").Count), TimeSpan.FromSeconds(10));
+        var network = (ServerConnection)Get<IServerConnection>();
+
+        // The browser's 'offline' event.
+        await app.InvokeAsync(() => network.JSStatusChanged(MonitorNetworkEnums.StatusTypes.Disconnected));
+        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Huevos")).QuerySelector("button.add").Click();
+        await Eventually(() => Browser.LocalStorage.ContainsKey("UpdatePendingItems"));
+        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click();
+        app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), TimeSpan.FromSeconds(10));
+        await Task.Delay(5000); // the storage's debounced writes land
+        Assert.Equal(1, ServerCart().Lines.Single(l => l.IdReference == "P005").Quantity);
+        Assert.Contains(ServerCart().Lines, l => l.IdReference == "P001");
+
+        // The browser's 'online' event.
+        await app.InvokeAsync(() => network.JSStatusChanged(MonitorNetworkEnums.StatusTypes.Connected));
+        await Eventually(() => ServerCart().Lines.Count == 1 && ServerCart().Lines[0].IdReference == "P005" && ServerCart().Lines[0].Quantity == 2);
+        await Eventually(() => !Browser.LocalStorage.ContainsKey("UpdatePendingItems"));
+    }
+}
