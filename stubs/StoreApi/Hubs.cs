@@ -61,8 +61,8 @@ public static class Hubs
             {
                 return Results.Json(s.Orders.Values.Where(o => !o.IsCart).OrderByDescending(o => o.Head.Created).Select(o => new
                 {
-                    o.Head.OrderId, o.Head.OrderIdSequence, o.Head.UserEmail, o.Head.OrderType, o.Head.Status, o.Head.PaymentStatus, o.Head.GrandTotal,
-                    NextStatuses = s.Statuses(o.Head.OrderType).Where(st => st.Order > (s.Seed.OrderStatuses.FirstOrDefault(x => x.Code == o.Head.Status)?.Order ?? 0)).Select(st => st.Code),
+                    o.Head.OrderId, o.Head.OrderIdSequence, o.Head.UserEmail, o.Head.OrderType, o.Head.Status, o.Head.CustomStatus, o.Head.PaymentStatus, o.Head.GrandTotal,
+                    NextStatuses = s.Statuses(o.Head.OrderType).Where(st => st.Order > (s.Seed.OrderStatuses.FirstOrDefault(x => x.Code == o.Head.CustomStatus)?.Order ?? 0)).Select(st => st.Code),
                 }).ToList());
             }
         });
@@ -141,7 +141,7 @@ public static class Hubs
             ParameterType = "ORDER",
             Parameters = order.Head.OrderId,
             DriverId = order.Track.Count > 0 ? "driver-1" : null,
-            Status = order.Head.Status,
+            Status = order.Head.CustomStatus,
             Event = eventName,
             Locations = order.Track.ToList(),
         });

@@ -769,7 +769,7 @@ public static class CartEndpoints
         head.TotalPages = totalPages;
         head.PickupOrder = order.IsCart ? null : new PickupOrderModel { PaymentType = order.PaymentType, PickupDateTime = order.PickupDateTime, CreationDate = head.Created };
         head.ShippingAddress = order.DeliveryAddress == null ? null : new OrderShippingAddressModel { FullAddress = order.DeliveryAddress };
-        head.AdditionalProperties = order.Properties.Select(p => new AdditionalPropertiesOrderModel
+        head.AdditionalProperties = order.Properties.Where(p => VisibleProperties.ContainsKey(p.Key)).Select(p => new AdditionalPropertiesOrderModel
         {
             BusinessId = head.BusinessId, OrderId = head.OrderId, Code = p.Key, Name = p.Key, Type = "TEXT", Format = "TEXT", Value = p.Value,
             PropertyUserName = VisibleProperties.GetValueOrDefault(p.Key), VisibleToUser = VisibleProperties.ContainsKey(p.Key),
