@@ -134,7 +134,7 @@ namespace SharedUI.Extensions
             services.AddScoped<ICurrencyExchangeRateFeed, CurrencyExchangeRateFeed>();
 
             services.AddScoped<TelvoFen.Components.Services.ILocalizationService, TelvoFen.Shared.Services.Localization.LocalizationService>();
-            services.AddScoped<ITrackingService, TrackingService>();
+            services.AddTransient<ITrackingService, TrackingService>();
             services.AddScoped<CacheStrategyService>();
 
             services.AddScoped<TelvoFen.Shared.Services.ILocalStorageService, LocalStorageService>();
