@@ -474,7 +474,9 @@
         deviceEventsWired = true;
         // The target is noted before any handler runs, so the .NET side can ask where the click was.
         document.addEventListener('click', function (e) { lastClickTarget = e.target; }, true);
-        window.addEventListener('click', function () { callBack(deviceRef, 'onClick'); });
+        // On the body, so the .NET side hears of a click (pages close their open pop-ups) before Blazor's own
+        // click handlers, which are delegated from the document, run (one of them may open a pop-up).
+        document.body.addEventListener('click', function () { callBack(deviceRef, 'onClick'); });
         window.addEventListener('beforeunload', function () { callBack(deviceRef, 'beforeunload'); });
         window.addEventListener('resize', function () {
             clearTimeout(resizeTimer);
