@@ -566,7 +566,15 @@ public static class CartEndpoints
                     return Results.Json(new CardSaved(false, null, "EXPIRED"));
                 }
 
-                var saved = existing ?? new CreditCardModel { CreditCardId = Guid.NewGuid().ToString("N"), UserId = account.Id, BusinessId = account.BusinessId };
+                // The app names a card by its masked number (its list shows the id, its edit compares the id with the masked number).
+                var number = masked ?? new string('*', Math.Max(0, digits.Length - 4)) + digits[^4..];
+                var saved = existing ?? s.Cards.FirstOrDefault(c => c.CreditCardId == number && c.UserId == account.Id);
+                if (saved == null)
+                {
+                    saved = new CreditCardModel { CreditCardId = number, UserId = account.Id, BusinessId = account.BusinessId };
+                    s.Cards.Add(saved);
+                }
+
                 saved.NameOnCard = card.NameOnCard;
                 saved.IssuingBank = card.IssuingBank;
                 saved.IdentificationUser = card.IdentificationUser;
@@ -580,22 +588,17 @@ public static class CartEndpoints
                 saved.PostcodeZip = card.PostcodeZip;
                 saved.CompanyName = card.CompanyName;
                 saved.ValidFrom_MemberSince = card.ValidFrom_MemberSince;
-                saved.CreditCardType = masked != null ? saved.CreditCardType : CardType(digits);
+                saved.CreditCardType = masked != null ? saved.CreditCardType : card.CreditCardType;
                 saved.ExpirationDate = new DateTime(year, month, 1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 saved.SaveCreditCard = true;
                 saved.CreditCard = new TelvoFen.Shared.Models.CreditCardData
                 {
                     // Only the masked number is kept; the security code is never stored.
-                    CCNumber = masked ?? new string('*', Math.Max(0, digits.Length - 4)) + digits[^4..],
+                    CCNumber = number,
                     CCExpMonth = month.ToString("00", CultureInfo.InvariantCulture),
                     CCExpYear = year.ToString(CultureInfo.InvariantCulture),
                     CCCVV = string.Empty,
                 };
-                if (existing == null)
-                {
-                    s.Cards.Add(saved);
-                }
-
                 return Results.Json(new CardSaved(true, saved.CreditCardId, "SAVED"));
             }
         });
@@ -839,16 +842,6 @@ public static class CartEndpoints
 
         return sum % 10 == 0;
     }
-
-    private static string CardType(string digits) => digits switch
-    {
-        _ when digits.StartsWith('4') => "Visa",
-        _ when digits.Length >= 2 && int.Parse(digits[..2]) is >= 51 and <= 55 => "MasterCard",
-        _ when digits.StartsWith("34") || digits.StartsWith("37") => "American Express",
-        _ when digits.StartsWith("36") || digits.StartsWith("38") => "Diners Club",
-        _ when digits.StartsWith("6011") || digits.StartsWith("65") => "Discover",
-        _ => "Other",
-    };
 
     private sealed record CardSaved(bool Success, string CreditCardId, string Message);
 }
