@@ -212,7 +212,7 @@ namespace TelvoFen.Utils.Data.Feed
             WhisList = whisList;
             foreach (var item in (WhisList ?? new List<ProductModel>()))
             {
-                _messagingCenter.Send(this, $"ProductInWishList_{item.ProductCode}", WhisList?.Any(w => w.ProductCode == item.ProductCode) ?? false);
+                _messagingCenter.Send<object, bool>(this, $"ProductInWishList_{item.ProductCode}", WhisList?.Any(w => w.ProductCode == item.ProductCode) ?? false);
             }
         }
         private void DataSync_AsyncError(string obj)
