@@ -66,7 +66,8 @@ namespace TelvoFen.Utils.Data
             var result = new DataResult<T>();
             T data = await GetStorageAsync<T>(model.LocalStorageName, model.ProtectLocalStorage,model.CompressData,model).ConfigureAwait(false);
             result.DataSourceType = DataSourceTypes.Local;
-            if (data == null || (model.ValidateForGetApi != null && await model.ValidateForGetApi(data).ConfigureAwait(false)))
+            // Without a storage name nothing is kept, so a value type's default is no stored answer.
+            if (string.IsNullOrEmpty(model.LocalStorageName) || data == null || (model.ValidateForGetApi != null && await model.ValidateForGetApi(data).ConfigureAwait(false)))
             {                
                 data = await GetRequest<T>(model).ConfigureAwait(false);
                 result.DataSourceType = DataSourceTypes.Api;
