@@ -17,6 +17,8 @@ using TelvoFen.Shared.ViewModels;
 using TelvoFen.Utils.Device.SignalR;
 using SharedUI.Analytics.Services;
 using System.Net.Http;
+using Microsoft.Extensions.DependencyInjection;
+using TelvoFen.Components.Services;
 
 namespace SharedUI.Utils;
 
@@ -117,6 +119,7 @@ public partial class Startup : IStartup
             RemoveLoading();
 
         await _businessFeed.GetBusiness(BusinessId);
+        await _serviceProvider.GetRequiredService<ILocalizationService>().LoadResourcesAsync();
 
         await _infoUser.GetClaimsPrincipal();
 
