@@ -329,7 +329,7 @@ public static class CustomerEndpoints
         });
         app.MapAny("api/MailList/{biz}", (Store s, string biz) =>
             Results.Json(new { MailListId = "newsletter", BusinessId = s.Business(Api.Clean(biz)).BusinessId, Name = "Boletín de ofertas", Active = true }));
-        app.MapAny("api/MailList/Subscribe", async (HttpContext ctx, Store s) =>
+        app.MapAny("api/MailList/Subscribe/{biz}", async (HttpContext ctx, Store s) =>
         {
             var subscription = await ctx.Body<MailListDTO>();
             var email = subscription?.Email?.Trim();

@@ -145,7 +145,7 @@ namespace TelvoFen.Components.PartialViews.Contact
             if (!await GoogleReCaptcha.Validate())
             {
                 await GoogleReCaptcha.ResetCaptcha();
-                _messagingCenter.Send<object, object>(this, "ErrorCaptchaSubscription", null);
+                _messagingCenter.Send<object, object>(this, "ContactError", null);
                 return;
             }
 

@@ -37,6 +37,13 @@ public class GoogleReCaptcha : GoogleReCaptchaBaseComponent
     protected override async void OnParametersSet()
     {
         base.OnParametersSet();
+
+        // A form that hands in no key (the /Contact page) gets it from the reCAPTCHA service.
+        if (string.IsNullOrEmpty(ReCaptchaPublicKey))
+        {
+            ReCaptchaPublicKey = await GetReCaptchaPublicKey();
+            Refresh();
+        }
        
         StateHasChanged();
 
