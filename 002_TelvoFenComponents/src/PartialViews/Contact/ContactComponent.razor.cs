@@ -152,7 +152,7 @@ namespace TelvoFen.Components.PartialViews.Contact
             await GoogleReCaptcha.ResetCaptcha();
             _messagingCenter.Send<object, ContactViewModel>(this, "ContactSubmit", ContactViewModel);
             ClearText();
-            StateHasChanged();
+            Refresh();
         }
 
         private bool Validate()
