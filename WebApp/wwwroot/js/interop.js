@@ -314,6 +314,30 @@
         }
     };
 
+    /* ---------- inline scripts in a page's markup (005 EggFreshness) ---------- */
+
+    // Blazor inserts a page's markup without running the <script> elements in it: each new one is run once here,
+    // through a copy added to <head> and taken away again, so the page's own nodes stay as Blazor placed them.
+    if ('MutationObserver' in window) {
+        new MutationObserver(function (mutations) {
+            mutations.forEach(function (mutation) {
+                Array.prototype.forEach.call(mutation.addedNodes, function (node) {
+                    var scripts = node.tagName === 'SCRIPT' ? [node] : (node.querySelectorAll ? node.querySelectorAll('script') : []);
+                    Array.prototype.forEach.call(scripts, function (old) {
+                        if (old.__mcRan || old.src || !document.getElementById('app') || !document.getElementById('app').contains(old)) {
+                            return;
+                        }
+                        old.__mcRan = true;
+                        var copy = document.createElement('script');
+                        copy.textContent = old.textContent;
+                        document.head.appendChild(copy);
+                        copy.remove();
+                    });
+                });
+            });
+        }).observe(document.documentElement, { childList: true, subtree: true });
+    }
+
     window.hasHistory = function () {
         return window.history.length > 1;
     };

@@ -177,7 +177,9 @@ public static class StartEndpoints
             var post = s.Seed.Blog.SelectMany(c => c.Posts).FirstOrDefault(p => p.Id == Api.Clean(pageId));
             return Results.Json(post == null ? null : Post(categoryId, post));
         });
-        app.MapAny("api/S3/Regulations", (Store s) => Results.Json(s.Seed.Regulations));
+        // Like the S3 folder listing it stands in for, the answer starts with the folder itself, which the Reglamentos page drops.
+        app.MapAny("api/S3/Regulations", (Store s) =>
+            Results.Json(s.Seed.Regulations.Prepend(new TelvoFen.Shared.DTO.S3.RegulationDTO { Name = "Regulations/", Url = "docs/" })));
 
         // ----- application version, visits, device -----
         app.MapAny("api/Manifest/Version", () => Results.Json(Api.Done(updateMode, appVersion.ToString(CultureInfo.InvariantCulture))));
