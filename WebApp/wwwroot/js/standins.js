@@ -285,10 +285,30 @@
         }
     };
 
-    /* ---------- installPrompt: no service worker here, so the browser never offers an install ---------- */
+    /* ---------- installPrompt (005 InstallPrompt): the browser's own install offer (beforeinstallprompt) ---------- */
+    /* The browser offers an install only to a site with a web manifest and a service worker, which this app has not,
+       so here the banner shows only when a beforeinstallprompt event does come. */
+
+    var installEvent = null;
+    var installRef = null;
+    window.addEventListener('beforeinstallprompt', function (e) {
+        e.preventDefault();
+        installEvent = e;
+        callBack(installRef, 'installAvailable');
+    });
 
     window.installPrompt = {
-        register: function () { },
-        prompt: function () { }
+        register: function (dotnetRef) {
+            installRef = dotnetRef;
+            if (installEvent) {
+                callBack(installRef, 'installAvailable');
+            }
+        },
+        prompt: function () {
+            if (installEvent && installEvent.prompt) {
+                installEvent.prompt();
+                installEvent = null;
+            }
+        }
     };
 })();
