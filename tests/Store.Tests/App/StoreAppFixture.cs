@@ -311,7 +311,8 @@ public abstract class StoreAppTest : BunitContext
 /// <summary>
 /// The page's side of the JS functions whose results the app reads back, as WebApp/wwwroot/js defines them: local storage
 /// (dataSyncLocalStorage; protected values are the page's own affair, kept here as given), mcCompress (gzip + base64),
-/// blazorCulture, and the start-up loader (loadingPage.*), which calls Startup back on the renderer's dispatcher.
+/// blazorCulture, mcDeviceInfo.getInfo (a desktop window) and the start-up loader (loadingPage.*), which calls Startup back on the
+/// renderer's dispatcher.
 /// Every other call goes to bunit's JSInterop (loose mode), which records it.
 /// </summary>
 public sealed class BrowserJSRuntime : IJSInProcessRuntime
@@ -389,6 +390,10 @@ public sealed class BrowserJSRuntime : IJSInProcessRuntime
                     return true;
                 case "mcCompress.decompress":
                     result = string.IsNullOrEmpty(Arg(0)) ? null : new Json(Decompress(Arg(0)));
+                    return true;
+                case "mcDeviceInfo.getInfo":
+                    // A desktop browser's window (the app takes a narrow or unknown window for a phone's).
+                    result = new Json("{\"deviceId\":\"test-device\",\"displayMode\":\"browser\",\"browser\":\"chrome\",\"screenWidth\":1280,\"screenHeight\":900,\"os\":\"linux\"}");
                     return true;
                 case "loadingPage.loadRequiredScripts":
                     CallBack(args[0], "loadedCompleted");
