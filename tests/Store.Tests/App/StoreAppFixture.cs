@@ -224,15 +224,22 @@ public abstract class StoreAppTest : BunitContext
 
     protected override void Dispose(bool disposing)
     {
-        // The app starts work on timers (TimerUtils: the page builder's debounced loading) that outlive the page and
-        // would then meet disposed services, which in a test host ends the process: let them run out first.
+        // The app starts work on timers (TimerUtils: the page builder's debounced loading, the header's refresh) that
+        // outlive the page and would then meet disposed services, which in a test host ends the process: let them run
+        // out first. The local storage's delayed writes (timers named by their keys) only reach the page's JS: they may stay.
         if (disposing)
         {
+            var storageKeys = Services.GetService<ILocalStorageService>()?.GetCacheKeys() ?? new List<string>();
             DisposeComponentsAsync().GetAwaiter().GetResult();
             var timers = (System.Collections.IDictionary)typeof(TelvoFen.Components.Utils.TimerUtils)
                 .GetField("Data", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+            bool Pending()
+            {
+                try { return timers.Keys.Cast<string>().Any(k => !storageKeys.Contains(k)); }
+                catch (InvalidOperationException) { return true; }
+            }
             var until = DateTime.UtcNow.AddSeconds(10);
-            while (timers.Count > 0 && DateTime.UtcNow < until)
+            while (Pending() && DateTime.UtcNow < until)
                 Thread.Sleep(50);
             Browser.WhenCallbacksDone().Wait(TimeSpan.FromSeconds(10));
         }
