@@ -145,14 +145,14 @@ namespace TelvoFen.Components.PartialViews.Contact
             if (!await GoogleReCaptcha.Validate())
             {
                 await GoogleReCaptcha.ResetCaptcha();
-                _messagingCenter.Send<object, object>(this, "ErrorCaptchaSubscription", null);
+                _messagingCenter.Send<object, object>(this, "ContactError", null);
                 return;
             }
 
             await GoogleReCaptcha.ResetCaptcha();
             _messagingCenter.Send<object, ContactViewModel>(this, "ContactSubmit", ContactViewModel);
             ClearText();
-            StateHasChanged();
+            Refresh();
         }
 
         private bool Validate()
