@@ -124,7 +124,7 @@ public partial class SearchPage
         _catalog.GetAllBrands().RunAsync((brands) =>
         {
             Brands = brands;
-            StateHasChanged();
+            InvokeAsync(StateHasChanged);
         });
 
         _catalog.GetProductDeals().RunAsync((productDeals) =>
