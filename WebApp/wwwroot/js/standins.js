@@ -277,18 +277,43 @@
         initialize: function (dotnetRef) {
             checkoutRef = dotnetRef;
         },
-        // Every card payment is answered as not paid.
-        pay: function () {
-            if (checkoutRef) {
-                checkoutRef.invokeMethodAsync('onError', { successPayment: false, responseMessage: 'El pago con tarjeta no está disponible.' });
+        // The payment (its token) goes to the billing stand-in (StoreApi stub/billing/pay), which answers every card payment as not paid.
+        pay: function (model) {
+            if (!checkoutRef) {
+                return;
             }
+
+            fetch('stub/billing/pay', { method: 'POST', headers: { 'Content-Type': 'application/json' }, body: JSON.stringify({ token: model && model.token }) })
+                .then(function (response) { return response.json(); })
+                .then(function (result) { checkoutRef.invokeMethodAsync('onError', { successPayment: false, responseMessage: result.Message || result.message }); })
+                .catch(function () { checkoutRef.invokeMethodAsync('onError', { successPayment: false, responseMessage: 'El pago con tarjeta no está disponible.' }); });
         }
     };
 
-    /* ---------- installPrompt: no service worker here, so the browser never offers an install ---------- */
+    /* ---------- installPrompt (005 InstallPrompt): the browser's own install offer (beforeinstallprompt) ---------- */
+    /* The browser offers an install only to a site with a web manifest and a service worker, which this app has not,
+       so here the banner shows only when a beforeinstallprompt event does come. */
+
+    var installEvent = null;
+    var installRef = null;
+    window.addEventListener('beforeinstallprompt', function (e) {
+        e.preventDefault();
+        installEvent = e;
+        callBack(installRef, 'installAvailable');
+    });
 
     window.installPrompt = {
-        register: function () { },
-        prompt: function () { }
+        register: function (dotnetRef) {
+            installRef = dotnetRef;
+            if (installEvent) {
+                callBack(installRef, 'installAvailable');
+            }
+        },
+        prompt: function () {
+            if (installEvent && installEvent.prompt) {
+                installEvent.prompt();
+                installEvent = null;
+            }
+        }
     };
 })();
