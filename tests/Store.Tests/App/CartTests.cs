@@ -118,3 +118,62 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await Eventually(() => !Browser.LocalStorage.ContainsKey("UpdatePendingItems"));
     }
 }
+
+/// <summary>The cart's rules: the business's quantity step and the coupons it refuses.</summary>
+public class CartRuleTests : StoreAppTest, IClassFixture<StoreAppFixture>
+{
+    public CartRuleTests(StoreAppFixture api) : base(api) { }
+
+    private StoreApi.OrderRec ServerCart() => Api.Store.Orders[Get<IInfoUser>().OrderId];
+
+    private async Task Eventually(Func<bool> condition)
+    {
+        var until = DateTime.UtcNow.AddSeconds(15);
+        while (!condition() && DateTime.UtcNow < until)
+            await Task.Delay(50);
+        Assert.True(condition());
+    }
+
+    [Fact]
+    public async Task Quantities_move_by_the_businesss_step_and_not_below_it()
+    {
+        Api.Store.Business("TELVOFEN").CustomFields.StepProductQuantity = 2;
+        try
+        {
+            await StartAsync();
+            Get<ICart>().AddToCart("P005", 2, "PRODUCT");
+            await Eventually(() => ServerCart().Lines.Any(l => l.IdReference == "P005"));
+            var app = await RenderAppAsync("/Cart");
+            app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), TimeSpan.FromSeconds(10));
+
+            app.Find(".minicart-item button.add").Click();
+            await Eventually(() => ServerCart().Lines.Single().Quantity == 4);
+            app.Find(".minicart-item button.sub").Click();
+            await Eventually(() => ServerCart().Lines.Single().Quantity == 2);
+            app.Find(".minicart-item button.sub").Click();
+            await Task.Delay(2500);
+            Assert.Equal(2, ServerCart().Lines.Single().Quantity);
+        }
+        finally
+        {
+            Api.Store.Business("TELVOFEN").CustomFields.StepProductQuantity = 1;
+        }
+    }
+
+    [Theory]
+    [InlineData("NOEXISTE")]     // no such coupon
+    [InlineData("VENCIDO")]      // no longer active
+    [InlineData("CAFE5")]        // the cart is below its minimum of 20.00
+    public async Task A_coupon_the_store_refuses_leaves_the_cart_as_it_was(string code)
+    {
+        await StartAsync();
+        Get<ICart>().AddToCart("P005", 1, "PRODUCT");
+        await Eventually(() => ServerCart().Lines.Count == 1);
+
+        Assert.False(await Get<ICart>().ApplyCouponCode(code));
+
+        var order = await Get<ICart>().GetOrderHeaderAsync();
+        Assert.Null(order.CouponId);
+        Assert.Equal(0.98m, order.DiscountAmount);
+    }
+}
