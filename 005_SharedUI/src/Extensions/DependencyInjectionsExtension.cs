@@ -48,6 +48,7 @@ namespace SharedUI.Extensions
             };
             services.AddScoped<IRuntimeApp>(_ => runtimeApp);
             GeoLocation.ServiceUrl = builder.Configuration["GeoLocation"] ?? GeoLocation.ServiceUrl;
+            TelvoFen.Shared.Constant.AppConfigurations.UrlS3 = builder.Configuration["Storage"] ?? TelvoFen.Shared.Constant.AppConfigurations.UrlS3;
             services.AddApplicationDependecies(runtimeApp);
 
             services.AddScoped<TelvoFen.Shared.Services.ILocalStorageService, LocalStorageService>();
@@ -134,7 +135,7 @@ namespace SharedUI.Extensions
             services.AddScoped<ICurrencyExchangeRateFeed, CurrencyExchangeRateFeed>();
 
             services.AddScoped<TelvoFen.Components.Services.ILocalizationService, TelvoFen.Shared.Services.Localization.LocalizationService>();
-            services.AddScoped<ITrackingService, TrackingService>();
+            services.AddTransient<ITrackingService, TrackingService>();
             services.AddScoped<CacheStrategyService>();
 
             services.AddScoped<TelvoFen.Shared.Services.ILocalStorageService, LocalStorageService>();

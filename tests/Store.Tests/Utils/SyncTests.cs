@@ -41,6 +41,7 @@ public class SyncTests : IDisposable
         _store.Storage.Items["MenuMain"] = new HttpResult { Data = "local" };
 
         var result = await _sync.Get(Model(SourceType.ApiRequest, request));
+        await Task.Delay(300);
 
         Assert.Equal((DataSourceTypes.Api, answer), (result.DataSourceType, result.Result.Data));
         Assert.Equal(verb, Assert.Single(_store.Server.Requests).Method);
@@ -119,6 +120,20 @@ public class SyncTests : IDisposable
         var result = await _sync.Get(model);
 
         Assert.Equal((DataSourceTypes.Api, "server"), (result.DataSourceType, result.Result.Data));
+    }
+
+    [Fact]
+    public async Task A_background_refresh_that_the_save_condition_refuses_leaves_the_stored_value()
+    {
+        _store.Storage.Items["MenuMain"] = new HttpResult { Data = "local" };
+        var model = Model(SourceType.FirstLocalStorageAfterApi);
+        model.SaveConditionalPredicate = fresh => fresh != null;
+        await _store.SetOnline(false); // the refresh yields nothing
+
+        await _sync.Get(model);
+        await Task.Delay(300);
+
+        Assert.Equal("local", Stored());
     }
 
     [Theory]
