@@ -385,7 +385,7 @@ namespace TelvoFen.Utils.Data.Feed
                 SourceType = SourceType.NetworksAndLocalDatabase
             }, back: false);
 
-            return result != null;
+            return result?.Result ?? false;
         }
 
         public async Task<PolicyDiscountDTO> PolicyShippingDiscount(decimal total, DateTime? deliveryDate = null, string creditCardId = null)
