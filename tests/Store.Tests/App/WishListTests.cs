@@ -1,7 +1,6 @@
 using TelvoFen.Components.Shared.Controls;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Services;
-using TelvoFen.Shared.ViewModels;
 
 namespace Store.Tests.App;
 
