@@ -97,9 +97,11 @@ public static class CartEndpoints
                         continue;
                     }
 
-                    // The client queues absolute quantities: a delete removes the line, anything else sets it.
+                    // The client queues absolute quantities: a delete removes the line, anything else sets it. Offline it may not know a
+                    // line's id and makes one up, so a product that is no combo is found by its code, as LocalStorageCart finds it.
                     var quantity = change.UpdateType == EnumCart.UpdateTypes.DELETE ? 0 : change.ItemCart.Quantity;
-                    s.UpsertLine(cart, product, quantity, Api.Clean(change.ItemCart.GroupItemId), change.ItemCart.Comments, add: false);
+                    var groupItemId = change.ItemCart.ProductType == "COMBO" ? Api.Clean(change.ItemCart.GroupItemId) : null;
+                    s.UpsertLine(cart, product, quantity, groupItemId, change.ItemCart.Comments, add: false);
                 }
 
                 return Results.Json(Api.Done());
@@ -193,9 +195,9 @@ public static class CartEndpoints
                     ["TransferTypeId"] = delivery?.TransferTypeId, ["TransferTypeDescription"] = delivery?.TransferTypeDescription,
                     ["TransferVerification"] = delivery?.TransferVeritifcation, ["TransferVerificationValue"] = delivery?.TransferVeritifcationValue,
                 };
-                if (delivery?.TransferVeritifcation == "verificationCode" && string.IsNullOrWhiteSpace(delivery.TransferVeritifcationValue))
+                if (delivery?.TransferVeritifcation is "verificationCode" or "screenshot" && string.IsNullOrWhiteSpace(delivery.TransferVeritifcationValue))
                 {
-                    return Results.Json(Api.Failed("A transfer reference is required."));
+                    return Results.Json(Api.Failed("A transfer reference or voucher is required."));
                 }
 
                 return Results.Json(Place(ctx, s, transfer?.OrderData?.OrderId, delivery?.DeliveryMethod, "BankTransferPayment", delivery?.DeliveryDateTimeString, data,
@@ -772,7 +774,7 @@ public static class CartEndpoints
         head.TotalPages = totalPages;
         head.PickupOrder = order.IsCart ? null : new PickupOrderModel { PaymentType = order.PaymentType, PickupDateTime = order.PickupDateTime, CreationDate = head.Created };
         head.ShippingAddress = order.DeliveryAddress == null ? null : new OrderShippingAddressModel { FullAddress = order.DeliveryAddress };
-        head.AdditionalProperties = order.Properties.Select(p => new AdditionalPropertiesOrderModel
+        head.AdditionalProperties = order.Properties.Where(p => VisibleProperties.ContainsKey(p.Key)).Select(p => new AdditionalPropertiesOrderModel
         {
             BusinessId = head.BusinessId, OrderId = head.OrderId, Code = p.Key, Name = p.Key, Type = "TEXT", Format = "TEXT", Value = p.Value,
             PropertyUserName = VisibleProperties.GetValueOrDefault(p.Key), VisibleToUser = VisibleProperties.ContainsKey(p.Key),
