@@ -26,6 +26,10 @@ public class AddressBookTests : StoreAppTest, IClassFixture<StoreAppFixture>
         search.KeyPress(new KeyboardEventArgs { Key = "Enter" });
         app.WaitForElement(".google-prediction-wrap li:not(.clear-predictions)", Wait).Click();
         app.WaitForAssertion(() => Assert.Equal("Parque de la 93, Bogotá, Colombia", search.GetAttribute("value")), Wait);
+        // The place's detail arrives: the pin moves there (the map's JS is told), and the form takes the place.
+        await Fakes.Eventually.True(() => PinMovedTo(4.6766m), 10000);
+        Assert.True(PinMovedTo(4.6766m));
+        await Task.Delay(200);
         Button(app, "Continuar").Click();
 
         // The form: name, the route's country, department and city.
@@ -103,6 +107,9 @@ public class AddressBookTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForAssertion(() => Assert.Null(Get<ICheckoutData>().Address), Wait);
         Assert.EndsWith("/checkout/address", Get<NavigationManager>().Uri);
     }
+
+    private bool PinMovedTo(decimal latitude) =>
+        JSInterop.Invocations["mapAddress.setInteractiveMarkerLatLng"].Any(i => i.Arguments[1] is decimal l && l == latitude);
 
     private static IElement Button(IRenderedComponent<WebApp.App> app, string text)
     {
