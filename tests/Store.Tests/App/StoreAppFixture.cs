@@ -79,7 +79,7 @@ public class StoreAppFixture : IDisposable
     }
 
     /// <summary>The server's address, e.g. http://127.0.0.1:41234/.</summary>
-    public Uri BaseAddress { get; }
+    public Uri BaseAddress { get; protected set; }
 
     /// <summary>The server's services (its in-memory <see cref="StoreApi.Store"/>).</summary>
     public IServiceProvider Server => _factory.Services;
