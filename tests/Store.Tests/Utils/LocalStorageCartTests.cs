@@ -52,6 +52,17 @@ public class LocalStorageCartTests : IDisposable
     }
 
     [Fact]
+    public async Task Offline_a_second_quantity_change_to_the_same_line_sets_it_as_the_first_did()
+    {
+        await QueueOfflineChange();
+
+        await _cart.UpdateQuantity(Line("EGG12", 4));
+
+        Assert.Equal(4m, Assert.Single(Pending()).ItemCart.Quantity);
+        Assert.Equal(4, LocalOrder().ItemCount);
+    }
+
+    [Fact]
     public async Task Offline_a_removed_line_is_queued_as_a_delete_and_leaves_the_local_cart()
     {
         await _store.SetOnline(false);
