@@ -1,0 +1,90 @@
+using TelvoFen.Shared.Feed;
+using TelvoFen.Shared.Models;
+using TelvoFen.Shared.Services;
+
+namespace Store.Tests.App;
+
+/// <summary>The stand-in in branch-office mode: its second seeded business (two offices, BO-NORTE and BO-CENTRO).</summary>
+public class BranchOfficeFixture : StoreAppFixture
+{
+    public BranchOfficeFixture() : base(("StoreApi:DefaultBusinessId", "TELVOFEN-SEDES")) { }
+}
+
+/// <summary>Branch-office mode (service type and office, opening hours, cart per office) through the app's own services over StoreApi.</summary>
+public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture>
+{
+    public BranchOfficeTests(BranchOfficeFixture api) : base(api) { }
+
+    private static async Task Eventually(Func<bool> condition)
+    {
+        var until = DateTime.UtcNow.AddSeconds(15);
+        while (!condition() && DateTime.UtcNow < until)
+            await Task.Delay(50);
+        Assert.True(condition());
+    }
+
+    // ----- The jobs -----
+
+    [Fact]
+    public async Task Pickup_takes_the_default_office_and_the_cart_line_is_added_at_that_office()
+    {
+        await StartAsync();
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderPicking");
+        await feed.SetServiceAndBranchOffice();
+
+        var settings = Get<IBranchOfficeSettings>();
+        Assert.True(settings.IsPickup);
+        Assert.Equal("BO-NORTE", settings.BranchOffice?.BrachOfficeId);
+
+        Get<ICart>().AddToCart("P001", 1, "PRODUCT");
+        await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P001"));
+        Assert.Equal("BO-NORTE", Api.Store.Orders[Get<IInfoUser>().OrderId].Head.BranchOfficeId);
+    }
+
+    // ----- The rules -----
+
+    [Fact]
+    public async Task Delivery_takes_the_office_whose_area_holds_the_chosen_address()
+    {
+        await SignInAsync();
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderDelivery");
+        feed.SaveSelectedAddress(new UserAddressModel { AddressId = "centro", Latitude = 4.6000m, Longitude = -74.0760m });
+        await feed.SetServiceAndBranchOffice();
+
+        Assert.False(Get<IBranchOfficeSettings>().IsPickup);
+        Assert.Equal("BO-CENTRO", Get<IBranchOfficeSettings>().BranchOffice?.BrachOfficeId);
+    }
+
+    [Fact]
+    public async Task Availability_follows_the_opening_hours()
+    {
+        await StartAsync();
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderPicking");
+        await feed.SetServiceAndBranchOffice();
+        var monday = DateTime.Today.AddDays(((int)DayOfWeek.Monday - (int)DateTime.Today.DayOfWeek + 7) % 7 + 7);
+
+        Assert.True((await feed.ValidateAvailability(monday.AddHours(10))).Success);
+        var closed = await feed.ValidateAvailability(monday.AddHours(3));
+        Assert.False(closed.Success);
+        Assert.Equal("OUTOFHOURS", closed.Data);
+    }
+
+    [Fact]
+    public async Task A_quantity_beyond_the_office_stock_is_refused()
+    {
+        await StartAsync();
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderPicking");
+        await feed.SetServiceAndBranchOffice();
+        Get<ICart>().AddToCart("P004", 1, "PRODUCT");
+        await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P004"));
+        var line = Api.Store.Orders[Get<IInfoUser>().OrderId].Lines.Single(l => l.IdReference == "P004");
+
+        // Sede Norte holds 6 of P004.
+        Assert.False(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { GroupItemID = line.GroupItemID, IdReference = "P004", Quantity = 7 }));
+        Assert.True(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { GroupItemID = line.GroupItemID, IdReference = "P004", Quantity = 6 }));
+    }
+}
