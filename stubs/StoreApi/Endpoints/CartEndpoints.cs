@@ -412,16 +412,15 @@ public static class CartEndpoints
             var item = await ctx.Body<UpsertCartItemDTO>();
             lock (s.Gate)
             {
+                var product = s.Product(item?.ProductCode);
+                if (product != null && item.Quantity > s.StockAt(product, Api.Clean(item.BranchOfficeId)))
+                {
+                    return Results.Json(false);
+                }
+
                 var line = Upsert(ctx, s, item);
                 var removed = line == null && (item?.Quantity ?? 0) <= 0;
-                return Results.Json(new InsertedResultDTO
-                {
-                    Inserted = line != null || removed,
-                    Action = removed ? "DELETE" : "UPSERT",
-                    ErrorCode = line == null && !removed ? "UPDATESTOCK" : null,
-                    Message = line == null && !removed ? "Not enough stock at this branch office." : null,
-                    OrderDetail = line,
-                });
+                return Results.Json(line != null || removed);
             }
         });
         app.MapAny("api/BranchOfficeCart/OrderHeader/{biz}/{bo}/{oid}/{uid}/{lang}", (HttpContext ctx, Store s, string biz, string bo, string oid, string uid) =>

@@ -84,7 +84,7 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
         var line = Api.Store.Orders[Get<IInfoUser>().OrderId].Lines.Single(l => l.IdReference == "P004");
 
         // Sede Norte holds 6 of P004.
-        Assert.False(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { GroupItemID = line.GroupItemID, IdReference = "P004", Quantity = 7 }));
-        Assert.True(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { GroupItemID = line.GroupItemID, IdReference = "P004", Quantity = 6 }));
+        Assert.False(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { OrderId = Get<IInfoUser>().OrderId, GroupItemID = line.GroupItemID, IdReference = "P004", ProductType = "PRODUCT", Quantity = 7 }));
+        Assert.True(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { OrderId = Get<IInfoUser>().OrderId, GroupItemID = line.GroupItemID, IdReference = "P004", ProductType = "PRODUCT", Quantity = 6 }));
     }
 }
