@@ -197,7 +197,7 @@ namespace TelvoFen.Utils.Data.Feed
             
             if (_branchOfficeSettings.ActiveServiceAndHasBranchOffice)
             {
-                uri = $"api/BranchOfficeCart/SimpleDetail/{_infoUser.OrderId}";
+                uri = $"api/BranchOfficeCart/SimpleDetail/{orderId}";
             }
             else
             {
