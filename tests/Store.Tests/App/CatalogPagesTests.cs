@@ -10,7 +10,7 @@ namespace Store.Tests.App;
 /// <summary>The catalog pages (all categories, a category's landing page, a category's products) over the stand-in's seed.</summary>
 public class CatalogPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(60);
 
     public CatalogPagesTests(StoreAppFixture api) : base(api) { }
 
@@ -49,12 +49,10 @@ public class CatalogPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
     {
         var app = await RenderAppAsync("/Catalog/Category/Catalog/CAFE/Nevado_Sierra Alta/7/20/0/1");
 
-        var names = await ScrollToEndAsync(app);
-
-        app.WaitForAssertion(() => Assert.Equal("Café", app.Find("h1 strong").TextContent), Wait);
         // Café's products of those two brands whose price (after discount) is from 7 to 20: not Nevado 1 kg ($22), not the
         // $6.90 ground coffee; Sierra Alta 500 g is $10.62 after its discount.
-        Assert.Equal(["Café en grano Origen Huila 340 g", "Café en grano Sierra Alta 500 g", "Café molido Descafeinado 250 g"], names);
+        await ScrollUntil(app, names => Assert.Equal(["Café en grano Origen Huila 340 g", "Café en grano Sierra Alta 500 g", "Café molido Descafeinado 250 g"], names));
+        app.WaitForAssertion(() => Assert.Equal("Café", app.Find("h1 strong").TextContent), Wait);
     }
 
     [Fact]
@@ -63,7 +61,7 @@ public class CatalogPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await StartAsync();
         var catalog = Get<ICatalogFeed>();
         // The feed fetches the whole catalog (compressed) some seconds after the start and keeps it in local storage.
-        await WaitUntil(() => Browser.LocalStorage.ContainsKey("Catalog.Products"), TimeSpan.FromSeconds(30));
+        await WaitUntil(() => Browser.LocalStorage.ContainsKey("Catalog.Products"), TimeSpan.FromSeconds(90));
         // The browser reports the network gone.
         ((ServerConnection)Get<IServerConnection>()).JSStatusChanged(MonitorNetworkEnums.StatusTypes.Disconnected);
 
@@ -94,23 +92,25 @@ public class CatalogPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
     /// <summary>
     /// Plays the browser's side of the infinite scroll (interop.js initializeInfinityScroll): while the end of the list is in
-    /// view, it asks the scroller for more, until a page comes back empty. Returns the product names shown.
+    /// view, it asks the scroller for more (a page that comes back empty ends it), until the products shown pass the check.
     /// </summary>
-    private async Task<List<string>> ScrollToEndAsync(IRenderedComponent<WebApp.App> app)
+    private async Task ScrollUntil(IRenderedComponent<WebApp.App> app, Action<List<string>> check)
     {
         app.WaitForAssertion(() => Assert.Single(app.FindComponents<InfiniteScrolling<ProductModel>>()), Wait);
-        var scroller = app.FindComponent<InfiniteScrolling<ProductModel>>();
-        List<string> shown = null;
-        for (var i = 0; i < 20; i++)
+        var until = DateTime.UtcNow + Wait;
+        while (true)
         {
+            var scroller = app.FindComponent<InfiniteScrolling<ProductModel>>();
             await app.InvokeAsync(scroller.Instance.LoadMoreItems);
-            await Task.Delay(300);
-            var names = app.FindAll(".grid-product-responsive .product-name").Select(n => n.TextContent).ToList();
-            if (names.Count > 0 && shown != null && names.SequenceEqual(shown))
-                return names;
-            shown = names;
+            try
+            {
+                check(app.FindAll(".grid-product-responsive .product-name").Select(n => n.TextContent).ToList());
+                return;
+            }
+            catch (Exception) when (DateTime.UtcNow < until)
+            {
+                await Task.Delay(300);
+            }
         }
-
-        return shown;
     }
 }

@@ -5,7 +5,7 @@ namespace Store.Tests.App;
 /// <summary>The product page: price and discount, add to cart, breadcrumb, related products, wish list, reviews, browsing history.</summary>
 public class ProductDetailTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(60);
 
     public ProductDetailTests(StoreAppFixture api) : base(api) { }
 

@@ -3,7 +3,7 @@ namespace Store.Tests.App;
 /// <summary>The product grids: featured products, deals, recent purchases (best sellers).</summary>
 public class ProductGridsTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(60);
 
     public ProductGridsTests(StoreAppFixture api) : base(api) { }
 

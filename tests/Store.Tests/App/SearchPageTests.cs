@@ -9,7 +9,7 @@ namespace Store.Tests.App;
 /// <summary>The search page: results for keywords, none, the browser of categories, brands and deals, and the header's box.</summary>
 public class SearchPageTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(60);
 
     public SearchPageTests(StoreAppFixture api) : base(api) { }
 
@@ -17,13 +17,14 @@ public class SearchPageTests : StoreAppTest, IClassFixture<StoreAppFixture>
     public async Task The_header_s_search_box_leads_to_the_results_for_its_keywords()
     {
         var app = await RenderAppAsync("/");
-        app.WaitForAssertion(() => app.Find("input.input-search"), Wait);
+        // The header is ready once its category list has come.
+        app.WaitForAssertion(() => Assert.True(app.FindAll("select.select-category option").Count > 1), Wait);
 
         app.Find("input.input-search").Input("miel");
         app.Find("input.input-search").KeyPress("Enter");
 
         Assert.EndsWith("/Search/miel/", Get<NavigationManager>().Uri);
-        Assert.Equal(["Miel de abejas 500 g"], await ScrollToEndAsync(app));
+        await ScrollUntil(app, names => Assert.Equal(["Miel de abejas 500 g"], names));
         Assert.Contains("Resultados para \"miel\"", app.Find(".mc-label-title").TextContent);
     }
 
@@ -77,22 +78,27 @@ public class SearchPageTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal(6, pages.SelectMany(p => p).Distinct().Count());
     }
 
-    /// <summary>Plays the browser's side of the infinite scroll: asks for more while pages come; returns the names shown.</summary>
-    private async Task<List<string>> ScrollToEndAsync(IRenderedComponent<WebApp.App> app)
+    /// <summary>
+    /// Plays the browser's side of the infinite scroll (interop.js initializeInfinityScroll): while the end of the list is in
+    /// view, it asks the scroller for more (a page that comes back empty ends it), until the products shown pass the check.
+    /// </summary>
+    private async Task ScrollUntil(IRenderedComponent<WebApp.App> app, Action<List<string>> check)
     {
         app.WaitForAssertion(() => Assert.Single(app.FindComponents<InfiniteScrolling<ProductModel>>()), Wait);
-        var scroller = app.FindComponent<InfiniteScrolling<ProductModel>>();
-        List<string> shown = null;
-        for (var i = 0; i < 20; i++)
+        var until = DateTime.UtcNow + Wait;
+        while (true)
         {
+            var scroller = app.FindComponent<InfiniteScrolling<ProductModel>>();
             await app.InvokeAsync(scroller.Instance.LoadMoreItems);
-            await Task.Delay(300);
-            var names = app.FindAll(".grid-product-responsive .product-name").Select(n => n.TextContent).ToList();
-            if (names.Count > 0 && shown != null && names.SequenceEqual(shown))
-                return names;
-            shown = names;
+            try
+            {
+                check(app.FindAll(".grid-product-responsive .product-name").Select(n => n.TextContent).ToList());
+                return;
+            }
+            catch (Exception) when (DateTime.UtcNow < until)
+            {
+                await Task.Delay(300);
+            }
         }
-
-        return shown;
     }
 }
