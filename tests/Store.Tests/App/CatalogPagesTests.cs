@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Components;
 using TelvoFen.Components.Shared.Controls;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Enums;
@@ -53,6 +54,21 @@ public class CatalogPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
         // $6.90 ground coffee; Sierra Alta 500 g is $10.62 after its discount.
         await ScrollUntil(app, names => Assert.Equal(["Café en grano Origen Huila 340 g", "Café en grano Sierra Alta 500 g", "Café molido Descafeinado 250 g"], names));
         app.WaitForAssertion(() => Assert.Equal("Café", app.Find("h1 strong").TextContent), Wait);
+    }
+
+    [Fact]
+    public async Task A_category_s_banners_show_above_its_products_once_the_page_knows_the_gallery_is_on()
+    {
+        // The gallery's state comes from local storage first and is refreshed from the backend behind it: the first visit
+        // learns it, the next one shows the banners.
+        var app = await RenderAppAsync("/Catalog/Category/Catalog/CAFE/ALLBRANDS/0/0/0/1");
+        app.WaitForAssertion(() => Assert.Equal("Café", app.Find("h1 strong").TextContent), Wait);
+        Get<NavigationManager>().NavigateTo("/Catalog/Category/Catalog/DESAYUNO/ALLBRANDS/0/0/0/1");
+        app.WaitForAssertion(() => Assert.Equal("Desayuno", app.Find("h1 strong").TextContent), Wait);
+
+        Get<NavigationManager>().NavigateTo("/Catalog/Category/Catalog/CAFE/ALLBRANDS/0/0/0/1");
+
+        app.WaitForAssertion(() => Assert.Equal(["Café de origen", "Recién tostado"], app.FindAll(".banners-slide-category img").Select(i => i.GetAttribute("alt"))), Wait);
     }
 
     [Fact]

@@ -38,7 +38,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = $"api/Gallery/StatusGallery/{_businessSettings.BusinessId + "/" + galleryName}",
                 RequestType = RequestTypes.Get,
                 SourceType = SourceType.Empty,
-                LocalStorageName = "GalleryFiles_" + galleryName
+                LocalStorageName = "GalleryStatus_" + galleryName
             });
 
             return getData.Result;
