@@ -161,6 +161,7 @@ namespace TelvoFen.Utils.Data
         async private Task<T> GetRequest<T>(DataModel<T> model)
         {
             var json = string.Empty;            
+            var requested = false;
             try
             {               
                 if(!_monitorStatusNetwork.Online)
@@ -177,6 +178,7 @@ namespace TelvoFen.Utils.Data
                 {
                     CurrentExecutes.Add(model.Uri,string.Empty);
                 }
+                requested = true;
 
                 var res  = default(T);                                
                 if (model.RequestType == RequestTypes.Post)
@@ -209,6 +211,8 @@ namespace TelvoFen.Utils.Data
                 return res;                
             }catch(Exception)
             {
+                // A request that failed is no longer under way: the next one may go.
+                if (requested) CurrentExecutes.Remove(model.Uri);
                 return default;
                 
             }
