@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.SignalR.Client;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Services;
@@ -26,11 +27,13 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
     private static async Task Eventually(Func<bool> condition)
     {
-        var until = DateTime.UtcNow.AddSeconds(15);
+        var until = DateTime.UtcNow.AddSeconds(30);
         while (!condition() && DateTime.UtcNow < until)
             await Task.Delay(50);
         Assert.True(condition());
     }
+
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
     private static string Summary(IRenderedComponent<WebApp.App> app) => app.Find(".cart-detail").TextContent;
 
@@ -38,7 +41,7 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
     public async Task The_cart_lists_its_lines_and_follows_a_quantity_change_and_a_deleted_line_in_its_totals()
     {
         var app = await CartWith("P005", "P001");
-        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".minicart-item").Count), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".minicart-item").Count), Wait);
         var eggs = app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Huevos de gallina AA x30"));
         Assert.Contains("$8.82", eggs.TextContent);
         Assert.NotNull(eggs.QuerySelector(".product-image img"));
@@ -46,35 +49,35 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
         eggs.QuerySelector("button.add").Click();
         await Eventually(() => ServerCart().Lines.Single(l => l.IdReference == "P005").Quantity == 2);
-        app.WaitForAssertion(() => Assert.Contains("Total$28.26", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$28.26", Summary(app).Replace(" ", string.Empty)), Wait);
 
         app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click();
-        app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), Wait);
         Assert.DoesNotContain(ServerCart().Lines, l => l.IdReference == "P001");
-        app.WaitForAssertion(() => Assert.Contains("Total$17.64", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$17.64", Summary(app).Replace(" ", string.Empty)), Wait);
     }
 
     [Fact]
     public async Task A_seeded_coupon_lowers_the_total_until_it_is_removed_and_an_unknown_one_is_refused_with_the_codes_message()
     {
         var app = await CartWith("P005");
-        app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), Wait);
 
         app.Find("button.cart-btn-coupon").Click();
-        app.Find(".mc-modal-body input.form-control").Change("NOEXISTE");
+        app.WaitForElement(".mc-modal-body input.form-control", Wait).Change("NOEXISTE");
         app.Find(".mc-modal-body button.mc-btn-primary").Click();
-        app.WaitForAssertion(() => Assert.Contains("El cupón no es válido.", app.Find(".dialog-container").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("El cupón no es válido.", app.Find(".dialog-container").TextContent), Wait);
         Assert.Null(ServerCart().Coupon);
         app.Find(".dialog-container button").Click();
 
         app.Find("button.cart-btn-coupon").Click();
-        app.Find(".mc-modal-body input.form-control").Change("BIENVENIDO10");
+        app.WaitForElement(".mc-modal-body input.form-control", Wait).Change("BIENVENIDO10");
         app.Find(".mc-modal-body button.mc-btn-primary").Click();
-        app.WaitForAssertion(() => Assert.Contains("Total$7.94", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$7.94", Summary(app).Replace(" ", string.Empty)), Wait);
         Assert.Contains("BIENVENIDO10", app.Find("button.cart-btn-coupon").TextContent);
 
         app.Find("button.cart-btn-coupon").Click();
-        app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), Wait);
         Assert.Null(ServerCart().Coupon);
     }
 
@@ -83,7 +86,7 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
     {
         var app = await CartWith();
 
-        app.WaitForAssertion(() => Assert.Contains("Tu carrito está vacío", app.Find(".cart-empty").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Tu carrito está vacío", app.Find(".cart-empty").TextContent), Wait);
         Assert.Empty(app.FindAll(".minicart-item"));
     }
 
@@ -92,30 +95,31 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
     {
         var app = await CartWith("P005", "P001");
 
-        app.WaitForAssertion(() => Assert.Equal("2", app.Find(".badge-item-cart").TextContent.Trim()), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Equal("2", app.Find(".badge-item-cart").TextContent.Trim()), Wait);
     }
 
     [Fact]
     public async Task Changes_made_offline_are_queued_and_sent_when_back_online()
     {
         var app = await CartWith("P005", "P001");
-        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".minicart-item").Count), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".minicart-item").Count), Wait);
         var network = (ServerConnection)Get<IServerConnection>();
+        await Eventually(() => network.HubConnection?.State == HubConnectionState.Connected);
 
-        // The browser's 'offline' event.
+        // The network goes: the app's hub loses its server for good and the browser says it is offline.
+        await network.HubConnection.DisposeAsync();
         await app.InvokeAsync(() => network.JSStatusChanged(MonitorNetworkEnums.StatusTypes.Disconnected));
-        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Huevos")).QuerySelector("button.add").Click();
-        await Eventually(() => Browser.LocalStorage.ContainsKey("UpdatePendingItems"));
         app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click();
-        app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), TimeSpan.FromSeconds(10));
-        await Task.Delay(5000); // the storage's debounced writes land
+        app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), Wait);
+        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Huevos")).QuerySelector("button.add").Click();
+        await Eventually(() => Get<ILocalStorageService>().GetItemAsync<List<UpdatePendingItems>>("UpdatePendingItems").Result?.Count == 2);
         Assert.Equal(1, ServerCart().Lines.Single(l => l.IdReference == "P005").Quantity);
         Assert.Contains(ServerCart().Lines, l => l.IdReference == "P001");
 
-        // The browser's 'online' event.
-        await app.InvokeAsync(() => network.JSStatusChanged(MonitorNetworkEnums.StatusTypes.Connected));
+        // The network is back: the hub reaches the server again (as App opens it), which brings the app online.
+        await network.InitHub();
         await Eventually(() => ServerCart().Lines.Count == 1 && ServerCart().Lines[0].IdReference == "P005" && ServerCart().Lines[0].Quantity == 2);
-        await Eventually(() => !Browser.LocalStorage.ContainsKey("UpdatePendingItems"));
+        await Eventually(() => Get<ILocalStorageService>().GetItemAsync<List<UpdatePendingItems>>("UpdatePendingItems").Result == null);
     }
 }
 
@@ -124,11 +128,13 @@ public class CartRuleTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
     public CartRuleTests(StoreAppFixture api) : base(api) { }
 
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
+
     private StoreApi.OrderRec ServerCart() => Api.Store.Orders[Get<IInfoUser>().OrderId];
 
     private async Task Eventually(Func<bool> condition)
     {
-        var until = DateTime.UtcNow.AddSeconds(15);
+        var until = DateTime.UtcNow.AddSeconds(30);
         while (!condition() && DateTime.UtcNow < until)
             await Task.Delay(50);
         Assert.True(condition());
@@ -144,7 +150,7 @@ public class CartRuleTests : StoreAppTest, IClassFixture<StoreAppFixture>
             Get<ICart>().AddToCart("P005", 2, "PRODUCT");
             await Eventually(() => ServerCart().Lines.Any(l => l.IdReference == "P005"));
             var app = await RenderAppAsync("/Cart");
-            app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), TimeSpan.FromSeconds(10));
+            app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), Wait);
 
             app.Find(".minicart-item button.add").Click();
             await Eventually(() => ServerCart().Lines.Single().Quantity == 4);

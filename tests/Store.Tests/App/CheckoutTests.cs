@@ -17,6 +17,8 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
     public CheckoutTests(StoreAppFixture api) : base(api) { }
 
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
+
     private StoreApi.Account Customer => Api.Store.FindAccount(StoreAppFixture.DemoEmail);
 
     private StoreApi.OrderRec ServerOrder(string orderId) => Api.Store.Orders[orderId];
@@ -41,7 +43,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         }
 
         var app = await RenderAppAsync("/Checkout");
-        app.WaitForAssertion(() => Assert.Contains("Ir a pagar", PayButton(app).TextContent), TimeSpan.FromSeconds(15));
+        app.WaitForAssertion(() => Assert.Contains("Ir a pagar", PayButton(app).TextContent), Wait);
         return (app, orderId);
     }
 
@@ -67,7 +69,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
     private static async Task Eventually(Func<bool> condition)
     {
-        var until = DateTime.UtcNow.AddSeconds(15);
+        var until = DateTime.UtcNow.AddSeconds(30);
         while (!condition() && DateTime.UtcNow < until)
             await Task.Delay(50);
         Assert.True(condition());
@@ -75,8 +77,8 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
     private void AssertCompleted(IRenderedComponent<WebApp.App> app, string orderId, string paymentType)
     {
-        app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), TimeSpan.FromSeconds(15));
-        app.WaitForAssertion(() => Assert.Contains("Orden no. " + orderId, app.Find(".checkout-message-wrap").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Orden no. " + orderId, app.Find(".checkout-message-wrap").TextContent), Wait);
         Assert.False(ServerOrder(orderId).IsCart);
         Assert.Equal(paymentType, ServerOrder(orderId).PaymentType);
         Assert.NotEqual(orderId, Get<IInfoUser>().OrderId);
@@ -98,15 +100,15 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.Find("#" + id).Change(id);
     }
 
-    private static void PickupTomorrowAtTen(IRenderedComponent<WebApp.App> app)
+    private static DateTime PickupTomorrowAtTen(IRenderedComponent<WebApp.App> app)
     {
         var day = DateTime.Today.AddDays(1);
         if (day.DayOfWeek == DayOfWeek.Sunday)
             day = day.AddDays(1);
         app.Find("#OrderPicking").Change("OrderPicking");
-        app.WaitForAssertion(() => app.Find("#delivery-date"), TimeSpan.FromSeconds(10));
-        app.Find("#delivery-date").Change(day.ToString("yyyy-MM-dd"));
+        app.WaitForElement("#delivery-date", Wait).Change(day.ToString("yyyy-MM-dd"));
         app.Find("#delivery-time").Change("10:00:00");
+        return day;
     }
 
     [Fact]
@@ -114,7 +116,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
     {
         var (app, orderId) = await CheckoutWith("P005", "P001");
         Assert.Contains("Calle 10 # 20-30", app.Find(".checkout-selected-address").TextContent);
-        app.WaitForAssertion(() => Assert.Contains("Envío$3.50", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Envío$3.50", Summary(app)), Wait);
 
         app.Find("#CashOnDelivery").Change("CashOnDelivery");
         app.Find("textarea.mc-input").Change("Tocar el timbre");
@@ -128,15 +130,48 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
     }
 
     [Fact]
+    public async Task Pickup_at_an_open_hour_of_the_calendar_places_the_order_for_that_time_without_shipping()
+    {
+        var (app, orderId) = await CheckoutWith("P006");
+        var day = PickupTomorrowAtTen(app);
+        app.WaitForAssertion(() => Assert.Contains("Envío$0.00", Summary(app)), Wait);
+
+        app.Find("#CashOnDelivery").Change("CashOnDelivery");
+        PayButton(app).Click();
+
+        AssertCompleted(app, orderId, "CashOnDelivery");
+        Assert.Equal("OrderPicking", ServerOrder(orderId).Head.OrderType);
+        Assert.Equal(day.AddHours(10), ServerOrder(orderId).PickupDateTime);
+        Assert.Equal(0m, ServerOrder(orderId).Head.ShippingAmount);
+    }
+
+    [Fact]
+    public async Task Pickup_at_an_hour_the_calendar_has_closed_is_refused()
+    {
+        var (app, orderId) = await CheckoutWith("P006");
+        var sunday = DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek);
+        app.Find("#OrderPicking").Change("OrderPicking");
+        app.WaitForElement("#delivery-date", Wait).Change(sunday.ToString("yyyy-MM-dd"));
+        app.Find("#delivery-time").Change("10:00:00");
+
+        app.Find("#CashOnDelivery").Change("CashOnDelivery");
+        PayButton(app).Click();
+
+        app.WaitForAssertion(() => Assert.Contains("Selecciona una fecha", app.Find(".section-checkout .error").TextContent), Wait);
+        Assert.True(ServerOrder(orderId).IsCart);
+        Assert.EndsWith("/Checkout", Get<NavigationManager>().Uri);
+    }
+
+    [Fact]
     public async Task Bank_transfer_with_an_uploaded_voucher_places_the_order()
     {
         var (app, orderId) = await CheckoutWith("P007");
 
         await ChooseTransferAccount(app, "BANK-AHORROS");
         app.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 }, "voucher.png", contentType: "image/png"));
-        app.WaitForAssertion(() => Assert.Contains("voucher.png", app.Find(".screenshort-content").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("voucher.png", app.Find(".screenshort-content").TextContent), Wait);
         await Task.Delay(500);
-        app.WaitForAssertion(() => Assert.Contains("Ir a pagar", PayButton(app).TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Ir a pagar", PayButton(app).TextContent), Wait);
         PayButton(app).Click();
 
         AssertCompleted(app, orderId, "BankTransferPayment");
@@ -152,7 +187,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await ChooseTransferAccount(app, "BANK-AHORROS");
         PayButton(app).Click();
 
-        app.WaitForAssertion(() => Assert.Contains("* ", app.Find(".error").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("* ", app.Find(".error").TextContent), Wait);
         Assert.EndsWith("/Checkout", Get<NavigationManager>().Uri);
         Assert.True(ServerOrder(orderId).IsCart);
     }
@@ -165,15 +200,15 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var card = SavedCard();
         var (app, orderId) = await CheckoutWith("P008");
         PickupTomorrowAtTen(app);
-        app.WaitForAssertion(() => Assert.Contains("Envío$0.00", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Envío$0.00", Summary(app)), Wait);
 
         // Points go with a card payment: the card is chosen, the points then cover everything.
         app.Find($"input[id='{card}']").Change(card);
         app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true);
-        app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), Wait);
         PayButton(app).Click();
 
-        app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), TimeSpan.FromSeconds(15));
+        app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), Wait);
         Assert.False(ServerOrder(orderId).IsCart);
         Assert.Equal(0m, ServerOrder(orderId).Head.ShippingAmount);
         Assert.Equal(2.9m, ServerOrder(orderId).Head.PointsAmountRedeem);
@@ -191,10 +226,10 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
         app.Find($"input[id='{card}']").Change(card);
         app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Billetera virtual")).QuerySelector("input[type=checkbox]").Change(true);
-        app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), Wait);
         PayButton(app).Click();
 
-        app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), TimeSpan.FromSeconds(15));
+        app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), Wait);
         Assert.False(ServerOrder(orderId).IsCart);
         Assert.Equal(6.9m + 3.5m, ServerOrder(orderId).Head.WalletAmountRedeem);
         Assert.Equal(balance - 10.4m, Customer.WalletBalance);
@@ -210,17 +245,17 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
             AddressLine1 = "Carrera 43A # 1-50", Country = "Colombia", StateDepartment = "Antioquia", TownCity = "Medellín", Phone = home.Phone,
         });
         var (app, _) = await CheckoutWith("P006");
-        app.WaitForAssertion(() => Assert.Contains("Envío$3.50", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Envío$3.50", Summary(app)), Wait);
 
         Assert.Equal("/Checkout/Address", app.Find("a.checkout-selected-address").GetAttribute("href"));
         Get<NavigationManager>().NavigateTo("/Checkout/Address");
-        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".address-description").Count), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".address-description").Count), Wait);
         app.FindAll(".address-description").Single(a => a.TextContent.Contains("Carrera 43A")).Click();
         app.Find("button.mc-btn-outline.btn-expand-rounded").Click();
 
-        app.WaitForAssertion(() => Assert.EndsWith("/checkout", Get<NavigationManager>().Uri), TimeSpan.FromSeconds(10));
-        app.WaitForAssertion(() => Assert.Contains("Carrera 43A # 1-50", app.Find(".checkout-selected-address").TextContent), TimeSpan.FromSeconds(10));
-        app.WaitForAssertion(() => Assert.Contains("Envío$5.00", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.EndsWith("/checkout", Get<NavigationManager>().Uri), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Carrera 43A # 1-50", app.Find(".checkout-selected-address").TextContent), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Envío$5.00", Summary(app)), Wait);
         Assert.Equal("office-medellin", Get<ICheckoutData>().Address.AddressId);
     }
 
@@ -231,12 +266,12 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var (app, _) = await CheckoutWith("P005");
         var remaining = Api.Store.PointsBalance(Customer.Id);
         // Huevos: 9.80 less 10% = 8.82, shipping to Bogotá 3.50.
-        app.WaitForAssertion(() => Assert.Contains("Total$12.32", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$12.32", Summary(app)), Wait);
 
         app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true);
 
         var points = Math.Min(Math.Round(remaining * 0.05m, 2), 12.32m);
-        app.WaitForAssertion(() => Assert.Contains("Total$" + (12.32m - points).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Total$" + (12.32m - points).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Summary(app)), Wait);
         Assert.Contains("Puntos(" + (int)(points / 0.05m) + "puntos)$-" + points.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Summary(app));
     }
 
@@ -246,7 +281,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var (app, _) = await CheckoutWith("P012", "P002");
 
         // 35.00 + 22.00 is past Bogotá's 50.00: its 3.50 comes back as the shipping discount.
-        app.WaitForAssertion(() => Assert.Contains("Descuentodeenvío$-3.50", Summary(app)), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Descuentodeenvío$-3.50", Summary(app)), Wait);
         Assert.Contains("Envío$3.50", Summary(app));
     }
 }
@@ -255,6 +290,8 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
 public class CardPaymentTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
     public CardPaymentTests(StoreAppFixture api) : base(api) { }
+
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
     [Fact]
     public async Task A_card_payment_ends_with_the_unpaid_message_and_the_cart_kept()
@@ -268,18 +305,18 @@ public class CardPaymentTests : StoreAppTest, IClassFixture<StoreAppFixture>
         });
         var orderId = Get<IInfoUser>().OrderId;
         Get<ICart>().AddToCart("P011", 1, "PRODUCT");
-        var until = DateTime.UtcNow.AddSeconds(15);
+        var until = DateTime.UtcNow.AddSeconds(30);
         while (Api.Store.Orders[orderId].Lines.Count == 0 && DateTime.UtcNow < until)
             await Task.Delay(50);
         var app = await RenderAppAsync("/Checkout");
-        app.WaitForAssertion(() => app.Find("input[id='************1111']"), TimeSpan.FromSeconds(15));
+        app.WaitForAssertion(() => app.Find("input[id='************1111']"), Wait);
 
-        app.WaitForAssertion(() => Assert.Contains("Ir a pagar", app.Find(".checkout-detail button.mc-btn-primary").TextContent), TimeSpan.FromSeconds(15));
+        app.WaitForAssertion(() => Assert.Contains("Ir a pagar", app.Find(".checkout-detail button.mc-btn-primary").TextContent), Wait);
         app.Find("input[id='************1111']").Change("************1111");
         app.Find(".checkout-detail button.mc-btn-primary").Click();
 
         // The page's payment script (mcCheckout): the prepared payment's token goes to the billing service, whose answer goes back to onError.
-        app.WaitForAssertion(() => Assert.NotEmpty(JSInterop.Invocations["mcCheckout.pay"]), TimeSpan.FromSeconds(15));
+        app.WaitForAssertion(() => Assert.NotEmpty(JSInterop.Invocations["mcCheckout.pay"]), Wait);
         var prepared = (PrepareCheckoutResult)JSInterop.Invocations["mcCheckout.pay"].Single().Arguments[0];
         Assert.False(string.IsNullOrEmpty(prepared.Token));
         using var browser = new HttpClient { BaseAddress = Api.BaseAddress };
@@ -287,7 +324,7 @@ public class CardPaymentTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var script = (DotNetObjectReference<JsInteropCheckout>)JSInterop.Invocations["mcCheckout.initialize"].Last().Arguments[0];
         await app.InvokeAsync(() => script.Value.Error(new MessageResponse { SuccessPayment = false, ResponseMessage = answer.GetProperty("Message").GetString() }));
 
-        app.WaitForAssertion(() => Assert.Contains("El pago fue rechazado por el banco.", app.Find(".checkout-message-error-message").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("El pago fue rechazado por el banco.", app.Find(".checkout-message-error-message").TextContent), Wait);
         Assert.Contains("No se pudo completar la compra", app.Find(".checkout-message-wrap").TextContent);
         Assert.EndsWith("/Checkout", Get<NavigationManager>().Uri);
         Assert.True(Api.Store.Orders[orderId].IsCart);

@@ -58,8 +58,7 @@ namespace TelvoFen.Utils.Device.SignalR
         [JSInvokable("JSStatusChanged")]
         public void JSStatusChanged(StatusTypes statusType)
         {
-            // Back online is confirmed by the hub where there is one; without a hub (started only when the app opens offline) the browser's word stands.
-            if ((statusType == StatusTypes.Connected && (HubConnection == null || HubConnection.State == HubConnectionState.Connected)) || statusType == StatusTypes.Disconnected)
+            if ((statusType == StatusTypes.Connected && HubConnection?.State== HubConnectionState.Connected) || statusType == StatusTypes.Disconnected)
             {
                 OnStatusChanged?.Invoke(this, statusType);
             }
