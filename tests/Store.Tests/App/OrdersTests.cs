@@ -39,7 +39,7 @@ public class OrdersTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await app.InvokeAsync(scrolling.Instance.LoadMoreItems);
         app.WaitForAssertion(() => Assert.Equal(21, app.FindAll(".order-item-wrap").Count), Wait);
 
-        app.FindAll(".order-item-wrap")[20].Click();
+        await app.InvokeAsync(() => app.FindAll(".order-item-wrap")[20].Click());
         Assert.EndsWith("/Orders/" + orders[0].Head.OrderId, Get<NavigationManager>().Uri);
     }
 
@@ -57,7 +57,7 @@ public class OrdersTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal("Carlos Ruiz", app.Find(".driver-full-name").TextContent);
         Assert.Equal($"${order.Head.Total:#,##0.00}", app.FindAll("dt").Single(d => d.TextContent == "Total:").NextElementSibling!.TextContent);
 
-        app.Find("input[placeholder='Buscar productos']").Input("molido");
+        await app.InvokeAsync(() => app.Find("input[placeholder='Buscar productos']").Input("molido"));
 
         app.WaitForAssertion(() => Assert.Equal("1Café molido Tradicional 250 g", app.Find(".grid-product-responsive .mc-card").TextContent.Trim()), Wait);
         Assert.Single(app.FindAll(".grid-product-responsive .mc-card"));
@@ -126,7 +126,7 @@ public class OrdersTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
         app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".notification-list-item").Count), Wait);
         Assert.Equal(2, app.FindAll(".notification-unread").Count);
-        app.FindAll(".notification-list-item").First(i => i.TextContent.Contains("recibido")).Click();
+        await app.InvokeAsync(() => app.FindAll(".notification-list-item").First(i => i.TextContent.Contains("recibido")).Click());
 
         app.WaitForAssertion(() => Assert.Contains("Te avisaremos cada vez que cambie su estado.", app.Find(".notification-preview-container").TextContent), Wait);
         app.WaitForAssertion(() => Assert.All(Inbox(account), m => Assert.False(m.UnRead)), Wait);

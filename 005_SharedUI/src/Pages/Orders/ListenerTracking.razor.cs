@@ -27,7 +27,8 @@ namespace SharedUI.Pages.Orders
 
         void ListenerEvents(object sender, ListenerModel e)
         {
-            Listener.InvokeAsync(e);
+            // The hub calls back outside the renderer: hand the message to the page on the renderer's dispatcher.
+            InvokeAsync(() => Listener.InvokeAsync(e));
         }
 
         void IDisposable.Dispose()
