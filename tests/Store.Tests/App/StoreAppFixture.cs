@@ -229,12 +229,15 @@ public abstract class StoreAppTest : BunitContext
         if (disposing)
         {
             DisposeComponentsAsync().GetAwaiter().GetResult();
-            var timers = (System.Collections.IDictionary)typeof(TelvoFen.Components.Utils.TimerUtils)
-                .GetField("Data", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+            var field = typeof(TelvoFen.Components.Utils.TimerUtils).GetField("Data", BindingFlags.NonPublic | BindingFlags.Static)!;
+            var timers = (System.Collections.IDictionary)field.GetValue(null)!;
             var until = DateTime.UtcNow.AddSeconds(10);
             while (timers.Count > 0 && DateTime.UtcNow < until)
                 Thread.Sleep(50);
             Browser.WhenCallbacksDone().Wait(TimeSpan.FromSeconds(10));
+            // That Dictionary is written from timer threads (one thread in the browser, many here): a race can leave it
+            // broken, and every later test with it. The next test starts with a fresh one.
+            field.SetValue(null, new Dictionary<string, System.Timers.Timer>());
         }
         base.Dispose(disposing);
     }
