@@ -20,8 +20,8 @@ public class SearchPageTests : StoreAppTest, IClassFixture<StoreAppFixture>
         // The header is ready once its category list has come.
         app.WaitForAssertion(() => Assert.True(app.FindAll("select.select-category option").Count > 1), Wait);
 
-        app.Find("input.input-search").Input("miel");
-        app.Find("input.input-search").KeyPress("Enter");
+        await app.InvokeAsync(() => app.Find("input.input-search").Input("miel"));
+        await app.InvokeAsync(() => app.Find("input.input-search").KeyPress("Enter"));
 
         Assert.EndsWith("/Search/miel/", Get<NavigationManager>().Uri);
         await ScrollUntil(app, names => Assert.Equal(["Miel de abejas 500 g"], names));
@@ -43,11 +43,11 @@ public class SearchPageTests : StoreAppTest, IClassFixture<StoreAppFixture>
         // As a visitor gets there: from a page whose header has loaded the categories, the search box left empty.
         var app = await RenderAppAsync("/");
         app.WaitForAssertion(() => Assert.True(app.FindAll("select.select-category option").Count > 1), Wait);
-        app.Find("button.btn-search").Click();
+        await app.InvokeAsync(() => app.Find("button.btn-search").Click());
         app.WaitForAssertion(() => Assert.NotEmpty(app.FindAll("label.prevsearch-accordion-title")), Wait);
 
         // Opens the categories.
-        app.Find("label.prevsearch-accordion-title").Click();
+        await app.InvokeAsync(() => app.Find("label.prevsearch-accordion-title").Click());
 
         app.WaitForAssertion(() =>
         {

@@ -122,8 +122,9 @@ public abstract class StoreAppTest : BunitContext
         Services.RemoveAll<Microsoft.AspNetCore.Authorization.IAuthorizationPolicyProvider>();
         Services.AddAuthorizationCore();
 
-        // The browser: one cookie jar for every HttpClient of the app, and the page's JS.
-        Services.AddScoped(_ => new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = runtimeApp.HostEnvironment });
+        // The browser: one cookie jar for every HttpClient of the app, and the page's JS. The browser's one thread never
+        // runs two requests at once; here each ServiceRequest (transient) gets its own client, whose headers it rewrites.
+        Services.AddTransient(_ => new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = runtimeApp.HostEnvironment });
         Services.ConfigureHttpClientDefaults(client => client.ConfigurePrimaryHttpMessageHandler(() => new HttpClientHandler { CookieContainer = Cookies }));
         Services.AddSingleton<IJSRuntime>(Browser);
     }
@@ -242,9 +243,14 @@ public abstract class StoreAppTest : BunitContext
             while (Pending() && DateTime.UtcNow < until)
                 Thread.Sleep(50);
             Browser.WhenCallbacksDone().Wait(TimeSpan.FromSeconds(10));
-            // That Dictionary is written from timer threads (one thread in the browser, many here): a race can leave it
-            // broken, and every later test with it. The next test starts with a fresh one.
+            // That Dictionary, and Sync's of the requests under way, are written from timer and pool threads (one thread in
+            // the browser, many here): a race can leave one broken, and every later test with it. The next test starts afresh.
             field.SetValue(null, new Dictionary<string, System.Timers.Timer>());
+            foreach (var name in new[] { "CurrentExecutes", "_cancellationTokenSourceQueue" })
+            {
+                var property = typeof(TelvoFen.Utils.Data.Sync).GetProperty(name, BindingFlags.NonPublic | BindingFlags.Static)!;
+                property.SetValue(null, Activator.CreateInstance(property.PropertyType));
+            }
         }
         base.Dispose(disposing);
     }
