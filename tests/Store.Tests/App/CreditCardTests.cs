@@ -21,25 +21,28 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await SignInAsync();
         var app = await RenderAppAsync("/CreditCards/Upsert");
         Fill(app, "5555 5555 5555 4444", "123", bank: "Banco Andino");
-        app.Find("form").Submit();
+        On(app, () => app.Find("form").Submit());
 
         app.WaitForAssertion(() => Assert.EndsWith("/CreditCards", Get<NavigationManager>().Uri), Wait);
         var item = Card(app, "************4444");
         Assert.Equal("fab fa-cc-mastercard", item.QuerySelector("i").ClassName);
 
         // Edit: the form opens with the saved card; the security code is asked again.
-        Options(app, "************4444").QuerySelectorAll("li")[1].Click();
+        Options(app, "************4444");
+        On(app, () => app.Find(".creditcard-popup-options").QuerySelectorAll("li")[1].Click());
         app.WaitForAssertion(() => Assert.Equal("Ana Gomez", Inputs(app)[0].GetAttribute("value")), Wait);
-        Eye(app, 1).Click();
+        On(app, () => Eye(app, 1).Click());
         Fill(app, cvv: "321", bank: "Banco del Valle");
-        app.Find("form").Submit();
+        On(app, () => app.Find("form").Submit());
         app.WaitForAssertion(() => Assert.EndsWith("/CreditCards", Get<NavigationManager>().Uri), Wait);
         var saved = Assert.Single(await Get<ICreditCardFeed>().CreditCardList(), c => c.CreditCardId == "************4444");
         Assert.Equal(("Banco del Valle", "MASTERCARD", "************4444"), (saved.IssuingBank, saved.CreditCardType, saved.CreditCard.CCNumber));
 
         // Delete, once confirmed.
-        Options(app, "************4444").QuerySelectorAll("li")[0].Click();
-        app.WaitForElement(".creditcard-delete-content button", Wait).Click();
+        Options(app, "************4444");
+        On(app, () => app.Find(".creditcard-popup-options").QuerySelectorAll("li")[0].Click());
+        app.WaitForElement(".creditcard-delete-content button", Wait);
+        On(app, () => app.Find(".creditcard-delete-content button").Click());
         await Fakes.Eventually.True(() => Get<ICreditCardFeed>().CreditCardList().Result.All(c => c.CreditCardId != "************4444"), 10000);
         Assert.DoesNotContain(await Get<ICreditCardFeed>().CreditCardList(), c => c.CreditCardId == "************4444");
     }
@@ -50,7 +53,7 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await SignInAsync();
         var app = await RenderAppAsync("/CreditCards/Upsert");
         Fill(app, "4111 1111 1111 1112", "123", bank: "Banco Andino");
-        app.Find("form").Submit();
+        On(app, () => app.Find("form").Submit());
 
         app.WaitForAssertion(() => Assert.Equal("Error", app.Find(".confirmation-dialog .main-color").TextContent.Trim()), Wait);
         Assert.EndsWith("/CreditCards/Upsert", Get<NavigationManager>().Uri);
@@ -63,15 +66,16 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await SignInAsync();
         var app = await RenderAppAsync("/CreditCards/Upsert");
         Fill(app, "4012 8888 8888 1881", "123", bank: "Banco Andino");
-        app.Find("form").Submit();
+        On(app, () => app.Find("form").Submit());
         Card(app, "************1881");
 
-        Options(app, "************1881").QuerySelectorAll("li")[1].Click();
+        Options(app, "************1881");
+        On(app, () => app.Find(".creditcard-popup-options").QuerySelectorAll("li")[1].Click());
         app.WaitForAssertion(() => Assert.Equal("Ana Gomez", Inputs(app)[0].GetAttribute("value")), Wait);
-        Eye(app, 0).Click();
-        Eye(app, 1).Click();
+        On(app, () => Eye(app, 0).Click());
+        On(app, () => Eye(app, 1).Click());
         Fill(app, "3782 822463 10005", "4321");
-        app.Find("form").Submit();
+        On(app, () => app.Find("form").Submit());
 
         app.WaitForAssertion(() => Assert.EndsWith("/CreditCards", Get<NavigationManager>().Uri), Wait);
         var cards = await Get<ICreditCardFeed>().CreditCardList();
@@ -119,27 +123,30 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForElement("form input", Wait);
         if (Inputs(app)[0].GetAttribute("value") is null or "")
         {
-            Type(Inputs(app)[0], "Ana Gomez");
-            Type(Inputs(app)[3], "3001234567");
-            app.FindAll("form select")[0].Change("12");
-            app.FindAll("form select")[1].Change(Year);
+            Type(app, 0, "Ana Gomez");
+            Type(app, 3, "3001234567");
+            On(app, () => app.FindAll("form select")[0].Change("12"));
+            On(app, () => app.FindAll("form select")[1].Change(Year));
         }
-        if (number != null) Type(Inputs(app)[1], number);
-        if (cvv != null) Type(Inputs(app)[2], cvv);
-        if (bank != null) Type(Inputs(app)[4], bank);
+        if (number != null) Type(app, 1, number);
+        if (cvv != null) Type(app, 2, cvv);
+        if (bank != null) Type(app, 4, bank);
     }
 
-    private static void Type(IElement input, string value)
+    private static void Type(IRenderedComponent<WebApp.App> app, int index, string value) => On(app, () =>
     {
         try
         {
-            input.Input(value);
+            Inputs(app)[index].Input(value);
         }
         catch (MissingEventHandlerException)
         {
-            input.Change(value);
+            Inputs(app)[index].Change(value);
         }
-    }
+    });
+
+    /// <summary>Finds and fires on the renderer's dispatcher, so a render in between can't leave the event on a handler that is gone.</summary>
+    private static void On(IRenderedComponent<WebApp.App> app, Action fire) => app.InvokeAsync(fire).GetAwaiter().GetResult();
 
     /// <summary>The eye beside the card number (0) or the security code (1), which shows the field for editing.</summary>
     private static IElement Eye(IRenderedComponent<WebApp.App> app, int index) =>
@@ -155,7 +162,8 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
     /// <summary>Opens the option menu (delete, update) of the card.</summary>
     private static IElement Options(IRenderedComponent<WebApp.App> app, string maskedNumber)
     {
-        Card(app, maskedNumber).QuerySelector(".creditcard-item-settings").Click();
+        Card(app, maskedNumber);
+        On(app, () => app.FindAll(".creditcard-item").Single(e => e.QuerySelector(".creditcard-name").TextContent == maskedNumber).QuerySelector(".creditcard-item-settings").Click());
         return app.WaitForElement(".creditcard-popup-options", Wait);
     }
 }
