@@ -49,6 +49,8 @@ public sealed class SeedBranchOffice : BranchOfficeModel
     public double RadiusKm { get; set; }
     /// <summary>Stock that differs from the product's general stock at this branch office.</summary>
     public Dictionary<string, int> Stock { get; set; } = [];
+    /// <summary>Prices that differ from the product's general price at this branch office.</summary>
+    public Dictionary<string, decimal> Prices { get; set; } = [];
 
     /// <summary>The branch office as the client knows it, without the stand-in's own fields.</summary>
     public BranchOfficeModel ToModel() => JsonSerializer.Deserialize<BranchOfficeModel>(JsonSerializer.Serialize<BranchOfficeModel>(this));

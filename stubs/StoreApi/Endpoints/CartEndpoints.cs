@@ -454,9 +454,9 @@ public static class CartEndpoints
                     var code = product == null ? StockValidationInfoCodes.PRODUCTDELETED
                         : stock <= 0 ? StockValidationInfoCodes.UNAVAILABLE
                         : stock < (l.Quantity ?? 0) ? StockValidationInfoCodes.UPDATESTOCK
-                        : product.FinalPrice != l.UnitPriceAmount - l.UnitDiscountAmount ? StockValidationInfoCodes.UPDATEDPRICE
+                        : product.FinalPriceOf(s.PriceAt(product, Api.Clean(bo))) != l.UnitPriceAmount - l.UnitDiscountAmount ? StockValidationInfoCodes.UPDATEDPRICE
                         : StockValidationInfoCodes.NONE;
-                    return new ProductInfoModel { ProductoCode = l.IdReference, InfoCode = code, Quantity = stock, InStock = stock > 0, ProductPrice = product?.FinalPrice ?? 0 };
+                    return new ProductInfoModel { ProductoCode = l.IdReference, InfoCode = code, Quantity = stock, InStock = stock > 0, ProductPrice = product == null ? 0 : product.FinalPriceOf(s.PriceAt(product, Api.Clean(bo))) };
                 }).ToList();
                 return Results.Json(new StockValidationModel
                 {
