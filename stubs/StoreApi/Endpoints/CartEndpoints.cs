@@ -656,7 +656,9 @@ public static class CartEndpoints
         }
 
         var weight = Weight(order);
-        var amount = route.FareType == "WEIGHT" ? route.Fare * Math.Max(1, Math.Ceiling(weight)) : route.Fare;
+        // A cart of a branch office that delivers ships at that office's fare, as api/DeliveryArea/Route gives it.
+        var office = s.BranchOffice(order.Head.BranchOfficeId);
+        var amount = office?.Delivery == true ? office.ShippingAmount : route.FareType == "WEIGHT" ? route.Fare * Math.Max(1, Math.Ceiling(weight)) : route.Fare;
         var goods = order.Head.SubTotal - order.Head.DiscountAmount;
         return new ShippingInformationModel
         {
