@@ -58,6 +58,21 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     }
 
     [Fact]
+    public async Task The_checkout_ships_a_delivery_cart_at_its_office_fare()
+    {
+        await SignInAsync();
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderDelivery");
+        feed.SaveSelectedAddress(new UserAddressModel { AddressId = "centro", Latitude = 4.6000m, Longitude = -74.0760m });
+        await feed.SetServiceAndBranchOffice();
+        Get<ICart>().AddToCart("P001", 1, "PRODUCT");
+        await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P001"));
+
+        // Sede Centro delivers at 2.50; the Bogotá route alone would charge 3.50.
+        Assert.Equal(2.5m, (await Get<ICart>().GetShippingInformationModel(Get<IInfoUser>().OrderId, "R-BOG")).ShippingAmount);
+    }
+
+    [Fact]
     public async Task Availability_follows_the_opening_hours()
     {
         await StartAsync();
