@@ -454,9 +454,9 @@ public static class CartEndpoints
                     var code = product == null ? StockValidationInfoCodes.PRODUCTDELETED
                         : stock <= 0 ? StockValidationInfoCodes.UNAVAILABLE
                         : stock < (l.Quantity ?? 0) ? StockValidationInfoCodes.UPDATESTOCK
-                        : product.FinalPrice != l.UnitPriceAmount - l.UnitDiscountAmount ? StockValidationInfoCodes.UPDATEDPRICE
+                        : product.FinalPriceOf(s.PriceAt(product, Api.Clean(bo))) != l.UnitPriceAmount - l.UnitDiscountAmount ? StockValidationInfoCodes.UPDATEDPRICE
                         : StockValidationInfoCodes.NONE;
-                    return new ProductInfoModel { ProductoCode = l.IdReference, InfoCode = code, Quantity = stock, InStock = stock > 0, ProductPrice = product?.FinalPrice ?? 0 };
+                    return new ProductInfoModel { ProductoCode = l.IdReference, InfoCode = code, Quantity = stock, InStock = stock > 0, ProductPrice = product == null ? 0 : product.FinalPriceOf(s.PriceAt(product, Api.Clean(bo))) };
                 }).ToList();
                 return Results.Json(new StockValidationModel
                 {
@@ -656,7 +656,9 @@ public static class CartEndpoints
         }
 
         var weight = Weight(order);
-        var amount = route.FareType == "WEIGHT" ? route.Fare * Math.Max(1, Math.Ceiling(weight)) : route.Fare;
+        // A cart of a branch office that delivers ships at that office's fare, as api/DeliveryArea/Route gives it.
+        var office = s.BranchOffice(order.Head.BranchOfficeId);
+        var amount = office?.Delivery == true ? office.ShippingAmount : route.FareType == "WEIGHT" ? route.Fare * Math.Max(1, Math.Ceiling(weight)) : route.Fare;
         var goods = order.Head.SubTotal - order.Head.DiscountAmount;
         return new ShippingInformationModel
         {
