@@ -91,13 +91,13 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
     /// </summary>
     private async Task ChooseTransferAccount(IRenderedComponent<WebApp.App> app, string id)
     {
-        app.Find("#BankTransferPayment").Change("BankTransferPayment");
+        On(app, () => app.Find("#BankTransferPayment").Change("BankTransferPayment"));
         var selector = app.FindComponent<SharedUI.Pages.Checkout.SelectorTransferTypes>().Instance;
         var settings = await Get<ITransferSettingsFeed>().GetTransferSettings();
         await Task.Delay(1000);
         typeof(SharedUI.Pages.Checkout.SelectorTransferTypes).GetProperty("TransferTypeSetting", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(selector, settings);
-        app.Find("textarea.mc-input").Change(string.Empty);
-        app.Find("#" + id).Change(id);
+        On(app, () => app.Find("textarea.mc-input").Change(string.Empty));
+        On(app, () => app.Find("#" + id).Change(id));
     }
 
     private static DateTime PickupTomorrowAtTen(IRenderedComponent<WebApp.App> app)
@@ -105,9 +105,10 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var day = DateTime.Today.AddDays(1);
         if (day.DayOfWeek == DayOfWeek.Sunday)
             day = day.AddDays(1);
-        app.Find("#OrderPicking").Change("OrderPicking");
-        app.WaitForElement("#delivery-date", Wait).Change(day.ToString("yyyy-MM-dd"));
-        app.Find("#delivery-time").Change("10:00:00");
+        On(app, () => app.Find("#OrderPicking").Change("OrderPicking"));
+        app.WaitForElement("#delivery-date", Wait);
+        On(app, () => app.Find("#delivery-date").Change(day.ToString("yyyy-MM-dd")));
+        On(app, () => app.Find("#delivery-time").Change("10:00:00"));
         return day;
     }
 
@@ -118,9 +119,9 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Contains("Calle 10 # 20-30", app.Find(".checkout-selected-address").TextContent);
         app.WaitForAssertion(() => Assert.Contains("Envío$3.50", Summary(app)), Wait);
 
-        app.Find("#CashOnDelivery").Change("CashOnDelivery");
-        app.Find("textarea.mc-input").Change("Tocar el timbre");
-        PayButton(app).Click();
+        On(app, () => app.Find("#CashOnDelivery").Change("CashOnDelivery"));
+        On(app, () => app.Find("textarea.mc-input").Change("Tocar el timbre"));
+        On(app, () => PayButton(app).Click());
 
         AssertCompleted(app, orderId, "CashOnDelivery");
         Assert.Equal("Tocar el timbre", ServerOrder(orderId).Head.Comments);
@@ -136,8 +137,8 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var day = PickupTomorrowAtTen(app);
         app.WaitForAssertion(() => Assert.Contains("Envío$0.00", Summary(app)), Wait);
 
-        app.Find("#CashOnDelivery").Change("CashOnDelivery");
-        PayButton(app).Click();
+        On(app, () => app.Find("#CashOnDelivery").Change("CashOnDelivery"));
+        On(app, () => PayButton(app).Click());
 
         AssertCompleted(app, orderId, "CashOnDelivery");
         Assert.Equal("OrderPicking", ServerOrder(orderId).Head.OrderType);
@@ -150,12 +151,13 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
     {
         var (app, orderId) = await CheckoutWith("P006");
         var sunday = DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek);
-        app.Find("#OrderPicking").Change("OrderPicking");
-        app.WaitForElement("#delivery-date", Wait).Change(sunday.ToString("yyyy-MM-dd"));
-        app.Find("#delivery-time").Change("10:00:00");
+        On(app, () => app.Find("#OrderPicking").Change("OrderPicking"));
+        app.WaitForElement("#delivery-date", Wait);
+        On(app, () => app.Find("#delivery-date").Change(sunday.ToString("yyyy-MM-dd")));
+        On(app, () => app.Find("#delivery-time").Change("10:00:00"));
 
-        app.Find("#CashOnDelivery").Change("CashOnDelivery");
-        PayButton(app).Click();
+        On(app, () => app.Find("#CashOnDelivery").Change("CashOnDelivery"));
+        On(app, () => PayButton(app).Click());
 
         app.WaitForAssertion(() => Assert.Contains("Selecciona una fecha", app.Find(".section-checkout .error").TextContent), Wait);
         Assert.True(ServerOrder(orderId).IsCart);
@@ -172,7 +174,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForAssertion(() => Assert.Contains("voucher.png", app.Find(".screenshort-content").TextContent), Wait);
         await Task.Delay(500);
         app.WaitForAssertion(() => Assert.Contains("Ir a pagar", PayButton(app).TextContent), Wait);
-        PayButton(app).Click();
+        On(app, () => PayButton(app).Click());
 
         AssertCompleted(app, orderId, "BankTransferPayment");
         Assert.Equal("BANK-AHORROS", ServerOrder(orderId).Properties["TransferTypeId"]);
@@ -185,7 +187,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var (app, orderId) = await CheckoutWith("P007");
 
         await ChooseTransferAccount(app, "BANK-AHORROS");
-        PayButton(app).Click();
+        On(app, () => PayButton(app).Click());
 
         app.WaitForAssertion(() => Assert.Contains("* ", app.Find(".error").TextContent), Wait);
         Assert.EndsWith("/Checkout", Get<NavigationManager>().Uri);
@@ -203,10 +205,11 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForAssertion(() => Assert.Contains("Envío$0.00", Summary(app)), Wait);
 
         // Points go with a card payment: the card is chosen, the points then cover everything.
-        app.Find($"input[id='{card}']").Change(card);
-        app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true);
+        On(app, () => app.Find($"input[id='{card}']").Change(card));
+        app.WaitForAssertion(() => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")), Wait);
+        On(app, () => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true));
         app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), Wait);
-        PayButton(app).Click();
+        On(app, () => PayButton(app).Click());
 
         app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), Wait);
         Assert.False(ServerOrder(orderId).IsCart);
@@ -224,10 +227,11 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var card = SavedCard();
         var (app, orderId) = await OpenCheckoutWith("P003");
 
-        app.Find($"input[id='{card}']").Change(card);
-        app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Billetera virtual")).QuerySelector("input[type=checkbox]").Change(true);
+        On(app, () => app.Find($"input[id='{card}']").Change(card));
+        app.WaitForAssertion(() => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Billetera virtual")), Wait);
+        On(app, () => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Billetera virtual")).QuerySelector("input[type=checkbox]").Change(true));
         app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), Wait);
-        PayButton(app).Click();
+        On(app, () => PayButton(app).Click());
 
         app.WaitForAssertion(() => Assert.EndsWith("/Checkout/Completed", Get<NavigationManager>().Uri), Wait);
         Assert.False(ServerOrder(orderId).IsCart);
@@ -250,8 +254,8 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal("/Checkout/Address", app.Find("a.checkout-selected-address").GetAttribute("href"));
         Get<NavigationManager>().NavigateTo("/Checkout/Address");
         app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".address-description").Count), Wait);
-        app.FindAll(".address-description").Single(a => a.TextContent.Contains("Carrera 43A")).Click();
-        app.Find("button.mc-btn-outline.btn-expand-rounded").Click();
+        On(app, () => app.FindAll(".address-description").Single(a => a.TextContent.Contains("Carrera 43A")).Click());
+        On(app, () => app.Find("button.mc-btn-outline.btn-expand-rounded").Click());
 
         app.WaitForAssertion(() => Assert.EndsWith("/checkout", Get<NavigationManager>().Uri), Wait);
         app.WaitForAssertion(() => Assert.Contains("Carrera 43A # 1-50", app.Find(".checkout-selected-address").TextContent), Wait);
@@ -268,7 +272,8 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         // Huevos: 9.80 less 10% = 8.82, shipping to Bogotá 3.50.
         app.WaitForAssertion(() => Assert.Contains("Total$12.32", Summary(app)), Wait);
 
-        app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true);
+        app.WaitForAssertion(() => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")), Wait);
+        On(app, () => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true));
 
         var points = Math.Min(Math.Round(remaining * 0.05m, 2), 12.32m);
         app.WaitForAssertion(() => Assert.Contains("Total$" + (12.32m - points).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Summary(app)), Wait);
@@ -312,8 +317,8 @@ public class CardPaymentTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForAssertion(() => app.Find("input[id='************1111']"), Wait);
 
         app.WaitForAssertion(() => Assert.Contains("Ir a pagar", app.Find(".checkout-detail button.mc-btn-primary").TextContent), Wait);
-        app.Find("input[id='************1111']").Change("************1111");
-        app.Find(".checkout-detail button.mc-btn-primary").Click();
+        On(app, () => app.Find("input[id='************1111']").Change("************1111"));
+        On(app, () => app.Find(".checkout-detail button.mc-btn-primary").Click());
 
         // The page's payment script (mcCheckout): the prepared payment's token goes to the billing service, whose answer goes back to onError.
         app.WaitForAssertion(() => Assert.NotEmpty(JSInterop.Invocations["mcCheckout.pay"]), Wait);

@@ -145,9 +145,6 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         }
     });
 
-    /// <summary>Finds and fires on the renderer's dispatcher, so a render in between can't leave the event on a handler that is gone.</summary>
-    private static void On(IRenderedComponent<WebApp.App> app, Action fire) => app.InvokeAsync(fire).GetAwaiter().GetResult();
-
     /// <summary>The eye beside the card number (0) or the security code (1), which shows the field for editing.</summary>
     private static IElement Eye(IRenderedComponent<WebApp.App> app, int index) =>
         app.FindAll("form .input-group input + .input-group-text")[index];

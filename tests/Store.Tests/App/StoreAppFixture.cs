@@ -94,6 +94,9 @@ public abstract class StoreAppTest : BunitContext
 {
     private bool _started;
 
+    /// <summary>Finds and fires on the renderer's dispatcher, as the browser's one thread does: a render in between can't leave the event on a handler that is gone.</summary>
+    protected static void On(IRenderedComponent<WebApp.App> app, Action fire) => app.InvokeAsync(fire).GetAwaiter().GetResult();
+
     protected StoreAppTest(StoreAppFixture api)
     {
         Api = api;
