@@ -47,11 +47,7 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     [Fact]
     public async Task Delivery_takes_the_office_whose_area_holds_the_chosen_address()
     {
-        await SignInAsync();
-        var feed = Get<IBranchOfficeFeed>();
-        feed.SaveServiceType("OrderDelivery");
-        feed.SaveSelectedAddress(new UserAddressModel { AddressId = "centro", Latitude = 4.6000m, Longitude = -74.0760m });
-        await feed.SetServiceAndBranchOffice();
+        await DeliverToAnAddressInCentroArea();
 
         Assert.False(Get<IBranchOfficeSettings>().IsPickup);
         Assert.Equal("BO-CENTRO", Get<IBranchOfficeSettings>().BranchOffice?.BrachOfficeId);
@@ -60,11 +56,7 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     [Fact]
     public async Task The_checkout_ships_a_delivery_cart_at_its_office_fare()
     {
-        await SignInAsync();
-        var feed = Get<IBranchOfficeFeed>();
-        feed.SaveServiceType("OrderDelivery");
-        feed.SaveSelectedAddress(new UserAddressModel { AddressId = "centro", Latitude = 4.6000m, Longitude = -74.0760m });
-        await feed.SetServiceAndBranchOffice();
+        await DeliverToAnAddressInCentroArea();
         Get<ICart>().AddToCart("P001", 1, "PRODUCT");
         await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P001"));
 
@@ -101,5 +93,15 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
         // Sede Norte holds 6 of P004.
         Assert.False(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { OrderId = Get<IInfoUser>().OrderId, GroupItemID = line.GroupItemID, IdReference = "P004", ProductType = "PRODUCT", Quantity = 7 }));
         Assert.True(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { OrderId = Get<IInfoUser>().OrderId, GroupItemID = line.GroupItemID, IdReference = "P004", ProductType = "PRODUCT", Quantity = 6 }));
+    }
+
+    /// <summary>Signs in and chooses delivery to an address inside Sede Centro's area.</summary>
+    private async Task DeliverToAnAddressInCentroArea()
+    {
+        await SignInAsync();
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderDelivery");
+        feed.SaveSelectedAddress(new UserAddressModel { AddressId = "centro", Latitude = 4.6000m, Longitude = -74.0760m });
+        await feed.SetServiceAndBranchOffice();
     }
 }
