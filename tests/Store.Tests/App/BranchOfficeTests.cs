@@ -42,6 +42,37 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
         Assert.Equal("BO-NORTE", Api.Store.Orders[Get<IInfoUser>().OrderId].Head.BranchOfficeId);
     }
 
+    [Fact]
+    public async Task The_product_page_shows_the_price_and_stock_of_the_office()
+    {
+        await StartAsync();
+        var app = await RenderAppAsync("/Product/Detail/P004");
+
+        // Sede Norte, the default pickup office, sells P004 at 7.90 and holds 6; the general list has it at 7.40, sold out.
+        app.WaitForAssertion(() => Assert.Equal("$ 7.9", app.FindAll("label.product-price")[0].TextContent), TimeSpan.FromSeconds(60));
+        Assert.Contains("En existencia", app.Find(".product-detail").TextContent);
+    }
+
+    [Fact]
+    public async Task The_cart_warns_while_the_office_is_closed()
+    {
+        var hours = Api.Store.Seed.OpeningHours;
+        Api.Store.Seed.OpeningHours = [];
+        try
+        {
+            await StartAsync();
+            Get<ICart>().AddToCart("P004", 1, "PRODUCT");
+            await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P004"));
+            var app = await RenderAppAsync("/Cart");
+
+            app.WaitForAssertion(() => Assert.Equal("La sucursal está fuera de su horario de atención.", app.Find(".warning-branch-office-hour label").TextContent), TimeSpan.FromSeconds(60));
+        }
+        finally
+        {
+            Api.Store.Seed.OpeningHours = hours;
+        }
+    }
+
     // ----- The rules -----
 
     [Fact]
