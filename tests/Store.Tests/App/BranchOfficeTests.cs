@@ -96,6 +96,20 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     }
 
     [Fact]
+    public async Task The_shipping_policy_waives_the_office_fare_from_the_free_shipping_threshold()
+    {
+        await DeliverToAnAddressInCentroArea();
+
+        // Sede Centro delivers at 2.50; from 50 the policy discounts the whole fare.
+        var small = new OrderModel { SubTotal = 10 };
+        await Get<IOrderFeed>().SetShippingAmount(small);
+        Assert.Equal(2.5m, small.ShippingAmount);
+        var large = new OrderModel { SubTotal = 60 };
+        await Get<IOrderFeed>().SetShippingAmount(large);
+        Assert.Equal(0m, large.ShippingAmount);
+    }
+
+    [Fact]
     public async Task Availability_follows_the_opening_hours()
     {
         await StartAsync();
