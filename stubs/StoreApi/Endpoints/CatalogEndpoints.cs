@@ -71,7 +71,7 @@ public static class CatalogEndpoints
         app.MapAny("api/Catalog/Products", async (HttpContext ctx, Store s) =>
         {
             var filter = await ctx.Body<FilterCatalogDTO>() ?? new FilterCatalogDTO { CategoryCode = "Catalog", PageIndex = 1, PageSize = 20 };
-            lock (s.Gate) return Results.Json(Find(s, filter, ctx.UserId(s), null));
+            lock (s.Gate) return Results.Json(Find(s, filter, ctx.UserId(s), Api.Clean(filter.BranchOfficeId)));
         });
         app.MapAny("api/Catalog/MostSellers/{biz}/{categoryCode}/{lang}", (HttpContext ctx, Store s, string categoryCode) =>
         {
@@ -350,6 +350,7 @@ public static class CatalogEndpoints
     {
         var all = InCategory(s, filter.CategoryCode ?? filter.Catalog, filter.IncludeSubCategories || string.IsNullOrEmpty(filter.CategoryCode)).ToList();
         var items = all.AsEnumerable();
+        decimal FinalPrice(CatalogItem p) => p.FinalPriceOf(s.PriceAt(p, branchOfficeId));
         if (filter.Brands?.Count > 0)
         {
             items = items.Where(p => filter.Brands.Contains(p.Seed.Brand, StringComparer.OrdinalIgnoreCase));
@@ -357,12 +358,12 @@ public static class CatalogEndpoints
 
         if (filter.PriceStart > 0)
         {
-            items = items.Where(p => p.FinalPrice >= filter.PriceStart);
+            items = items.Where(p => FinalPrice(p) >= filter.PriceStart);
         }
 
         if (filter.PriceEnd > 0)
         {
-            items = items.Where(p => p.FinalPrice <= filter.PriceEnd);
+            items = items.Where(p => FinalPrice(p) <= filter.PriceEnd);
         }
 
         if (filter.Rating > 0)
@@ -377,8 +378,8 @@ public static class CatalogEndpoints
             "NAME-DESC" => items.OrderByDescending(p => p.Seed.ProductName),
             "PRODUCTCODE" => items.OrderBy(p => p.Code),
             "PRODUCTCODE-DESC" => items.OrderByDescending(p => p.Code),
-            "PRICE" => items.OrderBy(p => p.FinalPrice),
-            "PRICE-DESC" => items.OrderByDescending(p => p.FinalPrice),
+            "PRICE" => items.OrderBy(FinalPrice),
+            "PRICE-DESC" => items.OrderByDescending(FinalPrice),
             "CREATION" => items.OrderBy(p => p.Created),
             "CREATION-DESC" => items.OrderByDescending(p => p.Created),
             "MOSTVIEWED" => items.OrderBy(p => p.Views),

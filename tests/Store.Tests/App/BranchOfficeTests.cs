@@ -54,6 +54,17 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     }
 
     [Fact]
+    public async Task The_category_page_filters_and_prices_the_products_at_the_office()
+    {
+        await StartAsync();
+        var app = await RenderAppAsync("/Catalog/Category/Catalog/CAFE-MOLIDO/ALLBRANDS/7.5/8/0/1");
+
+        // Only Sede Norte's own price of P004 (7.90; 7.40 in general) falls in the range.
+        await ScrollUntil(app, names => Assert.Equal(["Café molido Descafeinado 250 g"], names));
+        Assert.Contains("$ 7.9", app.Find(".grid-product-responsive").TextContent);
+    }
+
+    [Fact]
     public async Task The_cart_warns_while_the_office_is_closed()
     {
         var hours = Api.Store.Seed.OpeningHours;

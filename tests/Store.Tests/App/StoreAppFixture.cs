@@ -97,6 +97,31 @@ public abstract class StoreAppTest : BunitContext
     /// <summary>Finds and fires on the renderer's dispatcher, as the browser's one thread does: a render in between can't leave the event on a handler that is gone.</summary>
     protected static void On(IRenderedComponent<WebApp.App> app, Action fire) => app.InvokeAsync(fire).GetAwaiter().GetResult();
 
+    /// <summary>
+    /// Plays the browser's side of the infinite scroll (interop.js initializeInfinityScroll): while the end of the list is in
+    /// view, it asks the scroller for more (a page that comes back empty ends it), until the products shown pass the check.
+    /// </summary>
+    protected static async Task ScrollUntil(IRenderedComponent<WebApp.App> app, Action<List<string>> check)
+    {
+        var wait = TimeSpan.FromSeconds(60);
+        app.WaitForAssertion(() => Assert.Single(app.FindComponents<TelvoFen.Components.Shared.Controls.InfiniteScrolling<TelvoFen.Shared.Models.ProductModel>>()), wait);
+        var until = DateTime.UtcNow + wait;
+        while (true)
+        {
+            var scroller = app.FindComponent<TelvoFen.Components.Shared.Controls.InfiniteScrolling<TelvoFen.Shared.Models.ProductModel>>();
+            await app.InvokeAsync(scroller.Instance.LoadMoreItems);
+            try
+            {
+                check(app.FindAll(".grid-product-responsive .product-name").Select(n => n.TextContent).ToList());
+                return;
+            }
+            catch (Exception) when (DateTime.UtcNow < until)
+            {
+                await Task.Delay(300);
+            }
+        }
+    }
+
     protected StoreAppTest(StoreAppFixture api)
     {
         Api = api;

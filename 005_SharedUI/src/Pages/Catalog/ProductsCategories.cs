@@ -424,6 +424,7 @@ namespace SharedUI.Pages.Catalog
                 Brands = !SelectedBrands.Equals("ALLBRANDS", StringComparison.InvariantCultureIgnoreCase)
                 ? SelectedBrands.Split('_').Distinct().ToList() : new List<string>(),
                 BusinessId = BusinessSettings.BusinessId,
+                BranchOfficeId = _branchOfficeService.BranchOffice?.BrachOfficeId,
                 Catalog = Catalog,
                 CategoryCode = Category,
                 OrderBy = $"{ProductCategoryModel.OrderBy}{(ProductCategoryModel.OrderBy == "DEFAULT" ? string.Empty : ProductCategoryModel.AscDec ? "-DESC" : string.Empty)}",
