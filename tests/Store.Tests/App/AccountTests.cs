@@ -45,7 +45,7 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/SignUp");
 
         Fill(app, "main input.mc-input", "Otra", "Persona", "88880000", "001-060606-0000F", StoreAppFixture.DemoEmail, "Otra1234*");
-        app.Find("main form").Submit();
+        On(app, () => app.Find("main form").Submit());
 
         app.WaitForAssertion(() => Assert.Contains($"Ya existe una cuenta con el correo '{StoreAppFixture.DemoEmail}'", app.Markup), Wait);
         Assert.False(Get<IInfoUser>().IsAuthenticated);
@@ -58,11 +58,11 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/SignIn?returnUrl=myaccount");
 
         Type(app, "main input.mc-input", account.Email, "Mala1234*");
-        app.Find("main button.account-login").Click();
+        On(app, () => app.Find("main button.account-login").Click());
         app.WaitForAssertion(() => Assert.Contains("Usuario o contraseña incorrectos.", app.Markup), Wait);
 
         Type(app, "main input.mc-input", account.Email, "Pedro123*");
-        app.Find("main button.account-login").Click();
+        On(app, () => app.Find("main button.account-login").Click());
         // The page loads the app again at the address asked for (the reload then finds the session).
         var navigation = (BunitNavigationManager)Get<NavigationManager>();
         app.WaitForAssertion(() => Assert.Contains(navigation.History, h => h.Uri.EndsWith("/myaccount") && h.Options.ForceLoad), Wait);
@@ -89,15 +89,15 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/ForgotPassword");
 
         Fill(app, "main input.mc-input", account.Email);
-        app.Find("main button.mc-btn-primary").Click();
+        On(app, () => app.Find("main button.mc-btn-primary").Click());
         app.WaitForAssertion(() => Assert.Contains("Código de verificación", app.Markup), Wait);
         var code = System.Text.RegularExpressions.Regex.Match(LastMail(account.Email, "Recupera").Body, @"código es (\d+)").Groups[1].Value;
 
         Fill(app, "main input.mc-input", "000000", "Nueva123*");
-        app.Find("main button.btn-general").Click();
+        On(app, () => app.Find("main button.btn-general").Click());
         app.WaitForAssertion(() => Assert.Contains("El código no es válido o ya venció.", app.Markup), Wait);
         Fill(app, "main input.mc-input", code, "Nueva123*");
-        app.Find("main button.btn-general").Click();
+        On(app, () => app.Find("main button.btn-general").Click());
 
         app.WaitForAssertion(() => Assert.Contains("Tu contraseña se cambió correctamente.", app.Markup), Wait);
         Assert.True(await SignsIn(account.Email, "Nueva123*"));
@@ -115,7 +115,7 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync(link.PathAndQuery);
         app.WaitForAssertion(() => Assert.Contains("Nueva contraseña", app.Markup), Wait);
         Fill(app, "main input.mc-input", "Enlace123*");
-        app.Find("main button.btn-general").Click();
+        On(app, () => app.Find("main button.btn-general").Click());
 
         app.WaitForAssertion(() => Assert.EndsWith("/Login", Get<NavigationManager>().Uri), Wait);
         Assert.True(await SignsIn(account.Email, "Enlace123*"));
@@ -141,12 +141,12 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
         app.WaitForAssertion(() => Assert.Contains("Confirma tu correo electrónico", app.Find(".confirm-email").TextContent), Wait);
         Assert.True(await Get<IAccountFeed>().ValidateEmailConfirmation(account.Id, account.EmailToken));
-        app.Find(".confirm-email button").Click();
+        On(app, () => app.Find(".confirm-email button").Click());
         app.WaitForAssertion(() => Assert.Contains("Completa tus datos", app.Find(".update-information-content").TextContent), Wait);
         app.WaitForAssertion(() => Assert.Equal(3, app.FindAll(".update-information-content select option").Count), Wait);
-        app.Find(".update-information-content select").Change("F");
-        app.Find(".update-information-content input[type=date]").Change("1990-03-15");
-        app.Find(".update-information-content").Closest("form")!.Submit();
+        On(app, () => app.Find(".update-information-content select").Change("F"));
+        On(app, () => app.Find(".update-information-content input[type=date]").Change("1990-03-15"));
+        On(app, () => app.Find(".update-information-content").Closest("form")!.Submit());
 
         app.WaitForAssertion(() => Assert.Equal("1990-03-15", account.CustomFields.GetValueOrDefault("DateOfBirth")), Wait);
         Assert.Equal("F", account.CustomFields["Gender"]);
@@ -175,7 +175,7 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
         app.WaitForAssertion(() => Assert.Equal("88881111", app.Find("main input[type=tel]").GetAttribute("value")), Wait);
         Fill(app, "main input.mc-input[type=text]", "Clienta", "Nueva");
-        app.Find("main form").Submit();
+        On(app, () => app.Find("main form").Submit());
 
         app.WaitForAssertion(() => Assert.Contains("Su cuenta ha sido actualizada correctamente", app.Markup), Wait);
         Assert.Equal(("Clienta", "Nueva", "88881111"), (account.UserName, account.LastName, account.PhoneNumber));
@@ -190,12 +190,12 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/MyAccount/UpdatePassword");
 
         Fill(app, "main input.mc-input", "Otra1234*", "Clave456*", "Clave456*");
-        app.Find("main form").Submit();
+        On(app, () => app.Find("main form").Submit());
         app.WaitForAssertion(() => Assert.Contains("La contraseña actual es incorrecta.", app.Markup), Wait);
         Assert.True(StoreApi.Store.VerifyPassword("Clave123*", account.PasswordHash));
 
         Fill(app, "main input.mc-input", "Clave123*", "Clave456*", "Clave456*");
-        app.Find("main form").Submit();
+        On(app, () => app.Find("main form").Submit());
         app.WaitForAssertion(() => Assert.Contains("La contraseña ha sido actualizada correctamente", app.Markup), Wait);
         Assert.True(await SignsIn(account.Email, "Clave456*"));
     }
@@ -207,7 +207,7 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await SignInAsync(account.Email, "Borrar123*");
         var app = await RenderAppAsync("/DeleteMyAccount");
 
-        app.FindAll("button").Single(b => b.TextContent == "Continuar").Click();
+        On(app, () => app.FindAll("button").Single(b => b.TextContent == "Continuar").Click());
 
         app.WaitForAssertion(() => Assert.Contains("programada para eliminarse de forma permanente en 30 días", app.Markup), Wait);
         Assert.True(account.ScheduledRemoval > DateTime.Now.AddDays(29));
@@ -223,7 +223,7 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/");
 
         app.WaitForAssertion(() => Assert.Contains("Tu cuenta está programada para eliminarse el día", app.Markup), Wait);
-        app.FindAll("button").Single(b => b.TextContent == "Cancelar eliminación de cuenta").Click();
+        On(app, () => app.FindAll("button").Single(b => b.TextContent == "Cancelar eliminación de cuenta").Click());
 
         app.WaitForAssertion(() => Assert.Null(account.ScheduledRemoval), Wait);
         app.WaitForAssertion(() => Assert.Contains("Se ha cancelado la eliminación de tu cuenta.", app.Markup), Wait);
@@ -323,14 +323,14 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
     private static void Fill(IRenderedComponent<WebApp.App> app, string selector, params string[] values)
     {
         for (var i = 0; i < values.Length; i++)
-            app.InvokeAsync(() => app.FindAll(selector)[i].Change(values[i])).GetAwaiter().GetResult();
+            On(app, () => app.InvokeAsync(() => app.FindAll(selector)[i].Change(values[i])).GetAwaiter().GetResult());
     }
 
     /// <summary>Types the values into the inputs the selector finds, in order, as the browser's input events.</summary>
     private static void Type(IRenderedComponent<WebApp.App> app, string selector, params string[] values)
     {
         for (var i = 0; i < values.Length; i++)
-            app.InvokeAsync(() => app.FindAll(selector)[i].Input(values[i])).GetAwaiter().GetResult();
+            On(app, () => app.InvokeAsync(() => app.FindAll(selector)[i].Input(values[i])).GetAwaiter().GetResult());
     }
 
     private MailMessage LastMail(string to, string subject)

@@ -42,7 +42,7 @@ public class AddressBookTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForAssertion(() => Assert.Contains(Select(app, 2).QuerySelectorAll("option"), o => o.TextContent == "Bogotá"), Wait);
         Select(app, 2).Change("Bogotá");
         Select(app, 3).Change("Trabajo");
-        app.Find("form").Submit();
+        On(app, () => app.Find("form").Submit());
 
         var added = await Eventually(async () => (await Get<IAddressBookFeed>().GetAddressBook()).SingleOrDefault(a => a.AddressName == "Oficina"));
         Assert.Equal(("Bogotá", "Trabajo", 4.6766m, -74.0483m), (added.TownCity, added.AddresstypeType, added.Latitude, added.Longitude));
@@ -54,8 +54,8 @@ public class AddressBookTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForAssertion(() => Assert.EndsWith("/Addressbook/upsert/" + added.AddressId, Get<NavigationManager>().Uri), Wait);
         Button(app, "Continuar").Click();
         app.WaitForAssertion(() => Assert.Equal("Oficina", app.Find("form input.mc-input").GetAttribute("value")), Wait);
-        app.Find("form input.mc-input").Change("Oficina norte");
-        app.Find("form").Submit();
+        On(app, () => app.Find("form input.mc-input").Change("Oficina norte"));
+        On(app, () => app.Find("form").Submit());
         ListShows(app, names => names.Intersect(["Casa", "Oficina", "Oficina norte"]).SequenceEqual(["Casa", "Oficina norte"]));
 
         // Delete, once confirmed.
@@ -75,9 +75,9 @@ public class AddressBookTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/checkout/address");
         app.WaitForAssertion(() => Assert.Contains("Casa", Names(app)), Wait);
 
-        app.FindAll(".address-description").Single(e => e.QuerySelector(".address-name").TextContent == "Casa").Click();
+        On(app, () => app.FindAll(".address-description").Single(e => e.QuerySelector(".address-name").TextContent == "Casa").Click());
         app.WaitForElement(".address-item-selected", Wait);
-        app.Find("button.mc-btn-outline").Click();
+        On(app, () => app.Find("button.mc-btn-outline").Click());
 
         app.WaitForAssertion(() => Assert.EndsWith("/checkout", Get<NavigationManager>().Uri), Wait);
         Assert.Equal(("Casa", "Bogotá"), (Get<ICheckoutData>().Address.AddressName, Get<ICheckoutData>().Address.TownCity));
@@ -100,9 +100,9 @@ public class AddressBookTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
         var app = await RenderAppAsync("/checkout/address");
         app.WaitForAssertion(() => Assert.Contains("Playa", Names(app)), Wait);
-        app.FindAll(".address-description").Single(e => e.QuerySelector(".address-name").TextContent == "Playa").Click();
+        On(app, () => app.FindAll(".address-description").Single(e => e.QuerySelector(".address-name").TextContent == "Playa").Click());
         app.WaitForElement(".address-item-selected", Wait);
-        app.Find("button.mc-btn-outline").Click();
+        On(app, () => app.Find("button.mc-btn-outline").Click());
 
         app.WaitForAssertion(() => Assert.Null(Get<ICheckoutData>().Address), Wait);
         Assert.EndsWith("/checkout/address", Get<NavigationManager>().Uri);
@@ -142,7 +142,7 @@ public class AddressBookTests : StoreAppTest, IClassFixture<StoreAppFixture>
     /// <summary>Opens the option menu (delete, update) of the address with that name.</summary>
     private static IElement Options(IRenderedComponent<WebApp.App> app, string name)
     {
-        app.FindAll(".mc-list-item-wrap").Single(e => e.QuerySelector(".address-name").TextContent == name).QuerySelector(".address-item-settings").Click();
+        On(app, () => app.FindAll(".mc-list-item-wrap").Single(e => e.QuerySelector(".address-name").TextContent == name).QuerySelector(".address-item-settings").Click());
         return app.WaitForElement(".popup-options", Wait);
     }
 

@@ -51,7 +51,7 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
         await Eventually(() => ServerCart().Lines.Single(l => l.IdReference == "P005").Quantity == 2);
         app.WaitForAssertion(() => Assert.Contains("Total$28.26", Summary(app).Replace(" ", string.Empty)), Wait);
 
-        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click();
+        On(app, () => app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click());
         app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), Wait);
         Assert.DoesNotContain(ServerCart().Lines, l => l.IdReference == "P001");
         app.WaitForAssertion(() => Assert.Contains("Total$17.64", Summary(app).Replace(" ", string.Empty)), Wait);
@@ -63,20 +63,20 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await CartWith("P005");
         app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), Wait);
 
-        app.Find("button.cart-btn-coupon").Click();
+        On(app, () => app.Find("button.cart-btn-coupon").Click());
         app.WaitForElement(".mc-modal-body input.form-control", Wait).Change("NOEXISTE");
-        app.Find(".mc-modal-body button.mc-btn-primary").Click();
+        On(app, () => app.Find(".mc-modal-body button.mc-btn-primary").Click());
         app.WaitForAssertion(() => Assert.Contains("El cupón no es válido.", app.Find(".dialog-container").TextContent), Wait);
         Assert.Null(ServerCart().Coupon);
-        app.Find(".dialog-container button").Click();
+        On(app, () => app.Find(".dialog-container button").Click());
 
-        app.Find("button.cart-btn-coupon").Click();
+        On(app, () => app.Find("button.cart-btn-coupon").Click());
         app.WaitForElement(".mc-modal-body input.form-control", Wait).Change("BIENVENIDO10");
-        app.Find(".mc-modal-body button.mc-btn-primary").Click();
+        On(app, () => app.Find(".mc-modal-body button.mc-btn-primary").Click());
         app.WaitForAssertion(() => Assert.Contains("Total$7.94", Summary(app).Replace(" ", string.Empty)), Wait);
         Assert.Contains("BIENVENIDO10", app.Find("button.cart-btn-coupon").TextContent);
 
-        app.Find("button.cart-btn-coupon").Click();
+        On(app, () => app.Find("button.cart-btn-coupon").Click());
         app.WaitForAssertion(() => Assert.Contains("Total$8.82", Summary(app).Replace(" ", string.Empty)), Wait);
         Assert.Null(ServerCart().Coupon);
     }
@@ -109,9 +109,9 @@ public class CartTests : StoreAppTest, IClassFixture<StoreAppFixture>
         // The network goes: the app's hub loses its server for good and the browser says it is offline.
         await network.HubConnection.DisposeAsync();
         await app.InvokeAsync(() => network.JSStatusChanged(MonitorNetworkEnums.StatusTypes.Disconnected));
-        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click();
+        On(app, () => app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Café en grano")).QuerySelector("button.trash").Click());
         app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), Wait);
-        app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Huevos")).QuerySelector("button.add").Click();
+        On(app, () => app.FindAll(".minicart-item").Single(l => l.TextContent.Contains("Huevos")).QuerySelector("button.add").Click());
         await Eventually(() => Get<ILocalStorageService>().GetItemAsync<List<UpdatePendingItems>>("UpdatePendingItems").Result?.Count == 2);
         Assert.Equal(1, ServerCart().Lines.Single(l => l.IdReference == "P005").Quantity);
         Assert.Contains(ServerCart().Lines, l => l.IdReference == "P001");
@@ -152,11 +152,11 @@ public class CartRuleTests : StoreAppTest, IClassFixture<StoreAppFixture>
             var app = await RenderAppAsync("/Cart");
             app.WaitForAssertion(() => Assert.Single(app.FindAll(".minicart-item")), Wait);
 
-            app.Find(".minicart-item button.add").Click();
+            On(app, () => app.Find(".minicart-item button.add").Click());
             await Eventually(() => ServerCart().Lines.Single().Quantity == 4);
-            app.Find(".minicart-item button.sub").Click();
+            On(app, () => app.Find(".minicart-item button.sub").Click());
             await Eventually(() => ServerCart().Lines.Single().Quantity == 2);
-            app.Find(".minicart-item button.sub").Click();
+            On(app, () => app.Find(".minicart-item button.sub").Click());
             await Task.Delay(2500);
             Assert.Equal(2, ServerCart().Lines.Single().Quantity);
         }

@@ -16,7 +16,7 @@ public class ProductDetailTests : StoreAppTest, IClassFixture<StoreAppFixture>
         app.WaitForAssertion(() => Assert.Equal("Café en grano Nevado 1 kg", app.Find(".product-detail label.mc-label-title").TextContent), Wait);
         Assert.Empty(app.Find(".badge-item-cart").TextContent.Trim());
 
-        app.Find(".product-detail button.product-card-button").Click();
+        On(app, () => app.Find(".product-detail button.product-card-button").Click());
 
         app.WaitForAssertion(() => Assert.Equal("1", app.Find(".badge-item-cart").TextContent.Trim()), Wait);
         // The breadcrumb runs from home through the product's categories; the related products follow.
@@ -48,15 +48,15 @@ public class ProductDetailTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/Product/Detail/P003");
         app.WaitForAssertion(() => Assert.Equal("Café molido Tradicional 250 g", app.Find(".product-detail label.mc-label-title").TextContent), Wait);
 
-        app.Find(".action-buttons button.button-action").Click();
+        On(app, () => app.Find(".action-buttons button.button-action").Click());
         app.WaitForAssertion(() => Assert.Contains("fill-heart", app.Find(".action-buttons button.button-action").ClassName), Wait);
-        app.Find(".action-buttons button.button-action").Click();
+        On(app, () => app.Find(".action-buttons button.button-action").Click());
         app.WaitForAssertion(() => Assert.DoesNotContain("fill-heart", app.Find(".action-buttons button.button-action").ClassName), Wait);
 
-        app.FindAll(".product-detail-comments-container .start-item")[3].Click();
-        app.FindAll(".product-detail-comments-container input.mc-input")[1].Change("Muy bueno");
-        app.Find(".product-detail-comments-container textarea").Change("Buen aroma y molienda pareja.");
-        app.Find(".product-detail-comments-container button.mc-btn-primary").Click();
+        On(app, () => app.FindAll(".product-detail-comments-container .start-item")[3].Click());
+        On(app, () => app.FindAll(".product-detail-comments-container input.mc-input")[1].Change("Muy bueno"));
+        On(app, () => app.Find(".product-detail-comments-container textarea").Change("Buen aroma y molienda pareja."));
+        On(app, () => app.Find(".product-detail-comments-container button.mc-btn-primary").Click());
 
         Get<NavigationManager>().NavigateTo("/Product/Detail/P002");
         app.WaitForAssertion(() => Assert.Equal("Café en grano Nevado 1 kg", app.Find(".product-detail label.mc-label-title").TextContent), Wait);

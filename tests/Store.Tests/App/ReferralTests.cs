@@ -56,7 +56,7 @@ public class ReferralTests : StoreAppTest, IClassFixture<StoreAppFixture>
         string[] typed = ["Marta", "Ruiz", "3205551234", "1011121314", "marta@correo.example", "Marta123*"];
         for (var i = 0; i < typed.Length; i++)
             await app.InvokeAsync(() => app.FindAll("form input.mc-input")[i].Change(typed[i]));
-        app.Find("form").Submit();
+        On(app, () => app.Find("form").Submit());
 
         await Fakes.Eventually.True(() => referral.State != "Pending", 10000);
         Assert.Equal("Accepted", referral.State);
@@ -84,8 +84,8 @@ public class ReferralTests : StoreAppTest, IClassFixture<StoreAppFixture>
     {
         app.WaitForElement("button.btn-referral", Wait).Click();
         app.WaitForAssertion(() => Assert.Equal(2, app.FindAll(".p-3 input.mc-input").Count), Wait);
-        app.InvokeAsync(() => app.FindAll(".p-3 input.mc-input")[0].Change(name)).Wait();
-        app.InvokeAsync(() => app.FindAll(".p-3 input.mc-input")[1].Change(email)).Wait();
-        app.InvokeAsync(() => app.FindAll(".p-3 button").Single(b => b.TextContent == "Enviar").Click()).Wait();
+        On(app, () => app.InvokeAsync(() => app.FindAll(".p-3 input.mc-input")[0].Change(name)).Wait());
+        On(app, () => app.InvokeAsync(() => app.FindAll(".p-3 input.mc-input")[1].Change(email)).Wait());
+        On(app, () => app.InvokeAsync(() => app.FindAll(".p-3 button").Single(b => b.TextContent == "Enviar").Click()).Wait());
     }
 }

@@ -22,11 +22,11 @@ public class WishListTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var app = await RenderAppAsync("/WishList");
         app.WaitForAssertion(() => Assert.Equal("P003", app.Find(".wish-list .product-detail .mc-label-title-small").TextContent), Wait);
 
-        app.Find(".wishlist-btn-add-to-card").Click();
+        On(app, () => app.Find(".wishlist-btn-add-to-card").Click());
         await Fakes.Eventually.True(() => InCart("P003"), 10000);
         Assert.True(InCart("P003"));
 
-        app.Find(".wishlist-btn-remove").Click();
+        On(app, () => app.Find(".wishlist-btn-remove").Click());
         app.WaitForAssertion(() => Assert.Empty(app.FindAll(".wish-list .product-detail")), Wait);
         Assert.DoesNotContain(await Get<IWishListFeed>().GetWishList(), p => p.ProductCode == "P003");
     }
