@@ -150,4 +150,5 @@ public sealed class SeedUser
     public string Gender { get; set; }
     public string DateOfBirth { get; set; }
     public List<UserAddressModel> Addresses { get; set; } = [];
+    public string BranchOfficeId { get; set; }
 }

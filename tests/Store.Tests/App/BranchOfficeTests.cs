@@ -43,6 +43,18 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     }
 
     [Fact]
+    public async Task A_signed_in_customer_picks_up_at_the_office_saved_for_them()
+    {
+        await SignInAsync();
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderPicking");
+        await feed.SetServiceAndBranchOffice();
+
+        // Ana's account keeps Sede Centro; a visitor gets the default, Sede Norte.
+        Assert.Equal("BO-CENTRO", Get<IBranchOfficeSettings>().BranchOffice?.BrachOfficeId);
+    }
+
+    [Fact]
     public async Task The_product_page_shows_the_price_and_stock_of_the_office()
     {
         await StartAsync();
