@@ -77,28 +77,4 @@ public class SearchPageTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal([2, 2, 2, 0], pages.Select(p => p.Count));
         Assert.Equal(6, pages.SelectMany(p => p).Distinct().Count());
     }
-
-    /// <summary>
-    /// Plays the browser's side of the infinite scroll (interop.js initializeInfinityScroll): while the end of the list is in
-    /// view, it asks the scroller for more (a page that comes back empty ends it), until the products shown pass the check.
-    /// </summary>
-    private async Task ScrollUntil(IRenderedComponent<WebApp.App> app, Action<List<string>> check)
-    {
-        app.WaitForAssertion(() => Assert.Single(app.FindComponents<InfiniteScrolling<ProductModel>>()), Wait);
-        var until = DateTime.UtcNow + Wait;
-        while (true)
-        {
-            var scroller = app.FindComponent<InfiniteScrolling<ProductModel>>();
-            await app.InvokeAsync(scroller.Instance.LoadMoreItems);
-            try
-            {
-                check(app.FindAll(".grid-product-responsive .product-name").Select(n => n.TextContent).ToList());
-                return;
-            }
-            catch (Exception) when (DateTime.UtcNow < until)
-            {
-                await Task.Delay(300);
-            }
-        }
-    }
 }
