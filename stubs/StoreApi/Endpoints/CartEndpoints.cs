@@ -451,12 +451,13 @@ public static class CartEndpoints
                 {
                     var product = s.Product(l.IdReference);
                     var stock = product == null ? 0 : s.StockAt(product, Api.Clean(bo));
+                    var price = product == null ? 0 : s.FinalPriceAt(product, Api.Clean(bo));
                     var code = product == null ? StockValidationInfoCodes.PRODUCTDELETED
                         : stock <= 0 ? StockValidationInfoCodes.UNAVAILABLE
                         : stock < (l.Quantity ?? 0) ? StockValidationInfoCodes.UPDATESTOCK
-                        : product.FinalPriceOf(s.PriceAt(product, Api.Clean(bo))) != l.UnitPriceAmount - l.UnitDiscountAmount ? StockValidationInfoCodes.UPDATEDPRICE
+                        : price != l.UnitPriceAmount - l.UnitDiscountAmount ? StockValidationInfoCodes.UPDATEDPRICE
                         : StockValidationInfoCodes.NONE;
-                    return new ProductInfoModel { ProductoCode = l.IdReference, InfoCode = code, Quantity = stock, InStock = stock > 0, ProductPrice = product == null ? 0 : product.FinalPriceOf(s.PriceAt(product, Api.Clean(bo))) };
+                    return new ProductInfoModel { ProductoCode = l.IdReference, InfoCode = code, Quantity = stock, InStock = stock > 0, ProductPrice = price };
                 }).ToList();
                 return Results.Json(new StockValidationModel
                 {

@@ -350,7 +350,7 @@ public static class CatalogEndpoints
     {
         var all = InCategory(s, filter.CategoryCode ?? filter.Catalog, filter.IncludeSubCategories || string.IsNullOrEmpty(filter.CategoryCode)).ToList();
         var items = all.AsEnumerable();
-        decimal FinalPrice(CatalogItem p) => p.FinalPriceOf(s.PriceAt(p, branchOfficeId));
+        decimal FinalPrice(CatalogItem p) => s.FinalPriceAt(p, branchOfficeId);
         if (filter.Brands?.Count > 0)
         {
             items = items.Where(p => filter.Brands.Contains(p.Seed.Brand, StringComparer.OrdinalIgnoreCase));
