@@ -29,16 +29,13 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     public async Task Pickup_takes_the_default_office_and_the_cart_line_is_added_at_that_office()
     {
         await StartAsync();
-        var feed = Get<IBranchOfficeFeed>();
-        feed.SaveServiceType("OrderPicking");
-        await feed.SetServiceAndBranchOffice();
+        await PickUp();
 
         var settings = Get<IBranchOfficeSettings>();
         Assert.True(settings.IsPickup);
         Assert.Equal("BO-NORTE", settings.BranchOffice?.BrachOfficeId);
 
-        Get<ICart>().AddToCart("P001", 1, "PRODUCT");
-        await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P001"));
+        await AddToCart("P001");
         Assert.Equal("BO-NORTE", Api.Store.Orders[Get<IInfoUser>().OrderId].Head.BranchOfficeId);
     }
 
@@ -46,9 +43,7 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     public async Task A_signed_in_customer_picks_up_at_the_office_saved_for_them()
     {
         await SignInAsync();
-        var feed = Get<IBranchOfficeFeed>();
-        feed.SaveServiceType("OrderPicking");
-        await feed.SetServiceAndBranchOffice();
+        await PickUp();
 
         // Ana's account keeps Sede Centro; a visitor gets the default, Sede Norte.
         Assert.Equal("BO-CENTRO", Get<IBranchOfficeSettings>().BranchOffice?.BrachOfficeId);
@@ -84,8 +79,7 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
         try
         {
             await StartAsync();
-            Get<ICart>().AddToCart("P004", 1, "PRODUCT");
-            await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P004"));
+            await AddToCart("P004");
             var app = await RenderAppAsync("/Cart");
 
             app.WaitForAssertion(() => Assert.Equal("La sucursal está fuera de su horario de atención.", app.Find(".warning-branch-office-hour label").TextContent), TimeSpan.FromSeconds(60));
@@ -111,8 +105,7 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     public async Task The_checkout_ships_a_delivery_cart_at_its_office_fare()
     {
         await DeliverToAnAddressInCentroArea();
-        Get<ICart>().AddToCart("P001", 1, "PRODUCT");
-        await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P001"));
+        await AddToCart("P001");
 
         // Sede Centro delivers at 2.50; the Bogotá route alone would charge 3.50.
         Assert.Equal(2.5m, (await Get<ICart>().GetShippingInformationModel(Get<IInfoUser>().OrderId, "R-BOG")).ShippingAmount);
@@ -136,9 +129,7 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     public async Task Availability_follows_the_opening_hours()
     {
         await StartAsync();
-        var feed = Get<IBranchOfficeFeed>();
-        feed.SaveServiceType("OrderPicking");
-        await feed.SetServiceAndBranchOffice();
+        var feed = await PickUp();
         var monday = DateTime.Today.AddDays(((int)DayOfWeek.Monday - (int)DateTime.Today.DayOfWeek + 7) % 7 + 7);
 
         Assert.True((await feed.ValidateAvailability(monday.AddHours(10))).Success);
@@ -151,16 +142,29 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     public async Task A_quantity_beyond_the_office_stock_is_refused()
     {
         await StartAsync();
-        var feed = Get<IBranchOfficeFeed>();
-        feed.SaveServiceType("OrderPicking");
-        await feed.SetServiceAndBranchOffice();
-        Get<ICart>().AddToCart("P004", 1, "PRODUCT");
-        await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == "P004"));
+        await PickUp();
+        await AddToCart("P004");
         var line = Api.Store.Orders[Get<IInfoUser>().OrderId].Lines.Single(l => l.IdReference == "P004");
 
         // Sede Norte holds 6 of P004.
         Assert.False(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { OrderId = Get<IInfoUser>().OrderId, GroupItemID = line.GroupItemID, IdReference = "P004", ProductType = "PRODUCT", Quantity = 7 }));
         Assert.True(await Get<ICartFeed>().UpdateQuantity(new OrdersDetailModel { OrderId = Get<IInfoUser>().OrderId, GroupItemID = line.GroupItemID, IdReference = "P004", ProductType = "PRODUCT", Quantity = 6 }));
+    }
+
+    /// <summary>Chooses pickup, as SaveServiceType's callers would, and lets the app set its office.</summary>
+    private async Task<IBranchOfficeFeed> PickUp()
+    {
+        var feed = Get<IBranchOfficeFeed>();
+        feed.SaveServiceType("OrderPicking");
+        await feed.SetServiceAndBranchOffice();
+        return feed;
+    }
+
+    /// <summary>Adds one of the product through the app's cart and waits until the server's cart holds it.</summary>
+    private async Task AddToCart(string code)
+    {
+        Get<ICart>().AddToCart(code, 1, "PRODUCT");
+        await Eventually(() => Api.Store.Orders.TryGetValue(Get<IInfoUser>().OrderId, out var o) && o.Lines.Any(l => l.IdReference == code));
     }
 
     /// <summary>Signs in and chooses delivery to an address inside Sede Centro's area.</summary>

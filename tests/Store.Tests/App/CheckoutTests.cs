@@ -105,11 +105,24 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var day = DateTime.Today.AddDays(1);
         if (day.DayOfWeek == DayOfWeek.Sunday)
             day = day.AddDays(1);
+        PickupAtTen(app, day);
+        return day;
+    }
+
+    private static void PickupAtTen(IRenderedComponent<WebApp.App> app, DateTime day)
+    {
         On(app, () => app.Find("#OrderPicking").Change("OrderPicking"));
         app.WaitForElement("#delivery-date", Wait);
         On(app, () => app.Find("#delivery-date").Change(day.ToString("yyyy-MM-dd")));
         On(app, () => app.Find("#delivery-time").Change("10:00:00"));
-        return day;
+    }
+
+    /// <summary>Ticks the checkbox of the checkout section that holds the text, once the section is shown.</summary>
+    private static void Tick(IRenderedComponent<WebApp.App> app, string section)
+    {
+        AngleSharp.Dom.IElement Section() => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains(section));
+        app.WaitForAssertion(() => Section(), Wait);
+        On(app, () => Section().QuerySelector("input[type=checkbox]").Change(true));
     }
 
     [Fact]
@@ -150,11 +163,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
     public async Task Pickup_at_an_hour_the_calendar_has_closed_is_refused()
     {
         var (app, orderId) = await CheckoutWith("P006");
-        var sunday = DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek);
-        On(app, () => app.Find("#OrderPicking").Change("OrderPicking"));
-        app.WaitForElement("#delivery-date", Wait);
-        On(app, () => app.Find("#delivery-date").Change(sunday.ToString("yyyy-MM-dd")));
-        On(app, () => app.Find("#delivery-time").Change("10:00:00"));
+        PickupAtTen(app, DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek));
 
         On(app, () => app.Find("#CashOnDelivery").Change("CashOnDelivery"));
         On(app, () => PayButton(app).Click());
@@ -206,8 +215,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
 
         // Points go with a card payment: the card is chosen, the points then cover everything.
         On(app, () => app.Find($"input[id='{card}']").Change(card));
-        app.WaitForAssertion(() => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")), Wait);
-        On(app, () => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true));
+        Tick(app, "Redimir puntos");
         app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), Wait);
         On(app, () => PayButton(app).Click());
 
@@ -228,8 +236,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         var (app, orderId) = await OpenCheckoutWith("P003");
 
         On(app, () => app.Find($"input[id='{card}']").Change(card));
-        app.WaitForAssertion(() => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Billetera virtual")), Wait);
-        On(app, () => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Billetera virtual")).QuerySelector("input[type=checkbox]").Change(true));
+        Tick(app, "Billetera virtual");
         app.WaitForAssertion(() => Assert.Contains("Total$0.00", Summary(app)), Wait);
         On(app, () => PayButton(app).Click());
 
@@ -272,8 +279,7 @@ public class CheckoutTests : StoreAppTest, IClassFixture<StoreAppFixture>
         // Huevos: 9.80 less 10% = 8.82, shipping to Bogotá 3.50.
         app.WaitForAssertion(() => Assert.Contains("Total$12.32", Summary(app)), Wait);
 
-        app.WaitForAssertion(() => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")), Wait);
-        On(app, () => app.FindAll(".section-checkout").Single(s => s.TextContent.Contains("Redimir puntos")).QuerySelector("input[type=checkbox]").Change(true));
+        Tick(app, "Redimir puntos");
 
         var points = Math.Min(Math.Round(remaining * 0.05m, 2), 12.32m);
         app.WaitForAssertion(() => Assert.Contains("Total$" + (12.32m - points).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Summary(app)), Wait);

@@ -28,8 +28,7 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal("fab fa-cc-mastercard", item.QuerySelector("i").ClassName);
 
         // Edit: the form opens with the saved card; the security code is asked again.
-        Options(app, "************4444");
-        On(app, () => app.Find(".creditcard-popup-options").QuerySelectorAll("li")[1].Click());
+        ChooseOption(app, "************4444", 1);
         app.WaitForAssertion(() => Assert.Equal("Ana Gomez", Inputs(app)[0].GetAttribute("value")), Wait);
         On(app, () => Eye(app, 1).Click());
         Fill(app, cvv: "321", bank: "Banco del Valle");
@@ -39,8 +38,7 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal(("Banco del Valle", "MASTERCARD", "************4444"), (saved.IssuingBank, saved.CreditCardType, saved.CreditCard.CCNumber));
 
         // Delete, once confirmed.
-        Options(app, "************4444");
-        On(app, () => app.Find(".creditcard-popup-options").QuerySelectorAll("li")[0].Click());
+        ChooseOption(app, "************4444", 0);
         app.WaitForElement(".creditcard-delete-content button", Wait);
         On(app, () => app.Find(".creditcard-delete-content button").Click());
         await Fakes.Eventually.True(() => Get<ICreditCardFeed>().CreditCardList().Result.All(c => c.CreditCardId != "************4444"), 10000);
@@ -69,8 +67,7 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         On(app, () => app.Find("form").Submit());
         Card(app, "************1881");
 
-        Options(app, "************1881");
-        On(app, () => app.Find(".creditcard-popup-options").QuerySelectorAll("li")[1].Click());
+        ChooseOption(app, "************1881", 1);
         app.WaitForAssertion(() => Assert.Equal("Ana Gomez", Inputs(app)[0].GetAttribute("value")), Wait);
         On(app, () => Eye(app, 0).Click());
         On(app, () => Eye(app, 1).Click());
@@ -157,10 +154,12 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
     }
 
     /// <summary>Opens the option menu (delete, update) of the card.</summary>
-    private static IElement Options(IRenderedComponent<WebApp.App> app, string maskedNumber)
+    /// <summary>Opens the card's options and chooses one (0: delete, 1: edit).</summary>
+    private static void ChooseOption(IRenderedComponent<WebApp.App> app, string maskedNumber, int option)
     {
         Card(app, maskedNumber);
         On(app, () => app.FindAll(".creditcard-item").Single(e => e.QuerySelector(".creditcard-name").TextContent == maskedNumber).QuerySelector(".creditcard-item-settings").Click());
-        return app.WaitForElement(".creditcard-popup-options", Wait);
+        app.WaitForElement(".creditcard-popup-options", Wait);
+        On(app, () => app.Find(".creditcard-popup-options").QuerySelectorAll("li")[option].Click());
     }
 }
