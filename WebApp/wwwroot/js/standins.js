@@ -193,10 +193,11 @@
                 if (!last) {
                     return;
                 }
+                // The map follows the marker it moves (the driver on a tracking map).
                 state.markers.forEach(function (marker) {
                     if (marker.id === id) {
-                        marker.lat = number(last.latitude, marker.lat);
-                        marker.lng = number(last.longitude, marker.lng);
+                        marker.lat = state.lat = number(last.latitude, marker.lat);
+                        marker.lng = state.lng = number(last.longitude, marker.lng);
                     }
                 });
                 draw(element);
