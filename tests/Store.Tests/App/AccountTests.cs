@@ -153,6 +153,20 @@ public class AccountTests : StoreAppTest, IClassFixture<StoreAppFixture>
     }
 
     [Fact]
+    public async Task A_date_of_birth_left_blank_is_refused()
+    {
+        var account = NewAccount("sinfecha@example.com", "Sinfecha1*");
+        await SignInAsync(account.Email, "Sinfecha1*");
+        var app = await RenderAppAsync("/UpdateInformation");
+        app.WaitForAssertion(() => Assert.Equal(3, app.FindAll(".update-information-content select option").Count), Wait);
+
+        On(app, () => app.Find(".update-information-content").Closest("form")!.Submit());
+
+        app.WaitForAssertion(() => Assert.Equal("Campo requerido", app.Find(".update-information-content .validation-message").TextContent), Wait);
+        Assert.False(account.CustomFields.ContainsKey("DateOfBirth"));
+    }
+
+    [Fact]
     public async Task The_account_menu_greets_the_customer_and_links_their_pages()
     {
         var account = NewAccount("menu@example.com", "Menu1234*");

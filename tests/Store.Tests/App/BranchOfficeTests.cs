@@ -50,9 +50,10 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     }
 
     [Fact]
-    public async Task The_product_page_shows_the_price_and_stock_of_the_office()
+    public async Task A_product_page_opened_first_shows_the_price_and_stock_of_the_office()
     {
-        await StartAsync();
+        // As in a browser, the office is set once the secondary scripts are loaded, after the page has asked for its product.
+        Browser.SecondaryScriptsLoadTime = TimeSpan.FromSeconds(2);
         var app = await RenderAppAsync("/Product/Detail/P004");
 
         // Sede Norte, the default pickup office, sells P004 at 7.90 and holds 6; the general list has it at 7.40, sold out.
@@ -123,6 +124,24 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
         var large = new OrderModel { SubTotal = 60 };
         await Get<IOrderFeed>().SetShippingAmount(large);
         Assert.Equal(0m, large.ShippingAmount);
+    }
+
+    [Fact]
+    public async Task A_cart_moved_to_another_office_takes_its_prices_and_stock()
+    {
+        await StartAsync();
+        await PickUp();
+        await AddToCart("P001");
+        await AddToCart("P004");
+
+        // Ana keeps Sede Centro, which sells P001 at 11.90 (12.50 at Sede Norte) and holds none of P004.
+        await SignInAsync();
+        await PickUp();
+        Get<ICart>().GetOrderHeader();
+
+        var cart = Api.Store.Orders[Get<IInfoUser>().OrderId];
+        await Eventually(() => cart.Head.BranchOfficeId == "BO-CENTRO");
+        Assert.Equal(11.9m, Assert.Single(cart.Lines).UnitPriceAmount);
     }
 
     [Fact]

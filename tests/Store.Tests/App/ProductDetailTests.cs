@@ -24,6 +24,21 @@ public class ProductDetailTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal(["Café en grano Sierra Alta 500 g"], app.FindAll(".carousel-component .product-name").Select(n => n.TextContent));
     }
 
+    [Fact]
+    public async Task Another_product_page_opens_at_its_first_step_whatever_the_last_one_was_set_to()
+    {
+        var app = await RenderAppAsync("/Product/Detail/P003");
+        app.WaitForAssertion(() => Assert.Equal("Café molido Tradicional 250 g", app.Find(".product-detail label.mc-label-title").TextContent), Wait);
+        On(app, () => app.Find(".product-detail .mc-stepper .add").Click());
+        On(app, () => app.Find(".product-detail .mc-stepper .add").Click());
+        app.WaitForAssertion(() => Assert.Equal("3", app.Find(".product-detail input.input-step").GetAttribute("value")), Wait);
+
+        Get<NavigationManager>().NavigateTo("/Product/Detail/P002");
+
+        app.WaitForAssertion(() => Assert.Equal("Café en grano Nevado 1 kg", app.Find(".product-detail label.mc-label-title").TextContent), Wait);
+        Assert.Equal("1", app.Find(".product-detail input.input-step").GetAttribute("value"));
+    }
+
     [Theory]
     [InlineData("P001", "$ 10.62", "$ 12.5")]   // 15 % off
     [InlineData("P007", "$ 3", "$ 3.75")]       // $0.75 off

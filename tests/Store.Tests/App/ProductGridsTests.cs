@@ -40,6 +40,17 @@ public class ProductGridsTests : StoreAppTest, IClassFixture<StoreAppFixture>
         }, Wait);
     }
 
+    [Fact]
+    public async Task Each_list_of_selected_products_gets_its_own_products()
+    {
+        await StartAsync();
+        var feed = Get<TelvoFen.Shared.Feed.IProductsFeed>();
+
+        // The home's carousels and the featured products page each name their own codes.
+        Assert.Equal(["P001"], (await feed.GetSelecteProductsAsync(["P001"])).Select(p => p.ProductCode));
+        Assert.Equal(["P003"], (await feed.GetSelecteProductsAsync(["P003"])).Select(p => p.ProductCode));
+    }
+
     private static List<string> Names(IRenderedComponent<WebApp.App> app) =>
         app.FindAll("main.page-body .product-name").Select(n => n.TextContent).ToList();
 }

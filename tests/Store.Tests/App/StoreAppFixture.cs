@@ -376,6 +376,9 @@ public sealed class BrowserJSRuntime : IJSInProcessRuntime
     /// <summary>window.localStorage.</summary>
     public Dictionary<string, string> LocalStorage { get; } = new();
 
+    /// <summary>How long the page's secondary scripts take to load; the start sets the branch office after them.</summary>
+    public TimeSpan SecondaryScriptsLoadTime { get; set; }
+
     /// <summary>Waits for the .NET methods the page has called back so far.</summary>
     public async Task WhenCallbacksDone()
     {
@@ -444,7 +447,7 @@ public sealed class BrowserJSRuntime : IJSInProcessRuntime
                     CallBack(args[0], "loadedCompleted");
                     return true;
                 case "loadingPage.loadSecondaryRequiredScripts":
-                    CallBack(args[0], "loadedSecondaryResourceRequiredCompleted");
+                    CallBack(args[0], "loadedSecondaryResourceRequiredCompleted", SecondaryScriptsLoadTime);
                     return true;
                 default:
                     return false;
@@ -453,11 +456,15 @@ public sealed class BrowserJSRuntime : IJSInProcessRuntime
     }
 
     /// <summary>The page calling a [JSInvokable] method of a DotNetObjectReference later, on the renderer's thread.</summary>
-    private void CallBack(object dotNetObjectReference, string method)
+    private void CallBack(object dotNetObjectReference, string method, TimeSpan after = default)
     {
         var target = dotNetObjectReference.GetType().GetProperty("Value")!.GetValue(dotNetObjectReference);
         var invokable = target.GetType().GetMethods().Single(m => m.GetCustomAttribute<JSInvokableAttribute>()?.Identifier == method);
-        var call = Task.Run(() => _dispatcher().InvokeAsync(() => (Task)invokable.Invoke(target, null)));
+        var call = Task.Run(async () =>
+        {
+            await Task.Delay(after);
+            await _dispatcher().InvokeAsync(() => (Task)invokable.Invoke(target, null));
+        });
         lock (_callbacks) _callbacks.Add(call);
     }
 

@@ -161,7 +161,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
     //Obtiene la informaci칩n de una categoria a partir del c칩digo de categoria
     public async Task<CategoriesModel> GetCategory(string categoryCode)
     {
-        var _localStorageData = await _localStorageCatalog.GetCategories();
+        var _localStorageData = await GetAllCategoryFromService();
         return _localStorageData?.Find(c => c.CategoryCode == categoryCode);
     }
 

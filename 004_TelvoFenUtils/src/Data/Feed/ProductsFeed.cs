@@ -186,7 +186,7 @@ namespace TelvoFen.Utils.Data.Feed
                 RequestType = RequestTypes.POST,
                 PostContentParameters = productCodes,
                 SourceType = _monitorStatusNetwork.Online ? SourceType.LocalStorageAndService : SourceType.OnlyLocalStorage,
-                LocalStorageName = "CarouselSelectedProducts",
+                LocalStorageName = "CarouselSelectedProducts_" + string.Join("_", productCodes),
                 OnBeforeSaveInLocalStorage = (List<ProductModel> data) => Task.FromResult(data is not null)
             });
 

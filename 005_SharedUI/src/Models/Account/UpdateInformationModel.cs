@@ -8,6 +8,6 @@ namespace SharedUI.Models.Account
         public string GenderCode { get; set; }
 
         [Required(ErrorMessage = "Campo requerido")]
-        public DateTime DateOfBirth { get; set; }
+        public DateTime? DateOfBirth { get; set; }
     }
 }

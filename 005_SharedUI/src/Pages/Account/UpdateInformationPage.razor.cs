@@ -34,7 +34,7 @@ namespace SharedUI.Pages.Account
 
         private async Task UpdateInformation()
         {
-            var updateResult = await _accountFeed.UpdateAccountInformation(Model.GenderCode, Model.DateOfBirth.ToString("yyyy-MM-dd"));
+            var updateResult = await _accountFeed.UpdateAccountInformation(Model.GenderCode, Model.DateOfBirth.Value.ToString("yyyy-MM-dd"));
             if (!updateResult)
             {
                 await _toast.Show(_localizationService.GetString("GenericErrorMessage"), icon: "error");
@@ -44,7 +44,7 @@ namespace SharedUI.Pages.Account
             _infoUser.NotHasPendinInformation = true;
 
             _infoUser.CustomFields!.GenderCode = Model.GenderCode;
-            _infoUser.CustomFields.DateOfBirth = Model.DateOfBirth.ToString("yyyy-MM-dd");
+            _infoUser.CustomFields.DateOfBirth = Model.DateOfBirth.Value.ToString("yyyy-MM-dd");
 
             await _toast.Show(_localizationService.GetString("DataUpdatedSuccessfully"), icon: "success");
 

@@ -75,6 +75,8 @@ public class ProductDetail : ComponentBase, IDisposable
 
     [Inject] private IInfoUser _infoUser { get; set; }
 
+    [Inject] private IStartup _startup { get; set; }
+
     /// <summary>
     /// Delivers the "ShareProduct" and "ReviewProduct" messages subscribed in OnInitializedAsync;
     /// Dispose removes every subscription this instance made.
@@ -136,6 +138,7 @@ public class ProductDetail : ComponentBase, IDisposable
             if (value != productCode)
             {
                 productCode = value;
+                Quantity = 1;
                 // The getter returns the value just stored, so the new code is what gets loaded.
                 this.BuildProduct(ProductCode);
             }
@@ -921,6 +924,8 @@ public class ProductDetail : ComponentBase, IDisposable
         _navigationManager.LocationChanged += NavigationManager_LocationChanged;
         // Lets the viewing duration be flushed when the page unloads, not only on navigation.
         _deviceInfo.OnBeforeUnload += this.DeviceInfoOnBeforeUnload;
+        // The start-up sets the branch office only then: a product asked for before is asked for again, at that office.
+        _startup.OnReadySecondaryResourcesRequired += this.StartupOnReadySecondaryResourcesRequired;
 
         // Prefilled from the signed-in user; with both parts empty it is a single space, which
         // validation trims to empty.
@@ -1000,6 +1005,8 @@ public class ProductDetail : ComponentBase, IDisposable
             _productFeed.GetDetailWithEvent(productCode);
         }, productCode);
     }
+
+    private void StartupOnReadySecondaryResourcesRequired(object sender, EventArgs e) => this.BuildProduct(ProductCode);
 
     #endregion
 
@@ -1333,6 +1340,7 @@ public class ProductDetail : ComponentBase, IDisposable
         _productFeed.OnResult -= ProductFeed_OnResult;
         _productFeed.OnCommentAdded -= this.OnCommentAdded_OnResult;
         _deviceInfo.OnBeforeUnload -= this.DeviceInfoOnBeforeUnload;
+        _startup.OnReadySecondaryResourcesRequired -= this.StartupOnReadySecondaryResourcesRequired;
     }
 
     #endregion

@@ -54,7 +54,7 @@ public partial class Header : IDisposable
     protected override async Task OnInitializedAsync()
     {
         ServerTime = await _businessFeed.GetServerTime();
-        await SetHeaderComponent();
+        await SetHeaderComponent(HeaderPreviewComponent);
         Events();
         SubscribeMessages();
         TimerUtils.Invoke(TimeSpan.FromSeconds(2), RequestData, "RefreshHeaderData");
