@@ -148,12 +148,20 @@ public class PreviewAndChromeTests : StoreAppTest, IClassFixture<StoreAppFixture
         JSInterop.VerifyInvoke("installPrompt.prompt");
         Assert.Empty(app.FindAll(".install-prompt"));
 
-        // A phone's window: the header takes its app design, with back and share buttons.
+        // A phone's window: the header takes its app design, with a back button once there is history and a share button.
+        JSInterop.Setup<bool?>("hasHistory").SetResult(true);
         await app.InvokeAsync(() => ((TelvoFen.Utils.Device.Util.DeviceInfo)Get<IDeviceInfo>()).WindowResize(390, 844));
-        app.WaitForElement(".back-button", TimeSpan.FromSeconds(10));
-        await app.InvokeAsync(() => app.Find(".back-button").Click());
+        app.WaitForElement(".min-nav-bar", TimeSpan.FromSeconds(10));
+        Get<NavigationManager>().NavigateTo("/Contact?desde=telefono");
+        app.WaitForElement(".min-nav-bar .ph-arrow-left-bold", TimeSpan.FromSeconds(10));
+        await app.InvokeAsync(() => app.Find(".min-nav-bar .ph-arrow-left-bold").Click());
         JSInterop.VerifyInvoke("JsgGoBack");
-        await app.InvokeAsync(() => app.Find(".share-button").Click());
+        await app.InvokeAsync(() => app.Find(".min-nav-bar .ph-share-network-bold").Click());
         Assert.Equal(Get<NavigationManager>().Uri, JSInterop.VerifyInvoke("shareLink").Arguments[0]);
+
+        // The bar's Menú opens the header's side menu with the catalog's categories.
+        await app.InvokeAsync(() => app.FindAll("button.mc-tab-item").Single(b => b.TextContent.Contains("Menú")).Click());
+        app.WaitForAssertion(() => Assert.Contains("--left-position:0px", app.Find("aside.lateral-menu").GetAttribute("style")), TimeSpan.FromSeconds(10));
+        Assert.Equal(["Café", "Desayuno", "Despensa", "Accesorios"], app.FindAll("aside.lateral-menu .menu-category-description").Select(c => c.TextContent));
     }
 }
