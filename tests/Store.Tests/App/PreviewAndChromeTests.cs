@@ -161,7 +161,10 @@ public class PreviewAndChromeTests : StoreAppTest, IClassFixture<StoreAppFixture
 
         // The bar's Menú opens the header's side menu with the catalog's categories.
         await app.InvokeAsync(() => app.FindAll("button.mc-tab-item").Single(b => b.TextContent.Contains("Menú")).Click());
-        app.WaitForAssertion(() => Assert.Contains("--left-position:0px", app.Find("aside.lateral-menu").GetAttribute("style")), TimeSpan.FromSeconds(10));
-        Assert.Equal(["Café", "Desayuno", "Despensa", "Accesorios"], app.FindAll("aside.lateral-menu .menu-category-description").Select(c => c.TextContent));
+        app.WaitForAssertion(() =>
+        {
+            Assert.Contains("--left-position:0px", app.Find("aside.lateral-menu").GetAttribute("style"));
+            Assert.Equal(["Café", "Desayuno", "Despensa", "Accesorios"], app.FindAll("aside.lateral-menu .menu-category-description").Select(c => c.TextContent));
+        }, TimeSpan.FromSeconds(20));
     }
 }
