@@ -44,11 +44,11 @@ namespace AppStore_40.Platforms.Android.Services
         {
 
         }
-        public void Share(string link)
+        public async void Share(string link)
         {
             try
             {
-                Microsoft.Maui.ApplicationModel.DataTransfer.Share.RequestAsync(link);
+                await Microsoft.Maui.ApplicationModel.DataTransfer.Share.RequestAsync(link);
             }
             catch (Exception ex)
             {
@@ -123,14 +123,14 @@ namespace AppStore_40.Platforms.Android.Services
             activityIntent.PutExtra("CommandId", receivedNotification.TypeNotification);
             activityIntent.PutExtra("Value", receivedNotification.Value);
 
-            PendingIntent pendingIntent = PendingIntent.GetActivity(Microsoft.Maui.ApplicationModel.Platform.AppContext, 0, activityIntent, OperatingSystem.IsAndroidVersionAtLeast((int)BuildVersionCodes.S) ? PendingIntentFlags.Immutable : PendingIntentFlags.OneShot, new Bundle());
+            PendingIntent pendingIntent = PendingIntent.GetActivity(Microsoft.Maui.ApplicationModel.Platform.AppContext, idNotification, activityIntent, OperatingSystem.IsAndroidVersionAtLeast((int)BuildVersionCodes.S) ? PendingIntentFlags.Immutable | PendingIntentFlags.UpdateCurrent : PendingIntentFlags.OneShot, new Bundle());
 
             NotificationCompat.Builder builder = new NotificationCompat.Builder(this, "Notifications_General")
                             .SetDefaults((int)NotificationDefaults.All)
                             .SetWhen(receivedNotification.When)
                             .SetSmallIcon(icon)
                             .SetPriority(receivedNotification.Priority)
-                            .SetColor(Resource.Color.colorPrimary)
+                            .SetColor(AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.colorPrimary))
                             .SetContentInfo(receivedNotification.Info)
                             .SetAutoCancel(true);
 
@@ -256,8 +256,11 @@ namespace AppStore_40.Platforms.Android.Services
                     : "https://s3.amazonaws.com/" + receivedNotification.UrlImage;
 
                 global::Android.Graphics.Bitmap image = GetImage(urlLoad);
-                builder.SetLargeIcon(image);
-                builder.SetStyle(new NotificationCompat.BigPictureStyle().BigPicture(image));
+                if (image != null)
+                {
+                    builder.SetLargeIcon(image);
+                    builder.SetStyle(new NotificationCompat.BigPictureStyle().BigPicture(image));
+                }
             }
             if (OperatingSystem.IsAndroidVersionAtLeast((int)BuildVersionCodes.O))
             {
@@ -310,15 +313,17 @@ namespace AppStore_40.Platforms.Android.Services
             try
             {
                 //Inicio bajar imagen
-                var imageBytes = new Java.Net.URL(urlImage).OpenConnection().InputStream;
+                var connection = new Java.Net.URL(urlImage).OpenConnection();
+                using var imageBytes = connection.InputStream;
                 
                 image = global::Android.Graphics.BitmapFactory.DecodeStream(imageBytes);
+                (connection as Java.Net.HttpURLConnection)?.Disconnect();
                 //Fin descargar imagen
 
             }
             catch (Exception ex)
             {
-
+                Console.WriteLine("Error al descargar imagen: " + ex.Message);
             }
             return image;
         }

@@ -1,4 +1,5 @@
-// Stand-in for Java.Net.URL and Java.Net.URLConnection (Mono.Android's Java binding): opens a URL and reads its body.
+// Stand-in for Java.Net.URL, Java.Net.URLConnection and Java.Net.HttpURLConnection (Mono.Android's Java binding):
+// opens a URL and reads its body.
 namespace Java.Net;
 
 public class URL
@@ -12,7 +13,7 @@ public class URL
 
     public URLConnection OpenConnection()
     {
-        return new URLConnection(uri);
+        return uri.IsFile ? new URLConnection(uri) : new HttpURLConnection(uri);
     }
 }
 
@@ -35,5 +36,17 @@ public class URLConnection
             using var client = new HttpClient();
             return new MemoryStream(client.GetByteArrayAsync(uri).GetAwaiter().GetResult());
         }
+    }
+}
+
+public class HttpURLConnection : URLConnection
+{
+    internal HttpURLConnection(Uri uri) : base(uri)
+    {
+    }
+
+    /// <summary>The body is read whole when InputStream is asked for, so no connection stays open to close.</summary>
+    public void Disconnect()
+    {
     }
 }
