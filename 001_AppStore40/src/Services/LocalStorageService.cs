@@ -5,16 +5,18 @@ using TelvoFen.Shared.Contanst;
 using TelvoFen.Shared.Encrypt;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Services;
+using System.Collections.Concurrent;
 using System.Text.Json;
 
 namespace AppStore_40.Services
 {
     public class LocalStorageService : ILocalStorageService
     {
-        Dictionary<string, object> CacheStorage { get; set; } = new();
+        ConcurrentDictionary<string, object> CacheStorage { get; set; } = new();
         SqliteConnectionService _sqliteConnectionService;
         CompressUtil _compressUtil;
         IJSRuntime _jSRuntime;
+        Task _pendingDelete = Task.CompletedTask;
 
         public LocalStorageService(IJSRuntime jSRuntime, SqliteConnectionService sqliteConnectionService,CompressUtil compressUtil)
         {
@@ -52,14 +54,16 @@ namespace AppStore_40.Services
            
             if (CacheStorage.ContainsKey(key))
             {
-                CacheStorage.Remove(key);
+                CacheStorage.TryRemove(key, out _);
             }
 
             ////Unwait tasks
-            _ = Task.Run(async () =>
+            var previousDelete = _pendingDelete;
+            _pendingDelete = Task.Run(async () =>
             {
                 try
                 {
+                    await previousDelete;
                     await _sqliteConnectionService.InitAsync();
                     await _sqliteConnectionService.GetConnection().Table<LocalStorageTable>().DeleteAsync(c => c.Name == key);
                 }
@@ -80,10 +84,12 @@ namespace AppStore_40.Services
                 await _sqliteConnectionService.InitAsync();
 
                 CacheStorage.Upsert(key, data);
+                await _pendingDelete;
                 await SetDBValue(key, data);
             }
             catch (Exception ex)
             {
+                Console.WriteLine($"Error SetItem {key} {ex}");
             }
         }
 
