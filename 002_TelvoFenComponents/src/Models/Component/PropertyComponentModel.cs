@@ -65,9 +65,11 @@ public class PropertyComponentModel : IComponentViewModel {
   }
 
   public T GetValueAs<T>(string propertyName, T defaultValue) {
-    var value = GetValueAs<T>(propertyName);
+    if (Properties.TryGetValue(propertyName, out var obj) && obj is IPropertyValueViewModel<T> property) {
+      return property.Value ?? defaultValue;
+    }
 
-    return value ?? defaultValue;
+    return defaultValue;
   }
 
   public TEnum GetValueAsEnum<TEnum>(string propertyName, TEnum fallbackValue) where TEnum : struct {
