@@ -58,8 +58,7 @@ public sealed class PropertyViewModel<T> : IPropertyValueViewModel<T> {
 
   public object Clone() {
     // Deep-copies the value by serializing and deserializing it with System.Text.Json, so T must
-    // round-trip through JSON; the copy has no subscribers and this constructor leaves PreventSave
-    // false.
-    return new PropertyViewModel<T>(PropertyName, JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(Value)));
+    // round-trip through JSON; the copy has no subscribers and keeps the same PreventSave.
+    return new PropertyViewModel<T>(PropertyName, JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(Value)), PreventSave);
   }
 }
