@@ -25,7 +25,7 @@ public class MapSettings
     [JsonPropertyName("interactiveMarker")]
     public bool InteractiveMarker { get; set; }
 
-    public string Id => Guid.NewGuid().ToString();
+    public string Id { get; } = Guid.NewGuid().ToString();
 }
 
 public class MarkerIcon
