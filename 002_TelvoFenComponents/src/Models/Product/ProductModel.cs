@@ -60,7 +60,8 @@ public class ProductModel
 
     public static ProductModel GetPlaceholderWithImage()
     {
-        PLACEHOLDER.IsPlaceholder = false;
-        return PLACEHOLDER;
+        var placeholder = (ProductModel)PLACEHOLDER.MemberwiseClone();
+        placeholder.IsPlaceholder = false;
+        return placeholder;
     }
 }
