@@ -38,10 +38,7 @@ public partial class TreeCategoryItem
     {  
         base.OnParametersSet();  
   
-        if (Collapsed)  
-        {  
-            this.ShowCategory();  
-        }  
+        this.ShowCategory();  
     }  
   
     /// <summary>  
