@@ -120,7 +120,7 @@ namespace TelvoFen.Components.PartialViews.Header
         public void UnSubscribe(object s, string e)
         {
             MessagingCenter.Unsubscribe<List<Models.Menu.MenuItems>>(this, WebMenuName);
-            MessagingCenter.Unsubscribe<Models.Product.ProductModel>(this, "Refresh");
+            MessagingCenter.Unsubscribe<object>(this, "Refresh");
         }
 
         private void SetWebMenu(object sender, List<MenuItems>? menuItems)
