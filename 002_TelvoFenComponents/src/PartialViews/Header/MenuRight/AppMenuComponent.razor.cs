@@ -145,7 +145,7 @@ public class AppMenuComponent : HeaderComponentBase, IDisposable
 
         builder.OpenComponent<AccordionItem>(93);
         builder.AddComponentParameter(94, "ClassContent", "sub-menu");
-        builder.AddAttribute(95, "Item", (RenderFragment)(item => AddActionItem(item, 96, ShareProduct, PhosphorIconNames.CrownSimple, "Promover")));
+        builder.AddAttribute(95, "Item", (RenderFragment)(item => AddActionItem(item, 96, () => { }, PhosphorIconNames.CrownSimple, "Promover")));
         builder.AddAttribute(104, "Content", (RenderFragment)BuildPromoteContent);
         builder.CloseComponent();
 
@@ -233,7 +233,7 @@ public class AppMenuComponent : HeaderComponentBase, IDisposable
         if (BusinessConfiguration?.SocialMedia?.Count > 0)
         {
             builder.OpenComponent<AccordionItem>(169);
-            builder.AddAttribute(170, "Item", (RenderFragment)(item => AddActionItem(item, 171, ShareProduct, PhosphorIconNames.Megaphone, "Nuestras redes sociales ")));
+            builder.AddAttribute(170, "Item", (RenderFragment)(item => AddActionItem(item, 171, () => { }, PhosphorIconNames.Megaphone, "Nuestras redes sociales ")));
             builder.AddAttribute(179, "Content", (RenderFragment)(content =>
             {
                 content.OpenElement(180, "div");
@@ -515,5 +515,6 @@ public class AppMenuComponent : HeaderComponentBase, IDisposable
     void IDisposable.Dispose()
     {
         MessagingCenter.Unsubscribe<AppMenuComponent>(this);
+        _navigationManager.LocationChanged -= NavigationManager_LocationChanged;
     }
 }
