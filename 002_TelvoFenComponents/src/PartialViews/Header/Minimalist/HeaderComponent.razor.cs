@@ -156,6 +156,7 @@ namespace TelvoFen.Components.PartialViews.Header.Minimalist
 
         void IDisposable.Dispose()
         {
+            _navigationManager.LocationChanged -= NavigationManager_LocationChanged;
             MessagingCenter.Unsubscribe<HeaderComponent>(this);
         }
     }
