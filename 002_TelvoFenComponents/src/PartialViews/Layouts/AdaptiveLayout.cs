@@ -47,8 +47,8 @@ namespace TelvoFen.Components.PartialViews.Layouts
         private bool CheckAuthenticate() {
             return IsAuthenticated switch
             {
-                "Autenticados" => User.IsAuthenticated,
-                "Sin autenticar" => !User.IsAuthenticated,
+                "Autenticados" => User?.IsAuthenticated == true,
+                "Sin autenticar" => User?.IsAuthenticated != true,
                 _ => true
             };
         }
