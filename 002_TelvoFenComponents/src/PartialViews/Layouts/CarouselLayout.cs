@@ -47,7 +47,7 @@ namespace TelvoFen.Components.PartialViews.Layouts
         protected void ReadyProducts(object sender, string value) {
             TimerUtils.InvokeSimple(TimeSpan.FromSeconds(1), () => {
                 Refresh();
-            }, "RefreshCarousel", TimerUtils.ExecuteMode.CancelFirsInQueue);
+            }, "RefreshCarousel_" + Component.Id, TimerUtils.ExecuteMode.CancelFirsInQueue);
         }
 
         public bool HasProductChild() {
