@@ -9,12 +9,14 @@ using System.Threading.Tasks;
 
 namespace TelvoFen.Components.PartialViews.Map
 {
-    public class MapComponent : BaseMapComponent
+    public class MapComponent : BaseMapComponent, IDisposable
     {
         [Inject]
         private IJSRuntime _jsRuntime { get; set; }
 
         private ElementReference? Element { get; set; }
+
+        private DotNetObjectReference<MapComponent> _objRef;
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
@@ -35,11 +37,11 @@ namespace TelvoFen.Components.PartialViews.Map
         {
             try
             {
-                await _jsRuntime.InvokeVoidAsync("mapComponent.configureGoogleApi", DotNetObjectReference.Create(this));
+                await _jsRuntime.InvokeVoidAsync("mapComponent.configureGoogleApi", _objRef ??= DotNetObjectReference.Create(this));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                Console.Error.WriteLine(ex);
             }
             await base.OnInitializedAsync();
         }
@@ -63,7 +65,7 @@ namespace TelvoFen.Components.PartialViews.Map
             if (MapIsInitialized) {
                 return;
             }
-            await _jsRuntime.InvokeVoidAsync("mapComponent.initMap", DotNetObjectReference.Create(this), Element, MapSettings);
+            await _jsRuntime.InvokeVoidAsync("mapComponent.initMap", _objRef ??= DotNetObjectReference.Create(this), Element, MapSettings);
             MapIsInitialized = true;
         }
 
@@ -75,12 +77,12 @@ namespace TelvoFen.Components.PartialViews.Map
         }
 
         public async Task AddMarker(MarkerIcon marker) {
-            await _jsRuntime.InvokeVoidAsync("mapComponent.addMarker", Element, DotNetObjectReference.Create(this), marker);
+            await _jsRuntime.InvokeVoidAsync("mapComponent.addMarker", Element, _objRef ??= DotNetObjectReference.Create(this), marker);
         }
 
         public async Task AddMarkers(List<MarkerIcon> markers, bool clearAll)
         {
-            await _jsRuntime.InvokeVoidAsync("mapComponent.addMarkers", Element, DotNetObjectReference.Create(this), markers, clearAll);
+            await _jsRuntime.InvokeVoidAsync("mapComponent.addMarkers", Element, _objRef ??= DotNetObjectReference.Create(this), markers, clearAll);
         }
 
         public async Task ClearMarkers() {
@@ -115,6 +117,12 @@ namespace TelvoFen.Components.PartialViews.Map
         public async Task ClickMarker(string markerId)
         {
 
+        }
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            _objRef?.Dispose();
         }
     }
 }
