@@ -56,9 +56,6 @@ namespace TelvoFen.Components.PartialViews.Menu
             }
             if (!this.HasFeature("PWADisableCatalog"))
             {
-                __builder.OpenElement(28, "h3");
-                __builder.AddContent(29, ShowMostViewedProducts);
-                __builder.CloseElement();
                 if (ShowMostViewedProducts)
                 {
                     if (MostViewedProducts?.Count() > 0)
