@@ -34,10 +34,10 @@ namespace TelvoFen.Components.PartialViews.Menu
         {
             base.OnInitialized();
             MessagingCenter.Subscribe<string>(this, "ReSubscribe", ReSubscribe, false);
-            MessagingCenter.Subscribe<string>(this, Component.Id + "-UnSubscribe", UnSubscribe, false);
             Subscribe();
             if (Component != null)
             {
+                MessagingCenter.Subscribe<string>(this, Component.Id + "-UnSubscribe", UnSubscribe, false);
                 Component.PropertyChanged += Component_PropertyChanged;
             }
         }
@@ -61,6 +61,10 @@ namespace TelvoFen.Components.PartialViews.Menu
         void IDisposable.Dispose()
         {
             MessagingCenter.Unsubscribe<WebMenuComponent>(this);
+            if (Component != null)
+            {
+                Component.PropertyChanged -= Component_PropertyChanged;
+            }
         }
     }
 }
