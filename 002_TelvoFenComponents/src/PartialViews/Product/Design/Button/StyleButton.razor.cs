@@ -110,6 +110,7 @@ namespace TelvoFen.Components.PartialViews.Product.Design.Button
         protected override void OnParametersSet()
         {
             base.OnParametersSet();
+            _messagingCenter.Unsubscribe<StyleButton>(this);
             if (this.Product != null)
             {
                 _messagingCenter.Subscribe<ProductInCart>(this, "ProductInCart_" + this.Product.ProductCode, CheckInCart, false);
