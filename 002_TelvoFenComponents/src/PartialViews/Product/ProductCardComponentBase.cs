@@ -99,7 +99,7 @@ namespace TelvoFen.Components.PartialViews.Product
 
             MessagingCenter.Unsubscribe<ProductModel>(this, ProductCode);
             MessagingCenter.Unsubscribe<ProductModel>(this, "SingleProduct");
-            MessagingCenter.Unsubscribe<ProductModel>(this, "Refresh");
+            MessagingCenter.Unsubscribe<object>(this, "Refresh");
         }
 
         /// <summary>
