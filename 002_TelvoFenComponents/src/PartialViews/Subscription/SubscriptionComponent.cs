@@ -31,8 +31,8 @@ namespace TelvoFen.Components.PartialViews.Subscription
 
 #pragma warning disable S3400 // Methods should not return constants
         /// <summary>
-        /// Each exit after the interactivity check awaits ResetCaptcha, so every later submit works
-        /// against a fresh captcha state.
+        /// Each exit after the interactivity check awaits ResetCaptcha when a captcha is rendered, so
+        /// every later submit works against a fresh captcha state.
         /// </summary>
         private async Task Validation()
         {
@@ -45,11 +45,12 @@ namespace TelvoFen.Components.PartialViews.Subscription
 
             if (!EditContext.Validate())
             {
-                await GoogleReCaptcha.ResetCaptcha();
+                if (GoogleReCaptcha != null)
+                    await GoogleReCaptcha.ResetCaptcha();
                 return;
             }
 
-            bool isHuman = await GoogleReCaptcha.Validate();
+            bool isHuman = GoogleReCaptcha == null || await GoogleReCaptcha.Validate();
 
             if (!isHuman)
             {
@@ -59,7 +60,8 @@ namespace TelvoFen.Components.PartialViews.Subscription
                 return;
             }
 
-            await GoogleReCaptcha.ResetCaptcha();
+            if (GoogleReCaptcha != null)
+                await GoogleReCaptcha.ResetCaptcha();
             // Sends a new object with copied values, because ClearText empties Model's fields
             // right after this; sending Model itself would hand listeners blank strings.
             _messagingCenter.Send<object, UserSubscriptionModel>(this, "Subscription", new UserSubscriptionModel() { Email = Model.Email, UserFullName = Model.UserFullName, });
