@@ -7,11 +7,12 @@ namespace TelvoFen.Components.Shared;
 
 public class ComponentRenderer : BaseComponent
 {
-    private readonly object lockObject = new object();
+    private static readonly object lockObject = new object();
     private bool IsLoadedAssembly { get; set; }
     private static Assembly? externalAssembly { get; set; }
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
+        Type cachedType;
         lock (lockObject)
         {
             if (!CachedComponents.ContainsKey(Component.Type ?? string.Empty))
@@ -36,9 +37,10 @@ public class ComponentRenderer : BaseComponent
 
                 CachedComponents[Component.Type] = componentType;
             }
+            cachedType = CachedComponents[Component.Type];
         }
 
-        builder.OpenComponent(0, CachedComponents[Component.Type]);
+        builder.OpenComponent(0, cachedType);
         builder.AddAttribute(1, "Component", Component);
         builder.CloseComponent();
     }
