@@ -55,12 +55,13 @@ namespace TelvoFen.Components.Shared.Controls
             {
                 
                 _loadItemsCts ??= new CancellationTokenSource();
+                var token = _loadItemsCts.Token;
 
                 StateHasChanged();
                 
                 try
                 {
-                    var items = await ItemsProvider(new InfiniteScrollingItemsProviderRequest(_items.Count, PageIndex, _loadItemsCts.Token));
+                    var items = await ItemsProvider(new InfiniteScrollingItemsProviderRequest(_items.Count, PageIndex, token));
                     if (items?.Count > 0)
                         PageIndex++;
                     else
@@ -69,12 +70,13 @@ namespace TelvoFen.Components.Shared.Controls
                     if (items != null)
                         _items.AddRange(items);
                 }
-                catch (OperationCanceledException oce) when (oce.CancellationToken == _loadItemsCts.Token)
+                catch (OperationCanceledException oce) when (oce.CancellationToken == token)
                 {
                 }
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -112,17 +114,32 @@ namespace TelvoFen.Components.Shared.Controls
 
         public async ValueTask DisposeAsync()
         {
+            _loadItemsCts?.Cancel();
             _loadItemsCts?.Dispose();
             _loadItemsCts = null;
 
-            if (_instance is not null)
+            try
             {
-                await _instance.InvokeVoidAsync("dispose");
-                _instance = null;
+                if (_instance is not null)
+                {
+                    try
+                    {
+                        await _instance.InvokeVoidAsync("dispose");
+                    }
+                    finally
+                    {
+                        await _instance.DisposeAsync();
+                        _instance = null;
+                    }
+                }
             }
-
-
-            _currentComponentReference?.Dispose();
+            catch (JSDisconnectedException)
+            {
+            }
+            finally
+            {
+                _currentComponentReference?.Dispose();
+            }
         }       
     }
 }
