@@ -69,6 +69,8 @@ namespace TelvoFen.Components.Shared.Controls
         {
             LeftPosition = LeftPosition < ClosePosition / 2 ? ClosePosition : 0;
             SetOverlapping();
+            SetOpacity();
+            OnChange.InvokeAsync(LeftPosition == 0);
         }
 
         private void HandleTouchMove(TouchEventArgs e)
