@@ -106,7 +106,7 @@ public class ProductCard : BaseBasicComponent
         builder.OpenComponent<LazyLoadImage>(11);
         builder.AddComponentParameter(12, "Src", Product.UrlImage);
         builder.AddComponentParameter(13, "Alt", Product.ProductName);
-        builder.AddComponentParameter(14, "Class", StretchImage);
+        builder.AddComponentParameter(14, "Class", StretchImageClassName);
         builder.AddComponentParameter(15, "Thumbnails", Thumbnails);
         builder.AddComponentParameter(16, "ThumbnailSize", ThumbnailSize);
         builder.AddComponentParameter(17, "ThumbnailsImage", Product.ThumbnailsImage);
