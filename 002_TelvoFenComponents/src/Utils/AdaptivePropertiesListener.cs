@@ -153,7 +153,7 @@ namespace TelvoFen.Components.Utils
         {
             // Both bounds are inclusive: a rule with MinWidth 0 and MaxWidth 767 matches widths 0
             // through 767, and 768 falls outside it.
-            return screenWidth >= s.MinWidth && screenWidth <= s.MaxWidth;
+            return screenWidth >= s.MinWidth && (s.MaxWidth <= 0 || screenWidth <= s.MaxWidth);
         }
         
         
