@@ -42,7 +42,7 @@ namespace TelvoFen.Components.Utils
                     Subscriptions[message] = new List<IMessageSubscription>();
                 }
                 
-                foreach (var sub in Subscriptions[message])
+                foreach (var sub in Subscriptions[message].ToArray())
                 {
                     // A throwing callback is swallowed here, so the remaining subscribers still
                     // run and the message is still cached.
@@ -148,7 +148,8 @@ namespace TelvoFen.Components.Utils
             if (!Subscriptions.ContainsKey(message)) return;
 
             var subscriptions = Subscriptions[message];
-            foreach (var toRemove in subscriptions.OfType<MessagingCenterSubscription<TSender, TArgs>>().ToArray())
+            foreach (var toRemove in subscriptions.OfType<MessagingCenterSubscription<TSender, TArgs>>()
+                         .Where(s => object.Equals(s.Subscriber, subscriber)).ToArray())
             {
                 subscriptions.Remove(toRemove);
             }
@@ -231,7 +232,7 @@ namespace TelvoFen.Components.Utils
             var id = name ?? Guid.NewGuid().ToString();
             if (executeMode == ExecuteMode.CancelLastInQueue)
             {
-                if (Data.ContainsKey(name??string.Empty))
+                if (HasTimer(name??string.Empty))
                 {
                     return id;
                 }
@@ -252,16 +253,26 @@ namespace TelvoFen.Components.Utils
             var newTimer = new System.Timers.Timer { AutoReset = false, Interval = timeSpan.TotalMilliseconds };
             newTimer.Elapsed += async (s, e) =>
             {
-                // A timer stopped through StopTimerIsRequired has already been removed from Data,
-                // so this check keeps its callback from running. The entry is removed after the
-                // callback finishes.
-                if (Data.ContainsKey(id))
+                try
                 {
-                    await Task.Run(()=>callback(parameter));
+                    // A timer stopped through StopTimerIsRequired has already been removed from Data,
+                    // so this check keeps its callback from running. Its own entry is removed after the
+                    // callback finishes, unless a newer timer has taken the id.
+                    if (IsCurrentTimer(id, newTimer))
+                    {
+                        await Task.Run(()=>callback(parameter));
+                    }
+                    RemoveIfCurrent(id, newTimer);
                 }
-                Data.Remove(id);
+                catch (Exception exception)
+                {
+                    System.Console.WriteLine($"Error timer_Elapsed {exception}");
+                }
             };
-            Data.Add(id, newTimer);
+            lock (Data)
+            {
+                Data.Add(id, newTimer);
+            }
             newTimer.Start();
             
             // Returns once the timer starts; this path does not wait for the callback to finish.
@@ -279,7 +290,7 @@ namespace TelvoFen.Components.Utils
             var id = name ?? Guid.NewGuid().ToString();
             if (executeMode == ExecuteMode.CancelLastInQueue)
             {
-                if (Data.ContainsKey(name??string.Empty))
+                if (HasTimer(name??string.Empty))
                 {
                     return id;
                 }
@@ -300,18 +311,21 @@ namespace TelvoFen.Components.Utils
             {
                 try
                 {
-                    if (Data.ContainsKey(id))
+                    if (IsCurrentTimer(id, newTimer))
                     {
                         await Task.Run(()=>callback(parameter)).ConfigureAwait(false);
                     }
-                    Data.Remove(id);
+                    RemoveIfCurrent(id, newTimer);
                 }
                 catch (Exception exception)
                 {
-                    System.Console.WriteLine($"Error timer_Elapsed {e}");
+                    System.Console.WriteLine($"Error timer_Elapsed {exception}");
                 }
             };
-            Data.Add(id, newTimer);
+            lock (Data)
+            {
+                Data.Add(id, newTimer);
+            }
             newTimer.Start();
             return id;
 
@@ -336,17 +350,47 @@ namespace TelvoFen.Components.Utils
             {
                 // Stop followed by Dispose releases the timer, and the Data entry is removed
                 // either way.
-                if (Data.ContainsKey(id))
+                lock (Data)
                 {
-                    Data[id].Stop();
-                    Data[id].Dispose();
+                    if (Data.ContainsKey(id))
+                    {
+                        Data[id].Stop();
+                        Data[id].Dispose();
+                    }
+                    Data.Remove(id);
                 }
-                Data.Remove(id);
             }
             catch (Exception exception)
             {
 
                 // ignored
+            }
+        }
+
+        static bool HasTimer(string id)
+        {
+            lock (Data)
+            {
+                return Data.ContainsKey(id);
+            }
+        }
+
+        static bool IsCurrentTimer(string id, System.Timers.Timer timer)
+        {
+            lock (Data)
+            {
+                return Data.TryGetValue(id, out var current) && current == timer;
+            }
+        }
+
+        static void RemoveIfCurrent(string id, System.Timers.Timer timer)
+        {
+            lock (Data)
+            {
+                if (IsCurrentTimer(id, timer))
+                {
+                    Data.Remove(id);
+                }
             }
         }
     }
