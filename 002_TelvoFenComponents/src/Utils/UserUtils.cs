@@ -20,7 +20,7 @@ public class UserUtils
             var listSize = arrayNames.Take(2);
             return new string(listSize.Select(c => c[0]).ToArray()).ToUpper();
         }else{
-            return arrayNames[0].Substring(0, Math.Min(2, arrayNames[0].Length));
+            return arrayNames[0].Substring(0, Math.Min(2, arrayNames[0].Length)).ToUpper();
         }
     }
 
