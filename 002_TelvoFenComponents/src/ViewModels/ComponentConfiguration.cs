@@ -34,6 +34,7 @@ namespace TelvoFen.Components.ViewModels
         private bool _isInteractive;
         private bool _isPreview;
         private bool _isPrerender;
+        private bool _showPlaceholders;
         
 
         public ComponentConfiguration()
@@ -89,11 +90,11 @@ namespace TelvoFen.Components.ViewModels
 
         public bool ShowPlaceholders
         {
-            get => _isPrerender;
+            get => _showPlaceholders;
             set
             {
-                if (value == _isPrerender) return;
-                _isPrerender = value;
+                if (value == _showPlaceholders) return;
+                _showPlaceholders = value;
                 OnPropertyChanged();
             }
         }
