@@ -8,9 +8,9 @@ public class CustomFields
 {
     public const string MainColor = "PWA-MAIN-COLOR";
 
-    public const string MainColorHover = "PWA-MAIN-LIGHT-COLOR";
+    public const string MainColorHover = "PWA-MAIN-COLOR-HOVER";
 
-    public const string MainLightColor = "PWA-MAIN-COLOR-HOVER";
+    public const string MainLightColor = "PWA-MAIN-LIGHT-COLOR";
 
     public const string MainGradiantTopColor = "PWA-GRADIENT-TOP-COLOR";
 
