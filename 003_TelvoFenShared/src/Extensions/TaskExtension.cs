@@ -37,7 +37,7 @@ public static class TaskExtension
                 Console.WriteLine($"RunAsync<T> {ex.ToString()}");
                 // A failure still calls completed, passing default(T), such as null or 0. The
                 // callback can't tell a failed task from one that returned the default.
-                completed(default(T));
+                completed?.Invoke(default(T));
             }
         }), token ?? CancellationToken.None).ConfigureAwait(false);
     }
@@ -48,10 +48,10 @@ public static class TaskExtension
     /// <param name="task">Current task.</param>    
     public static void RunAsync(this Task task)
     {
-        Task.Run(new Action(() =>
+        Task.Run(new Func<Task>(async () =>
         {
             try {
-                task.ConfigureAwait(false);
+                await task.ConfigureAwait(false);
             }catch(Exception ex)
             {
                 Console.WriteLine(ex.ToString());                
@@ -80,7 +80,7 @@ public static class TaskExtension
                 Console.WriteLine($"RunAsync {ex.ToString()}");
                 // Errors reach the caller only through the console log; completed fires either
                 // way.
-                completed();
+                completed?.Invoke();
             }
         }), token ?? CancellationToken.None).ConfigureAwait(false);
     }
@@ -118,6 +118,12 @@ public static class TaskExtension
 
     public static void RunAsync(Func<Task> func, Action completed, CancellationToken? token = null, bool preRender = false)
     {
+        if (preRender)
+        {
+            AsyncContext.Run(func);
+            completed();
+            return;
+        }
         Task.Run(new Action(() => RunAsync(func.Invoke(), () => {
                 completed();
         }, token))).ConfigureAwait(false);
