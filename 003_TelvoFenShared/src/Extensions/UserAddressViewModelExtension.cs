@@ -17,8 +17,8 @@ namespace TelvoFen.Shared.Extensions
     {
         /// <summary>
         /// Form to server. IsDefault counts only when it equals true, so a null becomes false. Null
-        /// coordinates become 0.00, so an address without coordinates is sent as 0, 0. This mapping
-        /// sets no email value on the DTO.
+        /// coordinates become 0.00, so an address without coordinates is sent as 0, 0. EmailAddress
+        /// becomes Email on the DTO.
         /// </summary>
         public static UserAddressDTO ToUserAddressDTO(this UserAddressViewModel userAddressViewModel)
         {
@@ -42,6 +42,7 @@ namespace TelvoFen.Shared.Extensions
                 Phone = userAddressViewModel.Phone,
                 PostcodeZip = userAddressViewModel.PostcodeZip,
                 Department = userAddressViewModel.StateDepartment,
+                Email = userAddressViewModel.EmailAddress,
                 City = userAddressViewModel.TownCity,
                 UserId = userAddressViewModel.UserId,
             };
