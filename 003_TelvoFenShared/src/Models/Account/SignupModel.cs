@@ -42,6 +42,7 @@ namespace TelvoFen.Shared.Models.Account
                 BusinessId = user.BusinessId,
                 ContactPhoneNumber = user.ContactPhoneNumber,
                 CustomFields = user.CustomFields,
+                PrefixPhoneCode = user.PrefixPhoneCode,
                 SendEmailConfirmation = user.SendEmailConfirmation
             };
         }
