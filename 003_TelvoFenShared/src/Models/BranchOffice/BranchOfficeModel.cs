@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace TelvoFen.Shared.Models.BranchOffice
 {
@@ -35,7 +36,7 @@ namespace TelvoFen.Shared.Models.BranchOffice
         {
             try
             {
-                double.TryParse(Latitude, out double value);
+                double.TryParse(Latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out double value);
 
                 return value;
             }
@@ -49,7 +50,7 @@ namespace TelvoFen.Shared.Models.BranchOffice
         {
             try
             {
-                double.TryParse(Longitude, out double value);
+                double.TryParse(Longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out double value);
 
                 return value;
             }
