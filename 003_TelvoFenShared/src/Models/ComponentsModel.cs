@@ -82,8 +82,9 @@ namespace TelvoFen.Shared.Models
                 result = (IPropertyValueViewModel)_object;//Retorno
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine($"Unable to create property '{p.PropertyName}' with value type '{p.ValueType}': {ex}");
             }
 
             return result;
