@@ -16,6 +16,6 @@ namespace TelvoFen.Shared.Models
     {
         public const string Success = "success";
         public const string Error = "error";
-        public const string Heart = "error";
+        public const string Heart = "heart";
     }
 }
