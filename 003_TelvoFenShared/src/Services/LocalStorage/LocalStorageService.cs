@@ -4,12 +4,13 @@ using TelvoFen.Shared.Encrypt;
 using TelvoFen.Shared.Extensions;
 using TelvoFen.Shared.Utils;
 using Microsoft.JSInterop;
+using System.Collections.Concurrent;
 using System.Text.Json;
 using TelvoFen.Components.Utils;
 
 public class LocalStorageService : ILocalStorageService
 {
-    private Dictionary<string, object> CacheStorage { get; set; } = new Dictionary<string, object>();
+    private ConcurrentDictionary<string, object> CacheStorage { get; set; } = new ConcurrentDictionary<string, object>();
     private CompressUtil _compressUtil;
     private IJSRuntime _jSRuntime;
 
@@ -67,6 +68,11 @@ public class LocalStorageService : ILocalStorageService
         {
             string localStorageData = await this.GetData(data, compressData).ConfigureAwait(false);
 
+            if (!CacheStorage.TryGetValue(key, out var currentData) || !Equals(currentData, data))
+            {
+                return;
+            }
+
             if (protectLocalStorage)
             {
                 await _jSRuntime.InvokeVoidAsync("dataSyncLocalStorage.setEncryptedString", key, localStorageData, GetKey()).ConfigureAwait(false);
@@ -90,7 +96,7 @@ public class LocalStorageService : ILocalStorageService
     {
         if (CacheStorage.ContainsKey(key))
         {
-            CacheStorage.Remove(key);
+            CacheStorage.TryRemove(key, out _);
         }
 
         if (protectLocalStorage)
