@@ -101,13 +101,17 @@ namespace TelvoFen.Shared.Services
                         }
                         catch (CryptographicException)
                         {
-                            dictionary.Add(alsoPropertiesName ? Encrypter(prop.Name, publicKey, keySize, false) : prop.Name, string.Empty);
+                            throw;
                         }
                         catch (Exception)
                         {
                         }
                     }
                 }
+            }
+            catch (CryptographicException)
+            {
+                throw;
             }
             catch (Exception)
             {
@@ -135,7 +139,14 @@ namespace TelvoFen.Shared.Services
         || propertyType == typeof(double?)
         || propertyType == typeof(float?)
         || propertyType == typeof(decimal?)
-        || propertyType == typeof(bool?);
+        || propertyType == typeof(bool?)
+        || propertyType == typeof(long)
+        || propertyType == typeof(long?)
+        || propertyType == typeof(Guid)
+        || propertyType == typeof(Guid?)
+        || propertyType == typeof(char)
+        || propertyType == typeof(char?)
+        || (Nullable.GetUnderlyingType(propertyType) ?? propertyType).IsEnum;
 
         /// <summary>
         /// Decifra las propiedades de un objeto
@@ -255,15 +266,20 @@ namespace TelvoFen.Shared.Services
             }
             catch (Exception)
             {
+                throw;
             }
 
             return result ?? string.Empty;
         }
+        private string initializedPrivateKey = string.Empty;
+        private string initializedPublicKey = string.Empty;
+
         public void InitializePrivateKey(string privateKey)
         {
-            if (!IsInitializePrivateKey)
+            if (!IsInitializePrivateKey || initializedPrivateKey != privateKey)
             {
                 ProviderPrivateKey.FromXmlString(Encoding.UTF8.GetString(Convert.FromBase64String(privateKey)));
+                initializedPrivateKey = privateKey;
                 IsInitializePrivateKey = true;
 
             }
@@ -271,9 +287,10 @@ namespace TelvoFen.Shared.Services
 
         public void InitializePublicKey(string publicKey)
         {
-            if (!IsInitializePublicKey)
+            if (!IsInitializePublicKey || initializedPublicKey != publicKey)
             {
                 ProviderPublicKey.FromXmlString(Encoding.UTF8.GetString(Convert.FromBase64String(publicKey)));
+                initializedPublicKey = publicKey;
                 IsInitializePublicKey = true;
             }
         }
