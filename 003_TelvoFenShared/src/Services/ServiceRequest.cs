@@ -95,6 +95,7 @@ namespace TelvoFen.Shared.Services
 
         async Task SetDefaultHeader(bool validateSecurityToken = false)
         {
+            _client.DefaultRequestHeaders.Authorization = null;
             AddHeader("BusinessId", _businessSettings.BusinessId);
             AddHeader("UserId", _infoUser.Id);
             AddHeader("Language", _businessSettings.Language);
@@ -177,7 +178,7 @@ namespace TelvoFen.Shared.Services
                 }
             };
 
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = content };
+            using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = content };
 
             return await _client.SendAsync(request, cancellationToken ?? CancellationToken.None).ConfigureAwait(false);
         }
