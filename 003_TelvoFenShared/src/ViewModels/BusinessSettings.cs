@@ -43,6 +43,9 @@ namespace TelvoFen.Shared.ViewModels
         public void LoadCurrentObject(BusinessSettings businessSettings)
         {
             BusinessId = businessSettings.BusinessId;
+            CountryCode = businessSettings.CountryCode;
+            ThemeColor = businessSettings.ThemeColor;
+            FacebookPixelSettings = businessSettings.FacebookPixelSettings;
             ContactMailToList = businessSettings.ContactMailToList;
             BusinessName = businessSettings.BusinessName;
             BusinessLogo = businessSettings.BusinessLogo;
