@@ -40,6 +40,11 @@ namespace TelvoFen.Shared.ViewModels
             Name = string.Empty;
             Email = "Anonimo";
             Id = "Anonimo";
+            LastName = string.Empty;
+            Token = string.Empty;
+            PrefixPhoneCode = null;
+            PhoneNumber = string.Empty;
+            Roles = new List<string>();
         }
 
         public async Task<ClaimsPrincipal> GetClaimsPrincipal()
