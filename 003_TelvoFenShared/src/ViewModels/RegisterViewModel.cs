@@ -67,6 +67,8 @@ namespace TelvoFen.Shared.ViewModels
             var request = await _httpClient
                 .PostAsJsonAsync("api/Account/registeruser", (CreateAccountDTO)this);
             var user = request.Content.ReadFromJsonAsync<UserAccountDTO>().Result;
+            if (user == null)
+                return (false, false);
             if (user.IsAuthenticated)
             {
                 _localStorageService.SetItem("login-access-token", user.AuthToken);
