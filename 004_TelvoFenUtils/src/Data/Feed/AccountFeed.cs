@@ -163,7 +163,7 @@ public class AccountFeed : IAccountFeed
             }, false);
 
             if (!string.IsNullOrEmpty(redirectTo))
-                _navigationManager.NavigateTo("/", true, true);
+                _navigationManager.NavigateTo(redirectTo, true, true);
         }
         catch (Exception) { }
     }
