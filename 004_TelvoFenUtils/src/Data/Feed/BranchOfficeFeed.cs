@@ -125,7 +125,7 @@ namespace TelvoFen.Utils.Data.Feed
                 Uri = $"api/BranchOffice/OpeningHours/{_branchOfficeSettings.BranchOffice?.BrachOfficeId}/{_branchOfficeSettings.ServiceType}",
                 RequestType = RequestTypes.Post,
                 SourceType = SourceType.Auto,
-                LocalStorageName = $"SelectedBranchOffices",
+                LocalStorageName = $"BranchOfficeOpeningHours_{_branchOfficeSettings.BranchOffice?.BrachOfficeId}_{_branchOfficeSettings.ServiceType}",
                 ProtectLocalStorage = true
             };
 
@@ -266,7 +266,7 @@ namespace TelvoFen.Utils.Data.Feed
         {
             var dataModel = new DataModel<HttpAreaResultDTO>
             {
-                Uri = $"api/DeliveryArea/{address.Latitude}/{address.Longitude}/{_businessSettings.BusinessId}",
+                Uri = $"api/DeliveryArea/{address.Latitude?.ToString(CultureInfo.InvariantCulture)}/{address.Longitude?.ToString(CultureInfo.InvariantCulture)}/{_businessSettings.BusinessId}",
                 RequestType = RequestTypes.Get,
                 SourceType = saveAddress ? SourceType.DataBaseAndIndexDb : SourceType.DataBase,
                 LocalStorageName = $"BranchOfficeAddress_{address.AddressId}",
