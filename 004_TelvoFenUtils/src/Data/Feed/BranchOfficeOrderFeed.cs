@@ -36,7 +36,7 @@ namespace TelvoFen.Utils.Data.Feed
                 RequestType = RequestTypes.Post,
                 PostContentParameters = new BranchfficeUserOrdersDTO { BusinessId = _businessSettings.BusinessId, Filter = new FilterOrderDTO { FreeText = keywords }, Sort = new SortOrderDTO(), PageIndex = pageIndex, PageSize = pageSize, UserId = _infoUser.Id },
                 SourceType = _monitorStatusNetwork.Online ? SourceType.DataBaseAndIndexDb : SourceType.IndexDb,
-                LocalStorageName = "Orders" + pageIndex.ToString(),
+                LocalStorageName = "Orders" + pageIndex.ToString() + (string.IsNullOrEmpty(keywords) ? string.Empty : "_" + keywords),
                 ProtectLocalStorage = true,
                 CompressData = true
             };
