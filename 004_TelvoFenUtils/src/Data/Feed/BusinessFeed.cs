@@ -145,7 +145,7 @@ namespace TelvoFen.Utils.Data.Feed
               {
                   Uri = $"api/Business/DialingCodes/{_businessSettings.BusinessId}",
                   RequestType = RequestTypes.GET,                  
-                  SourceType = _monitorStatusNetwork.Online ? SourceType.CLOUD_WITH_LOCAL : SourceType.CLOUD,                  
+                  SourceType = _monitorStatusNetwork.Online ? SourceType.CLOUD_WITH_LOCAL : SourceType.LOCAL,                  
                   CompressData = true,
                   LocalStorageName = "CallingCodes",
                   OnBeforeSaveInLocalStorage = (List<CountryCallingCodeModel> data) => {
@@ -201,7 +201,7 @@ namespace TelvoFen.Utils.Data.Feed
             var settingsResp = await _dataSync.Get<decimal>(
               new()
               {
-                  Uri = $"api/Business/ConvertAmount/{amount}/{_businessSettings.BusinessId}/{toCurrency}",
+                  Uri = $"api/Business/ConvertAmount/{amount.ToString(System.Globalization.CultureInfo.InvariantCulture)}/{_businessSettings.BusinessId}/{toCurrency}",
                   RequestType = RequestTypes.GET,                  
                   SourceType = SourceType.CLOUD,                  
               }, false);
