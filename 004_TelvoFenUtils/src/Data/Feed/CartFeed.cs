@@ -150,7 +150,7 @@ namespace TelvoFen.Utils.Data.Feed
 
                 data.AsyncError = new Action<string>(result =>
                 {
-
+                    DataServiceCart_AsyncError(result);
                 });
 
                 await _dataSync.Get(data);
@@ -173,7 +173,7 @@ namespace TelvoFen.Utils.Data.Feed
                 {
                     BusinessId = _businessSettings.BusinessId,
                     CartCookie = _infoUser.OrderId,
-                    UserEmail = _infoUser.Id,
+                    UserEmail = _infoUser.Email,
                     Language = _businessSettings.Language,
                     ProductCode = detail.IdReference,
                     ProductType = detail.ProductType,
@@ -287,7 +287,7 @@ namespace TelvoFen.Utils.Data.Feed
         {
             var response = await _dataSync.Get<HttpResult>(new DataModel<HttpResult>
             {
-                Uri = $"api/Cart/InsertCoupon/{_infoUser.OrderId}/{couponCode}/{_businessSettings.BusinessId}",
+                Uri = $"api/Cart/InsertCoupon/{_infoUser.OrderId}/{System.Uri.EscapeDataString(couponCode ?? string.Empty)}/{_businessSettings.BusinessId}",
                 RequestType = RequestTypes.POST,
                 SourceType = Shared.Services.Sync.Model.SourceType.WEBAPI_CORE,
                 DataResult = new Action<DataResult<HttpResult>>(result => { })
@@ -422,7 +422,7 @@ namespace TelvoFen.Utils.Data.Feed
             var data = GetDataInsertCartItem(itemCart);
             if (_monitorStatusNetwork.Online)
             {
-                _dataSync.Get(data).RunAsync();
+                await _dataSync.Get(data);
             }
             else
             {
@@ -477,7 +477,7 @@ namespace TelvoFen.Utils.Data.Feed
             };
         }
 
-        public void UpsertItem(UpsertItemModel item)
+        public async void UpsertItem(UpsertItemModel item)
         {
             UpsertCartItemDTO itemCart = new UpsertCartItemDTO
             {
@@ -500,7 +500,7 @@ namespace TelvoFen.Utils.Data.Feed
 
             if (_monitorStatusNetwork.Online)
             {
-                _dataSync.Get(data).RunAsync();
+                await _dataSync.Get(data);
             }
 
             GetOrderHeader();
