@@ -53,7 +53,7 @@ namespace TelvoFen.Utils.Data.Feed
 
         private CustomModalDTO GetCustomModalParameters(string productCode, string categoryCode)
         {
-            string currentPageUri = BuildCurrentPageUri(NavigationManager.ToBaseRelativePath(NavigationManager.Uri)?.ToLower() ?? string.Empty);
+            string currentPageUri = BuildCurrentPageUri(NavigationManager.ToBaseRelativePath(NavigationManager.Uri)?.Split('?', '#')[0].ToLower() ?? string.Empty);
 
             return new CustomModalDTO()
             {
@@ -62,7 +62,7 @@ namespace TelvoFen.Utils.Data.Feed
                 ProductCode = productCode,
                 CurrentActionName = GetActionName(currentPageUri),
                 CurrentUrlPage = currentPageUri,
-                IsCheckoutCompleted = (NavigationManager.Uri == "CheckoutCompleted"),
+                IsCheckoutCompleted = currentPageUri.StartsWith("checkout/completed", StringComparison.InvariantCultureIgnoreCase),
                 Language = BusinessSettings.Language,
                 UserEmail = IInfoUser.Id
             };
