@@ -19,7 +19,7 @@ public class GoogleFeed : IGoogleFeed
     {
         var apiGet = await _dataSync.Get(new DataModel<GoogleAutoCompleteModel>
         {
-            Uri = $"api/GoogleMap/place/autocomplete/{input}",
+            Uri = $"api/GoogleMap/place/autocomplete/{System.Uri.EscapeDataString(input)}",
             SourceType = SourceType.OnlineApi
         });
 
