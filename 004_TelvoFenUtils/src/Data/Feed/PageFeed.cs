@@ -106,7 +106,7 @@ namespace TelvoFen.Utils.Data.Feed
             {
                 Uri = $"api/Styles/Theme/Color/{colorName}/{id}",
                 SourceType = SourceType.BothSides,
-                LocalStorageName = "ThemeColor",
+                LocalStorageName = $"ThemeColor_{colorName}",
                 OnBeforeSaveInLocalStorage = result => Task.FromResult(!string.IsNullOrEmpty(result?.Value)),
                 RequestType = RequestTypes.Get
             }, false);
@@ -116,7 +116,7 @@ namespace TelvoFen.Utils.Data.Feed
 
         public Task<PageModel> GetPageByUrl()
         {
-            string urlToFind = "/" + _navigationManager.ToBaseRelativePath(_navigationManager.Uri);
+            string urlToFind = "/" + _navigationManager.ToBaseRelativePath(_navigationManager.Uri).Split('?', '#')[0];
 
             return GetPageByUrlLocalStorage(urlToFind);
         }
