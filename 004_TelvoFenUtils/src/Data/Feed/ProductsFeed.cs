@@ -200,7 +200,7 @@ namespace TelvoFen.Utils.Data.Feed
             if (_monitorStatusNetwork.Online)
             {
                 PrepareDataProductsInService();
-                _dataSync.Get<ProductModel>(DataProductsInService).RunAsync();
+                _dataSync.Get<ProductModel>(CreateDetailRequest(productCode)).RunAsync();
             }
             else GetLocalStorageProduct();
         }
@@ -335,6 +335,29 @@ namespace TelvoFen.Utils.Data.Feed
                 DataProductsInService.Uri = $"api/Products/detail/{_businessSettings.BusinessId}/{ProductCode}/{_businessSettings.Language}";
 
             DataProductsInService.LocalStorageName = $"Product-{ProductCode}";
+        }
+
+        private DataModel<ProductModel> CreateDetailRequest(string productCode)
+        {
+            return new DataModel<ProductModel>
+            {
+                SourceType = DataProductsInService.SourceType,
+                Uri = DataProductsInService.Uri,
+                LocalStorageName = DataProductsInService.LocalStorageName,
+                OnBeforeSaveInLocalStorage = (ProductModel p) =>
+                {
+                    if (p is null)
+                    {
+                        _localStorageProduct.RemoveProduct(productCode);
+                        return Task.FromResult(false);
+                    }
+
+                    return DataProductsInService.OnBeforeSaveInLocalStorage(p);
+                },
+                DataResult = DataProductsInService_Result,
+                AsyncSuccess = DataProductsInService_AsyncSuccess,
+                AsyncError = DataProductsInService_AsyncError
+            };
         }
 
         private void DataProductsInService_Result(DataResult<ProductModel> data)
