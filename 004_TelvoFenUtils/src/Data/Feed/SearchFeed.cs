@@ -62,7 +62,7 @@ namespace TelvoFen.Utils.Data.Feed
             {
                 return new()
                 {
-                    Uri = $"api/BranchOfficeSearch/{BusinessSetttings.BusinessId}/{_branchOfficeSettings.BranchOffice.BrachOfficeId}/{dto.IncludeSubcategories}/{dto.Keywords}/{dto.Lng}/{dto.WithVariants}/{dto.Pagesize}/{dto.Pageindex}/{dto.Category}",
+                    Uri = $"api/BranchOfficeSearch/{BusinessSetttings.BusinessId}/{_branchOfficeSettings.BranchOffice.BrachOfficeId}/{dto.IncludeSubcategories}/{System.Uri.EscapeDataString(dto.Keywords ?? string.Empty)}/{dto.Lng}/{dto.WithVariants}/{dto.Pagesize}/{dto.Pageindex}/{dto.Category}",
                     RequestType = RequestTypes.GET,
                     SourceType = SourceType.LOCAL_THEN_NET
                 };
@@ -79,7 +79,8 @@ namespace TelvoFen.Utils.Data.Feed
 
         private List<ProductModel> FindInLocalStorage(string keywords, List<ProductCatalogModel> products)
         {
-            var hasNoKeyWordsOrProducts = string.IsNullOrEmpty(keywords?.Trim()) || !(products?.Count > 0);
+            keywords = keywords?.Trim();
+            var hasNoKeyWordsOrProducts = string.IsNullOrEmpty(keywords) || !(products?.Count > 0);
             if (hasNoKeyWordsOrProducts) { return new List<ProductModel>(); }
 
             products =
