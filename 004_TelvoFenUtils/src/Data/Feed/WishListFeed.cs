@@ -84,7 +84,7 @@ namespace TelvoFen.Utils.Data.Feed
             var dataResult = await DataSync.Get<List<ProductModel>>(
                 new DataModel<List<ProductModel>>()
                 {
-                    Uri = $"api/WishList/Paginated/{BusinessSettings.BusinessId}/{BusinessSettings.Language}/{InfoUser.Id}/{pageSize}/{pageIndex}/{keywords}",
+                    Uri = $"api/WishList/Paginated/{BusinessSettings.BusinessId}/{BusinessSettings.Language}/{InfoUser.Id}/{pageSize}/{pageIndex}/{(keywords == null ? null : System.Uri.EscapeDataString(keywords))}",
                     RequestType = RequestTypes.Get,
                     SourceType = _monitorStatusNetwork.Online ? SourceType.Remote : SourceType.Memory,
                     LocalStorageName = $"{"WishList"}_Paginated_{pageSize}_{pageIndex}_{keywords}",
@@ -222,7 +222,7 @@ namespace TelvoFen.Utils.Data.Feed
 
         public async Task GetWishListIfNotOnLocalStorage()
         {
-            var strWhishList = LocaStorageWishList.GetWishList();
+            var strWhishList = await LocaStorageWishList.GetWishList();
             if (strWhishList == null)
             {
                 await GetWishList();
