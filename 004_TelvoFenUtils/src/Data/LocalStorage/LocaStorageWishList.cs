@@ -3,18 +3,20 @@ using TelvoFen.Shared.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace TelvoFen.Utils.Data.LocalStorage
 {
     public class LocaStorageWishList
     {
+        private static readonly SemaphoreSlim WishListLock = new SemaphoreSlim(1, 1);
         public ILocalStorageService LocalStorageService { get; set; }
         public LocaStorageWishList(ILocalStorageService localStorageService)
         {
             LocalStorageService = localStorageService;
         }
-        public Task GetWishList()
+        public Task<List<ProductModel>> GetWishList()
         {
             return LocalStorageService.GetItemAsync<List<ProductModel>>("WishList");
         }
@@ -50,14 +52,22 @@ namespace TelvoFen.Utils.Data.LocalStorage
         }
         internal async Task InsertToWishList(ProductModel product)
         {
-            List<ProductModel> wishList = await LocalStorageService.GetItemAsync<List<ProductModel>>("WishList");
-
-            wishList ??= new List<ProductModel>();
-
-            if (!wishList.Any(p => p.ProductCode == product.ProductCode))
+            await WishListLock.WaitAsync();
+            try
             {
-                wishList.Add(product);
-                LocalStorageService.SetItem("WishList", wishList);
+                List<ProductModel> wishList = await LocalStorageService.GetItemAsync<List<ProductModel>>("WishList");
+
+                wishList ??= new List<ProductModel>();
+
+                if (!wishList.Any(p => p.ProductCode == product.ProductCode))
+                {
+                    wishList.Add(product);
+                    LocalStorageService.SetItem("WishList", wishList);
+                }
+            }
+            finally
+            {
+                WishListLock.Release();
             }
         }
         internal void DeleteToWishList(ProductModel product)
@@ -66,15 +76,23 @@ namespace TelvoFen.Utils.Data.LocalStorage
         }
         internal async Task DeleteToWishList(string productCode)
         {
-            List<ProductModel> wishList = await LocalStorageService.GetItemAsync<List<ProductModel>>("WishList");
-            wishList = wishList ?? new List<ProductModel>();
-            ProductModel product = wishList.Find(p => p.ProductCode == productCode);
-
-
-            if (product != null)
+            await WishListLock.WaitAsync();
+            try
             {
-                wishList.Remove(product);
-                LocalStorageService.SetItem("WishList", wishList);
+                List<ProductModel> wishList = await LocalStorageService.GetItemAsync<List<ProductModel>>("WishList");
+                wishList = wishList ?? new List<ProductModel>();
+                ProductModel product = wishList.Find(p => p.ProductCode == productCode);
+
+
+                if (product != null)
+                {
+                    wishList.Remove(product);
+                    LocalStorageService.SetItem("WishList", wishList);
+                }
+            }
+            finally
+            {
+                WishListLock.Release();
             }
         }
     }
