@@ -85,7 +85,7 @@ public class LocalStorageBranchOffice
             // set the default
             if (branch != null)
             {
-                _localStorageService.SetItem(serviceType == "OrderPicking" ? "DefaultPickupBranchOffice" : "DefaultDeliveryBranchOffice", true, false, false);
+                _localStorageService.SetItem(serviceType == "OrderPicking" ? "DefaultPickupBranchOffice" : "DefaultDeliveryBranchOffice", branch, true, false).RunAsync();
             }
         }
 
