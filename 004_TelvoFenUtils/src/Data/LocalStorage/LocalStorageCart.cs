@@ -300,6 +300,7 @@ namespace TelvoFen.Utils.Data.LocalStorage
                 itemCart.ComboIsModifiable = product?.ComboIsModifiable ?? false;
                 if (item is null)
                 {
+                    itemCart.Quantity = Math.Min(maxQuantity, upsert ? itemCart.Quantity + (int)(orderDetail?.Quantity ?? 0) : itemCart.Quantity);
                     items.Add(new UpdatePendingItems
                     {
                         UpdateDate = DateTime.Now,
