@@ -142,8 +142,14 @@ public class LocalStorageCatalog
             if (filter.Brands?.Count > 0)
                 response.Products = response.Products.Where(product => filter.Brands.Select(b => b.ToLower()).Contains(product.Brand?.ToLower() ?? string.Empty)).ToList();
 
+            response = SortProducts(response, filter);
+            response.TotalRecords = response.Products.Count;
+
             if (filter.PageSize > 0 && filter.PageIndex > 0)
+            {
+                response.TotalPages = (response.Products.Count + filter.PageSize - 1) / filter.PageSize;
                 response.Products = response.Products.Skip(filter.PageSize * (filter.PageIndex - 1)).Take(filter.PageSize).ToList();
+            }
         }
         return response;
     }
@@ -168,7 +174,10 @@ public class LocalStorageCatalog
     internal void SaveOnlyBrands(List<ProductCatalogModel> products) =>
         LocalStorageService.SetItem("AllBrands", products?.Select(p => p.Brand).Where(brand => !string.IsNullOrEmpty(brand?.Trim())).Distinct().OrderBy(brand => brand)).RunAsync();
 
-    internal void SaveCatalog(CatalogModel data) => Task.Run(async () =>
+    internal void SaveCatalog(CatalogModel data)
+    {
+        this.CatalogModel = data;
+        Task.Run(async () =>
         {
             await Task.WhenAll(
                 LocalStorageService.SetItem("Catalog.CategoryDetails", data.CategoryDetails, false, true),
@@ -182,8 +191,8 @@ public class LocalStorageCatalog
                 LocalStorageService.SetItem("Catalog.Products", data.Products, false, true),
                 LocalStorageService.SetItem("Catalog.SoldProducts", data.SoldProducts)
             );
-            this.CatalogModel = data;
         }).ConfigureAwait(false);
+    }
 
     internal async Task<CatalogModel> GetCatalog()
     {
