@@ -106,7 +106,7 @@ namespace TelvoFen.Utils.Data.LocalStorage
             List<string> categoriesList = await _localStorageService.GetItemAsync<List<string>>("AllCategoriesCarousel") ?? new List<string>();
 
             carousels = (carousels ?? new()).Where(c => c.Value?.Count > 0).ToDictionary(c => c.Key, c => c.Value);
-            categoriesList.AddRange(carousels.Keys.ToList());
+            categoriesList.AddRange(carousels.Keys.Except(categoriesList).ToList());
 
             await _localStorageService.SetItem("AllCategoriesCarousel", categoriesList);
             foreach (var carousel in carousels)
