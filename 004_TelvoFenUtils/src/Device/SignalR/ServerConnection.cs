@@ -12,6 +12,8 @@ namespace TelvoFen.Utils.Device.SignalR
         private IRuntimeApp _runtimeApp;
         private IJSRuntime _jsRuntime;
         private System.Timers.Timer _timer;
+        private DotNetObjectReference<ServerConnection> _objRef;
+        private bool _disposed;
         public string InstanceId { get; set; }
         public HubConnection HubConnection { get; set; }
         public StatusTypes CurrentStatus { get; set; }
@@ -41,17 +43,17 @@ namespace TelvoFen.Utils.Device.SignalR
         public async  Task<StatusTypes> GetStatusTypesAsync()
         {
             if (_jsRuntime is IJSInProcessRuntime jsInProcess) {
-                return jsInProcess.Invoke<StatusTypes>("NetWorkStatusInitDotNet", DotNetObjectReference.Create(this));
+                return jsInProcess.Invoke<StatusTypes>("NetWorkStatusInitDotNet", _objRef ??= DotNetObjectReference.Create(this));
             }
-            return await _jsRuntime.InvokeAsync<StatusTypes>("NetWorkStatusInitDotNet", DotNetObjectReference.Create(this));
+            return await _jsRuntime.InvokeAsync<StatusTypes>("NetWorkStatusInitDotNet", _objRef ??= DotNetObjectReference.Create(this));
         }
 
         public StatusTypes GetStatusTypes()
         {
             if (_jsRuntime is IJSInProcessRuntime jsInProcess) {
-                return jsInProcess.Invoke<StatusTypes>("NetWorkStatusInitDotNet", DotNetObjectReference.Create(this));
+                return jsInProcess.Invoke<StatusTypes>("NetWorkStatusInitDotNet", _objRef ??= DotNetObjectReference.Create(this));
             }
-            return TaskExecutor.RunTimeSync<StatusTypes>(_jsRuntime, "NetWorkStatusInitDotNet", DotNetObjectReference.Create(this));
+            return TaskExecutor.RunTimeSync<StatusTypes>(_jsRuntime, "NetWorkStatusInitDotNet", _objRef ??= DotNetObjectReference.Create(this));
 
         }
 
@@ -112,7 +114,8 @@ namespace TelvoFen.Utils.Device.SignalR
             _timer.Elapsed += async (object s, System.Timers.ElapsedEventArgs e) =>
             {
                 await CheckStatusConnection();
-                _timer.Start();
+                if (!_disposed)
+                    _timer.Start();
             };
             _timer.Start();
         }
@@ -145,6 +148,17 @@ namespace TelvoFen.Utils.Device.SignalR
 
         public void Dispose()
         {
+            _disposed = true;
+            _timer?.Stop();
+            _timer?.Dispose();
+            if (HubConnection != null)
+            {
+                HubConnection.Closed -= HubConnection_Closed;
+                HubConnection.Reconnected -= HubConnection_Reconnected;
+                HubConnection.Remove("ServerConnected");
+                _ = HubConnection.DisposeAsync();
+            }
+            _objRef?.Dispose();
         }
     }
 }
