@@ -105,11 +105,13 @@ public class DeviceInfo : IDeviceInfo
                     .RunAsync((ip) => 
                     {
                         Ip = ip;
+                        Executing = false;
                     });
             }
         }
         catch (Exception e)
         {
+            Executing = false;
         }
     }
 
@@ -214,7 +216,7 @@ public class DeviceInfo : IDeviceInfo
             <= 991 => DisplaySizes.Medium,
             <= 1199 => DisplaySizes.Large,
             <= 1399 => DisplaySizes.ExtraLarge,
-            _ => DisplaySizes.ExtraLarge
+            _ => DisplaySizes.ExtraExtraLarge
         };
         
     }
