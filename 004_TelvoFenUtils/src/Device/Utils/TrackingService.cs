@@ -65,9 +65,15 @@ public class TrackingService : ITrackingService, IDisposable
     {
         try
         {
-            if (!string.IsNullOrEmpty(GroupName)) await _hubConnection.InvokeAsync("RemoveConnectionId", GroupName);
-            _hubConnection?.StopAsync();
-            _hubConnection?.DisposeAsync();
+            try
+            {
+                if (!string.IsNullOrEmpty(GroupName)) await _hubConnection.InvokeAsync("RemoveConnectionId", GroupName);
+            }
+            catch (Exception)
+            {
+            }
+            if (_hubConnection != null) await _hubConnection.StopAsync();
+            if (_hubConnection != null) await _hubConnection.DisposeAsync();
         }
         catch (Exception)
         {
