@@ -30,7 +30,7 @@ namespace TelvoFen.Device.Utils
             {
                 if (CurrentStatus is MonitorNetworkEnums.StatusTypes.OFFLINE && ServerConnection.HubConnection!.State is Microsoft.AspNetCore.SignalR.Client.HubConnectionState.Connected)
                     await ServerConnection.HubConnection.StopAsync();
-                else ServerConnection.CurrentStatus = MonitorNetworkEnums.StatusTypes.ONLINE;
+                else if (CurrentStatus != MonitorNetworkEnums.StatusTypes.OFFLINE) ServerConnection.CurrentStatus = MonitorNetworkEnums.StatusTypes.ONLINE;
             }
             catch (Exception) { }
 
