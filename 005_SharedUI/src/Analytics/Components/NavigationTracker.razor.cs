@@ -3,6 +3,7 @@
  * every later location change go through one handler, which sends the location only when online
  * and when the shared navigation state allows it, then re-enables tracking.
  */
+using System;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
@@ -14,7 +15,7 @@ using TelvoFen.Shared.Extensions;
 
 namespace SharedUI.Analytics.Components;
 
-public class NavigationTracker : ComponentBase
+public class NavigationTracker : ComponentBase, IDisposable
 {
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
