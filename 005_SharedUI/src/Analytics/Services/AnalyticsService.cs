@@ -77,7 +77,7 @@ namespace SharedUI.Analytics.Services
                 return;
 
             if (!_isInitialized)
-                Initialize(_trackingId, _pixelId);
+                Initialize(_trackingId, _pixelId, _currency, _country);
 
             await Task.Run(() => _jsRuntime.InvokeVoidAsync(AnalyticsInteropNavigate, _trackingId, _pixelId, uri)).ConfigureAwait(false);
         }
@@ -136,7 +136,7 @@ namespace SharedUI.Analytics.Services
                 return;
 
             if (!_isInitialized)
-                Initialize(_trackingId, _pixelId);
+                Initialize(_trackingId, _pixelId, _currency, _country);
 
             await Task.Run(() => _jsRuntime.InvokeVoidAsync(AnalyticsInteropTrackEvent, eventName, eventData)).ConfigureAwait(false);
         }
@@ -146,8 +146,11 @@ namespace SharedUI.Analytics.Services
             if (!_monitorStatus.Online )
                 return;
 
+            if (!_isGloballyEnabledTracking)
+                return;
+
             if (!_isInitialized)
-                Initialize(_trackingId, _pixelId);
+                Initialize(_trackingId, _pixelId, _currency, _country);
 
             await Task.Run(() => _jsRuntime.InvokeVoidAsync(AnalyticsInteropTrackFacebookPixelEvent, eventName, eventData)).ConfigureAwait(false);
         }
