@@ -136,6 +136,8 @@ namespace SharedUI.Common
             {
                 CartFeed.OnInsertedItemCart -= CartFeed_OnInsertedItemCart;
                 CartFeed.UpdatedItemCount -= CartFeed_UpdatedItemCount;
+                CartFeed.OrderHeaderReady -= OrderHeader_Ready;
+                CartFeed.OrderDetailReady -= OrderDetail_Ready;
             }
         }
     }
