@@ -102,7 +102,7 @@ namespace SharedUI.Common
             try
             {
                 user = await _localStorageService.GetItemAsync<UserAccountDTO>("_claim", true);
-                if (user.DeviceId != _deviceInfo.DeviceId)
+                if (user?.IsAuthenticated != true || user.DeviceId != _deviceInfo.DeviceId)
                 { 
                     return null;
                 }
