@@ -208,7 +208,7 @@ namespace SharedUI.Extensions
             services.AddHttpClient<ILoginViewModel, LoginViewModel>("EvritorPWA", client => client.BaseAddress = runtimeApp.HostEnvironment);
             services.AddHttpClient<IForgotPasswordViewModel, ForgotPasswordViewModel>("EvritorPWA_ForgotPassword", client => client.BaseAddress = runtimeApp.HostEnvironment);
             services.AddHttpClient<IRecoveryPasswordViewModel, RecoveryPasswordViewModel>("EvritorPWA_RecoveryPassword", client => client.BaseAddress = runtimeApp.HostEnvironment);
-            services.AddHttpClient<IRegisterViewModel, RegisterViewModel>("EvritorPWA_RecoveryPassword", client => client.BaseAddress = runtimeApp.HostEnvironment);
+            services.AddHttpClient<IRegisterViewModel, RegisterViewModel>("EvritorPWA_Register", client => client.BaseAddress = runtimeApp.HostEnvironment);
       
             return services;
         }
