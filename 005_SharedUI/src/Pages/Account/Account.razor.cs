@@ -31,7 +31,7 @@ namespace SharedUI.Pages.Account;
 
 [Authorize]
 [Route("/Account")]
-public class Account : ComponentBase
+public class Account : ComponentBase, System.IDisposable
 {
     #region Injections
 
@@ -265,6 +265,11 @@ public class Account : ComponentBase
         {
             StateHasChanged();
         });
+    }
+
+    public void Dispose()
+    {
+        Catalog.OnPropertyChanged -= Catalog_OnPropertyChanged;
     }
 
     /// <summary>
