@@ -163,7 +163,7 @@ namespace SharedUI.Pages.Account
         {
             // Code names the physical key, so the main Enter key and the keypad Enter key both
             // count.
-            if (e.Code == "Enter" || e.Code == "NumpadEnter")
+            if ((e.Code == "Enter" || e.Code == "NumpadEnter") && !IsLoading)
             {
                 LoginUser();
             }
