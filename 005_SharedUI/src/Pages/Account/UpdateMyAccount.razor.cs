@@ -139,10 +139,9 @@ namespace SharedUI.Pages.Account
         {
             _businessFeed.GetDialingCodes().RunAsync(callingCodes =>
             {
-                // PhoneCode is matched against the stored prefix, while the flag below uses the
-                // model's prefix, which already holds the fallback. With no stored prefix the flag
-                // still resolves, but PhoneCode stays null and no maxlength is set.
-                PhoneCode = callingCodes?.Find(c => c.CallingCode == _infoUser.PrefixPhoneCode);
+                // PhoneCode and the flag below both use the model's prefix, which already holds
+                // the fallback, so the length limit matches the prefix that is shown.
+                PhoneCode = callingCodes?.Find(c => c.CallingCode == Model.PrefixPhoneCode);
 
                 // When the list is null or has no entry for the prefix, a fixed default flag image
                 // is used.
