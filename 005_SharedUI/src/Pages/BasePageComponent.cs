@@ -8,8 +8,14 @@ using TelvoFen.Shared.Services;
 namespace SharedUI.Pages
 {
 
-    public class BaseCustomComponentRenderer : BaseComponent
+    public class BaseCustomComponentRenderer : BaseComponent, IDisposable
     {
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            _startup.OnReadyRequiredService -= OnReadyRequiredService;
+            _startup.OnReadySecondaryResourcesRequired -= OnReadySecondaryResourcesRequired;
+        }
         [Inject]
         public IStartup _startup { get; set; }
 
@@ -71,8 +77,13 @@ namespace SharedUI.Pages
         }
     }
 
-    public class BaseComponentRenderer : ComponentBase
+    public class BaseComponentRenderer : ComponentBase, IDisposable
     {
+        public void Dispose()
+        {
+            _startup.OnReadyRequiredService -= OnReadyRequiredService;
+            _startup.OnReadySecondaryResourcesRequired -= OnReadySecondaryResourcesRequired;
+        }
         [Inject]
         public IStartup _startup { get; set; }
 
