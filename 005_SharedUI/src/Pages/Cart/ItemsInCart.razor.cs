@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -20,6 +21,8 @@ public class ItemsInCart: ComponentBase, IDisposable
     [Inject] IBusinessSettings _businessSettings { get; set; }
     [Inject] ICart Cart { get; set; }
     [Parameter] public bool EditNotes { get; set; }
+    private readonly ConcurrentDictionary<OrdersDetailModel, Action> _rollbacks = new();
+    private readonly ConcurrentDictionary<OrdersDetailModel, Func<Task<bool>>> _updateCallbacks = new();
 
     protected override void OnInitialized()
     {
@@ -42,12 +45,15 @@ public class ItemsInCart: ComponentBase, IDisposable
     {
         if (detail.Quantity > Step)
         {
+            var confirmed = detail.Quantity;
+            _rollbacks.TryAdd(detail, () => detail.Quantity = confirmed);
+            var rollback = _rollbacks[detail];
             detail.Quantity -= Step;
             SetUpdateTimer(detail, async () =>
             {
                 var canUpdate = await Cart.UpdateQuantity(detail);
                 if (!canUpdate)
-                    detail.Quantity += Step;
+                    rollback();
                 return canUpdate;
             });
         }
@@ -56,12 +62,15 @@ public class ItemsInCart: ComponentBase, IDisposable
     {
         if (detail.Quantity < (decimal)detail.QtyGeneralProduct)
         {
+            var confirmed = detail.Quantity;
+            _rollbacks.TryAdd(detail, () => detail.Quantity = confirmed);
+            var rollback = _rollbacks[detail];
             detail.Quantity += Step;
             SetUpdateTimer(detail, async () =>
             {
                 var canUpdate = await Cart.UpdateQuantity(detail);
                 if (!canUpdate)
-                    detail.Quantity -= Step;
+                    rollback();
 
                 return canUpdate;
             });
@@ -76,12 +85,15 @@ public class ItemsInCart: ComponentBase, IDisposable
     void SetUpdateTimer(OrdersDetailModel detail, Func<Task<bool>> callBack)
     {
         detail.PendingUpdate = true;
+        _updateCallbacks[detail] = callBack;
         if (detail.UpdateTimer == null)
         {
             detail.SetTimer();
             detail.UpdateTimer.Elapsed += async (s, e) =>
             {
-                await callBack();
+                _rollbacks.TryRemove(detail, out _);
+                if (_updateCallbacks.TryGetValue(detail, out var latestCallBack))
+                    await latestCallBack();
                 detail.PendingUpdate = false;
                 if (HasPendingUpdate())
                 {
