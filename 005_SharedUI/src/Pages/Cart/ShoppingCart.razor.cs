@@ -16,7 +16,7 @@ using TelvoFen.Shared.Services;
 namespace SharedUI.Pages.Cart
 {
     [Route("/Cart")]
-    public class ShoppingCart : ComponentBase
+    public class ShoppingCart : ComponentBase, IDisposable
     {
         #region ParameterProperties
         [CascadingParameter]
@@ -42,6 +42,8 @@ namespace SharedUI.Pages.Cart
         public string CouponCode { get; set; }
         public decimal Step { get; set; }
         public bool IsEmpty { get; set; } = false;
+        private readonly Dictionary<OrdersDetailModel, Action> _rollbacks = new();
+        private readonly Dictionary<OrdersDetailModel, Func<Task<bool>>> _updateCallbacks = new();
 
 
         [Inject]
@@ -79,6 +81,13 @@ namespace SharedUI.Pages.Cart
         }
 
         private void GetOrder() => Cart.GetOrderHeader();
+
+        public void Dispose()
+        {
+            Cart.OrderDetailReady -= Cart_OrderDetailReady;
+            Cart.OrderHeaderReady -= Cart_OrderHeaderReady;
+            _startup.OnReadySecondaryResourcesRequired -= ReadySecondaryResourcesRequired;
+        }
         #endregion
 
         #region Eventos
@@ -133,6 +142,9 @@ namespace SharedUI.Pages.Cart
         {
             if (detail.Quantity > Step)
             {
+                var confirmed = detail.Quantity;
+                _rollbacks.TryAdd(detail, () => detail.Quantity = confirmed);
+                var rollback = _rollbacks[detail];
                 detail.Quantity -= Step;
 
                 SetUpdateTimer(detail, async () =>
@@ -141,7 +153,7 @@ namespace SharedUI.Pages.Cart
 
                     if (!result)
                     {
-                        detail.Quantity += Step;
+                        rollback();
                     }
 
                     return result;
@@ -153,6 +165,9 @@ namespace SharedUI.Pages.Cart
         {
             if (detail.Quantity < detail.QtyGeneralProduct)
             {
+                var confirmed = detail.Quantity;
+                _rollbacks.TryAdd(detail, () => detail.Quantity = confirmed);
+                var rollback = _rollbacks[detail];
                 detail.Quantity += Step;
 
                 SetUpdateTimer(detail, async () =>
@@ -161,7 +176,7 @@ namespace SharedUI.Pages.Cart
 
                     if (!result)
                     {
-                        detail.Quantity -= Step;
+                        rollback();
                     }
 
                     return result;
@@ -174,6 +189,7 @@ namespace SharedUI.Pages.Cart
         private void SetUpdateTimer(OrdersDetailModel detail, Func<Task<bool>> callBack)
         {
             detail.PendingUpdate = true;
+            _updateCallbacks[detail] = callBack;
 
             if (detail.UpdateTimer == null)
             {
@@ -181,7 +197,8 @@ namespace SharedUI.Pages.Cart
 
                 detail.UpdateTimer.Elapsed += async (s, e) =>
                 {
-                    await callBack();
+                    _rollbacks.Remove(detail);
+                    await _updateCallbacks[detail]();
                     detail.PendingUpdate = false;
 
                     if (HasPendingUpdate())
