@@ -11,6 +11,7 @@ using TelvoFen.Components.Services;
 using TelvoFen.Shared.Feed;
 using TelvoFen.Shared.Models;
 using SharedUI.Shared.Controls;
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -19,7 +20,7 @@ namespace SharedUI.Pages.Catalog;
 
 
 [Route("/Catalog/All/{Catalog}/{Category?}")]
-public class AllCategories : ComponentBase
+public class AllCategories : ComponentBase, IDisposable
 {
     [Parameter] public string Catalog { get; set; }
     [Parameter] public string Category { get; set; }
@@ -52,6 +53,10 @@ public class AllCategories : ComponentBase
         {
             CurrentCategory = await _catalogFeed.GetCategory(Category);
         }
+        else
+        {
+            CurrentCategory = new CategoriesModel();
+        }
     }
     private void CatalogFeed_OnTreeCategoryReady(object sender, List<TreeCategoryModel> tree)
     {
@@ -62,6 +67,10 @@ public class AllCategories : ComponentBase
             CategoryTree = tree;
             StateHasChanged();
         });
+    }
+    public void Dispose()
+    {
+        _catalogFeed.OnTreeCategoryReady -= CatalogFeed_OnTreeCategoryReady;
     }
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
