@@ -15,6 +15,7 @@ using TelvoFen.Shared.Models;
 using TelvoFen.Shared.Services;
 using SharedUI.Shared;
 using SharedUI.Shared.Controls;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -22,7 +23,7 @@ using System.Threading.Tasks;
 namespace SharedUI.Pages.Catalog;
 
 [Route("/Catalog/Categories/{Catalog}/{Category}")]
-public class CategoriesPage : ComponentBase
+public class CategoriesPage : ComponentBase, IDisposable
 {
     [Parameter] public string Catalog { get; set; }
     [Parameter] public string Category { get; set; }
@@ -43,6 +44,11 @@ public class CategoriesPage : ComponentBase
         // An empty model gives the page something to read before GetCategory returns; the render
         // still guards CurrentCategory with ?.
         CurrentCategory = new CategoriesModel();
+    }
+    public void Dispose()
+    {
+        CatalogFeed.OnMostSellers -= CatalogFeed_OnMostSellers;
+        CatalogFeed.OnTreeCategoryReady -= CatalogFeed_OnTreeCategoryReady;
     }
     protected override async Task OnParametersSetAsync()
     {
