@@ -41,7 +41,7 @@ namespace SharedUI.Pages.Catalog
     /// underscores, and From and To are the price range sent as PriceStart and PriceEnd.
     /// </summary>
     [Route("/Catalog/Category/{Catalog}/{Category}/{SelectedBrands}/{From:decimal}/{To:decimal}/{Rating:decimal}/{PageIndex:int}")]
-    public class ProductsCategories : BaseComponentRenderer
+    public class ProductsCategories : BaseComponentRenderer, IDisposable
     {
         #region Inject
         [Inject] private NavigationManager _navigatorManager { get; set; }
@@ -340,11 +340,11 @@ namespace SharedUI.Pages.Catalog
         /// </summary>
         private bool isValidSearch(ProductModel p)
         {
-            return p.ProductCode.Contains(Keywords, StringComparison.InvariantCultureIgnoreCase)
-                || (p.ProductName?.Contains(Keywords, StringComparison.InvariantCultureIgnoreCase) ?? false)
-                || (p.ProductDescription?.Contains(Keywords, StringComparison.InvariantCultureIgnoreCase) ?? false)
-                || (p.Brand?.Contains(Keywords, StringComparison.InvariantCultureIgnoreCase) ?? false)
-                || (p.Tags?.Contains(Keywords, StringComparison.InvariantCultureIgnoreCase) ?? false);
+            return p.ProductCode.Contains(Keywords.Trim(), StringComparison.InvariantCultureIgnoreCase)
+                || (p.ProductName?.Contains(Keywords.Trim(), StringComparison.InvariantCultureIgnoreCase) ?? false)
+                || (p.ProductDescription?.Contains(Keywords.Trim(), StringComparison.InvariantCultureIgnoreCase) ?? false)
+                || (p.Brand?.Contains(Keywords.Trim(), StringComparison.InvariantCultureIgnoreCase) ?? false)
+                || (p.Tags?.Contains(Keywords.Trim(), StringComparison.InvariantCultureIgnoreCase) ?? false);
         }
 
         /// <summary>
@@ -579,6 +579,14 @@ namespace SharedUI.Pages.Catalog
             // Only re-renders; the shortcut data is not recomputed when the size crosses the
             // threshold.
             StateHasChanged();
+        }
+
+        public void Dispose()
+        {
+            base.Dispose();
+            DeviceInfo.OnScreenResize -= DeviceInfo_OnScreenResize;
+
+            CatalogFeed.OnTreeCategoryReady -= CatalogFeed_OnTreeCategoryReady;
         }
 
         /// <summary>
