@@ -187,8 +187,8 @@ namespace SharedUI.Pages.Checkout
                         MemberSince = creditCard.ValidFrom_MemberSince ?? string.Empty,
                         AddressBankUser = creditCard.AddressLine1 ?? string.Empty,
                         PhoneBankUser = creditCard.Phone ?? string.Empty,
-                        UserLastNameOwnerCard = creditCard.NameOnCard.Split(' ', StringSplitOptions.None).FirstOrDefault(),
-                        UserNameOwnerCard = creditCard.NameOnCard.Split(' ', StringSplitOptions.None).LastOrDefault()
+                        UserLastNameOwnerCard = (creditCard.NameOnCard ?? string.Empty).Split(' ', StringSplitOptions.None).LastOrDefault(),
+                        UserNameOwnerCard = (creditCard.NameOnCard ?? string.Empty).Split(' ', StringSplitOptions.None).FirstOrDefault()
                     },
                     CheckoutShipping = new CheckoutShippingDTO
                     {
@@ -278,7 +278,7 @@ namespace SharedUI.Pages.Checkout
 
         private string GetTotal()
         {
-            return this.Order.GrandTotal.ToString();
+            return this.Order.GrandTotal.ToString(CultureInfo.InvariantCulture);
         }
 
         public async Task InitializeCheckout()
@@ -526,7 +526,7 @@ namespace SharedUI.Pages.Checkout
                 { "ReceiveByTheUser", ReceiveByTheUser.ToString().ToLower() },
                 { "hfTransactionOrigin", await Utils.GeoLocation.GetOriginTransaction(_deviceInfo.Ip) },
                 { "UserNotes", UserNotes ?? string.Empty },
-                { "AmountPoint", Order.PointsAmountRedeem?.ToString() ?? "0" },
+                { "AmountPoint", Order.PointsAmountRedeem?.ToString(CultureInfo.InvariantCulture) ?? "0" },
                 { "PointsAcummulate", Order.TotalUsedPoints.ToString() },
                 { "isshowinshipping", "true" },
                 { "Pointsischeked", CheckoutData.UsePoints.ToString().ToLower() },
@@ -725,7 +725,10 @@ namespace SharedUI.Pages.Checkout
                             await GetWallet();
                         }
                         CheckoutData.Order = Order;
-                        await GetShippingInformation();
+                        if (this.Order != null)
+                        {
+                            await GetShippingInformation();
+                        }
                         EnablePayButton = true;
                         StateHasChanged();
                     });
@@ -842,6 +845,13 @@ namespace SharedUI.Pages.Checkout
         public void Dispose()
         {
             MonitorStatusNetwork.OnNetworkStatusChanged -= OnNetworkStatusChanged;
+            NavigationManager.LocationChanged -= NavigationManager_LocationChanged;
+            Cart.OrderDetailReady -= Cart_OrderDetailReady;
+            _jsCheckout.OnSuccess -= OnSuccessPay!;
+            _jsCheckout.OnError -= OnError!;
+            _jsCheckout.OnLoginRequest -= OnLoginRequest!;
+            _jsCheckout.OnReloadRequest -= OnReloadRequest!;
+            _jsCheckout.OnShowMessage -= OnShowMessage!;
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
