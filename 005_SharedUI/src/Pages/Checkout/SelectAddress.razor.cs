@@ -85,8 +85,9 @@ namespace SharedUI.Pages.Checkout
                     builder.AddAttribute(27, "class", "item-settings");
                     builder.AddAttribute(28, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
                     {
+                        var showPopup = !address.ShowPoup;
                         HideAllPopup();
-                        address.ShowPoup = !address.ShowPoup;
+                        address.ShowPoup = showPopup;
                         StateHasChanged();
                     }));
                     RenderIcon(builder, 29, PhosphorIconNames.DotsThreeVertical);
@@ -250,6 +251,11 @@ namespace SharedUI.Pages.Checkout
         }
         private void HideAllPopup()
         {
+            if (UserAddresses == null)
+            {
+                return;
+            }
+
             foreach (var address in UserAddresses)
             {
                 address.ShowPoup = false;
