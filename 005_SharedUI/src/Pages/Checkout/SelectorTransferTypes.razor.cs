@@ -292,8 +292,15 @@ public class SelectorTransferTypes : ComponentBase
 
     public async void Copy(string text)
     {
-        await _clipboard.WriteTextAsync(text);
-        await _toast.Show(_localizationService.GetString("UrlSuccessFullyCopied"), "success");
+        try
+        {
+            await _clipboard.WriteTextAsync(text);
+            await _toast.Show(_localizationService.GetString("UrlSuccessFullyCopied"), "success");
+        }
+        catch (Exception)
+        {
+            // Copying is best effort; a denied clipboard or a failed toast leaves the page as it is.
+        }
     }
 
     public void OpenOnIframe(string pageUrl)
