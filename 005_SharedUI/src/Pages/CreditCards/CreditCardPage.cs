@@ -82,8 +82,9 @@ namespace SharedUI.Pages.CreditCards
                     builder.AddAttribute(16, "class", "creditcard-item-settings");
                     builder.AddAttribute(17, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
                     {
+                        var showPopup = !creditCard.ShowPoup;
                         HideAllPopup();
-                        creditCard.ShowPoup = !creditCard.ShowPoup;
+                        creditCard.ShowPoup = showPopup;
                         StateHasChanged();
                     }));
                     builder.AddMarkupContent(18, "<i class=\"fas fa-ellipsis-v\"></i>");
