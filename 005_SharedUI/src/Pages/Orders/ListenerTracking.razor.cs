@@ -33,6 +33,7 @@ namespace SharedUI.Pages.Orders
 
         void IDisposable.Dispose()
         {
+            _trackingService.Listener -= ListenerEvents;
             _trackingService.Stop();
         }
 
