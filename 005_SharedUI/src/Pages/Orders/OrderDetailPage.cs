@@ -24,7 +24,7 @@ namespace SharedUI.Pages.Orders;
 
 [Authorize]
 [Route("/Orders/{orderId}")]
-public class OrderDetailPage : BaseComponentRenderer
+public class OrderDetailPage : BaseComponentRenderer, IDisposable
 {
     [Inject]
     public ILocalizationService _localizationService { get; set; }
@@ -119,8 +119,8 @@ public class OrderDetailPage : BaseComponentRenderer
     public void FindProduct()
     {
         if (!string.IsNullOrEmpty(Keywords?.Trim()))
-            OrdersDetails = AllOrdersDetails.Where(d => (d.Description?.Contains(Keywords, StringComparison.InvariantCultureIgnoreCase) ?? false)
-                || (d.IdReference?.Contains(Keywords, StringComparison.InvariantCultureIgnoreCase) ?? false)
+            OrdersDetails = AllOrdersDetails.Where(d => (d.Description?.Contains(Keywords.Trim(), StringComparison.InvariantCultureIgnoreCase) ?? false)
+                || (d.IdReference?.Contains(Keywords.Trim(), StringComparison.InvariantCultureIgnoreCase) ?? false)
             ).ToList();
         else
             OrdersDetails = AllOrdersDetails;
@@ -190,7 +190,7 @@ public class OrderDetailPage : BaseComponentRenderer
     {
         if (string.IsNullOrEmpty(statusCode)) return;
 
-        if (Order.CustomStatus == statusCode) return;
+        if (Order?.CustomStatus == statusCode) return;
 
         TimerUtils.InvokeSimple(TimeSpan.FromSeconds(.5), () =>
                 {
@@ -569,6 +569,12 @@ public class OrderDetailPage : BaseComponentRenderer
 
         builder.CloseElement();
         builder.CloseElement();
+    }
+
+    public void Dispose()
+    {
+        base.Dispose();
+        _notification.OnMessage -= OnMessage;
     }
 
     private static void BuildIcon(RenderTreeBuilder builder, int sequence, PhosphorIconNames icon)
