@@ -58,7 +58,7 @@ namespace SharedUI.Pages.Orders
             Listener.InvokeAsync(e);
         }
 
-        async void MapReady()
+        async Task MapReady()
         {
             await MapComponent.AddMarkers(new List<MarkerIcon>() {
 
