@@ -24,7 +24,7 @@ using System.Text.Json;
 namespace SharedUI.Pages.Preview;
 
 [Route("/Preview/{PageName?}")]
-public class PreviewPage : ComponentBase
+public class PreviewPage : ComponentBase, IDisposable
 {
     public PreviewPage()
     {
@@ -82,6 +82,8 @@ public class PreviewPage : ComponentBase
 
     public TabControl.ItemTab[] Tabs { get; set; }
 
+    private DotNetObjectReference<PreviewPage>? _objRef;
+
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<CssProperties>(0);
@@ -126,8 +128,14 @@ public class PreviewPage : ComponentBase
     {
 
         base.OnInitialized();
-        _jsRuntime.InvokeVoidAsync("previewComponent.init", DotNetObjectReference.Create(this));
+        _jsRuntime.InvokeVoidAsync("previewComponent.init", _objRef ??= DotNetObjectReference.Create(this));
         deviceInfo.OnScreenResize += OnScreenResize; // Subscribe to changes in deviceWidth
+    }
+
+    public void Dispose()
+    {
+        deviceInfo.OnScreenResize -= OnScreenResize;
+        _objRef?.Dispose();
     }
 
     [JSInvokable("render")]
@@ -175,7 +183,8 @@ public class PreviewPage : ComponentBase
         try
         {
             await _jsRuntime.InvokeVoidAsync("pwaStorage.clearAll");
-            await _jsRuntime.InvokeVoidAsync("animations.reInit", DotNetObjectReference.Create(this));
+            _objRef ??= DotNetObjectReference.Create(this);
+            await _jsRuntime.InvokeVoidAsync("animations.reInit", _objRef);
         }
         catch (Exception e)
         {
@@ -288,8 +297,8 @@ public class PreviewPage : ComponentBase
             {
                 User.ScreenWidth = (int)deviceInfo.ScreenWidth;
                 User.IsMobile = (int)deviceInfo.DisplaySize <= 575;
+                _messagingCenter.Send<object, int>(this, "SizeWindowChanged", User.ScreenWidth);
             }
-            _messagingCenter.Send<object, int>(this, "SizeWindowChanged", User.ScreenWidth);
 
         });
     }
