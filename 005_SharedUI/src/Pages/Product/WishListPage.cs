@@ -4,6 +4,7 @@
  * and then asks for the list. The event handler stores the list and re-renders on the component's
  * dispatcher. Each card's buttons pass that card's product code to the cart or wish-list service.
  */
+using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -22,7 +23,7 @@ namespace SharedUI.Pages.Product
     /// </summary>
     [Route("/WishList")]
     [Authorize]
-    public class WishListPage : ComponentBase
+    public class WishListPage : ComponentBase, IDisposable
     {
         /// <summary>
         /// The markup depends on UserWishList alone, so it changes only when that list changes and
@@ -153,6 +154,11 @@ namespace SharedUI.Pages.Product
             base.OnInitialized();
             WishList.OnResultWishList += WishList_OnResultWishList;
             WishList.GetWishList();
+        }
+
+        public void Dispose()
+        {
+            WishList.OnResultWishList -= WishList_OnResultWishList;
         }
 
         /// <summary>
