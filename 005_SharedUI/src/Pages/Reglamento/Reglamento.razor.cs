@@ -21,7 +21,14 @@ public class ReglamentoBase : ComponentBase
            return;
        }
 
-       regulations = await s3Feed.GetRegulations();
+       try
+       {
+           regulations = await s3Feed.GetRegulations();
+       }
+       catch (Exception)
+       {
+           return;
+       }
        if (regulations.Count > 0)
        {
            regulations.RemoveAt(0);
