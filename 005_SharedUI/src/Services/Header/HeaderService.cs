@@ -96,7 +96,7 @@ public class HeaderService : BaseService, IHeaderService
             string category = component.GetValueAs<string>("CategoryCode", "Catalog");
             List<CategoryTreeItemModel> cat = TelvoFen.Shared.Models.TreeCategoryModel.ConvertTo(_catalog.BuildTreeCategories(categories, category)).ToList();
             _messagingCenter.Send<object, List<CategoryTreeItemModel>>(this, component.Id, cat);
-            SetProperty("Categories", categories?.Select(cat => new SelectItemModel() { Code = cat.CategoryCode, DisplayName = cat.CategoryName}).ToList(), _component);
+            SetProperty("Categories", categories?.Select(cat => new SelectItemModel() { Code = cat.CategoryCode, DisplayName = cat.CategoryName}).ToList(), component);
 
         });
        
@@ -107,7 +107,7 @@ public class HeaderService : BaseService, IHeaderService
         if (_component is null)
             return;
 
-        SetProperty<string>("LoginLabel", title, _component);
+        SetProperty<string>("Title", title, _component);
         _component.Refresh("Properties");
     }
 }
