@@ -22,6 +22,7 @@ public class TimeKeeper<T> : ITimeKeeper<T>
         if (!(TimerTracker.TryGetValue(id, out DataTimeKeeper<T> value)))
             return 0;
 
+        TimerTracker.Remove(id);
         return (DateTime.Now - value.StartDate).TotalSeconds;
     }
     public T GetData(string id)
