@@ -98,7 +98,7 @@ public class HeadBuilder : ComponentBase
     }
     public string GetPageTitle()
     {
-        return MetaDescription + " | " + _businessSettings.BusinessName;
+        return string.IsNullOrEmpty(PageTitle) ? _businessSettings.BusinessName : PageTitle + " | " + _businessSettings.BusinessName;
     }
 
 }
