@@ -33,7 +33,7 @@ using CategoryItemModel = TelvoFen.Components.Models.Category.CategoriesModel;
 
 namespace SharedUI.Shared.Builders
 {
-    public partial class PageBuilder
+    public partial class PageBuilder : IDisposable
     {
         [Inject]
         public IInfoUser _infoUser { get; set; }
@@ -123,9 +123,16 @@ namespace SharedUI.Shared.Builders
             await base.OnInitializedAsync();
         }
 
+        private DotNetObjectReference<PageBuilder> _objRef;
+
         private void RegisterInteropEvents()
         {
-            _jsRuntime.InvokeVoidAsync("previewComponent.registerPwaEditorEvents", DotNetObjectReference.Create(this));
+            _jsRuntime.InvokeVoidAsync("previewComponent.registerPwaEditorEvents", _objRef = DotNetObjectReference.Create(this));
+        }
+
+        public void Dispose()
+        {
+            _objRef?.Dispose();
         }
 
         [JSInvokable("softRefresh")]
@@ -272,7 +279,7 @@ namespace SharedUI.Shared.Builders
                     TimeSpan.FromSeconds(RequestDataImmediately ? 0.1 : 0.9),
                     async () =>
                     {
-                        IterateComponents(PropertyComponents, SubscribeToMessageByComponent);
+                        ResubscribeComponents();
                         await RequestInfoPages();
                     },
                     LastRequestName,
@@ -558,7 +565,7 @@ namespace SharedUI.Shared.Builders
                         parameter.Properties)
                         .Append(childCount);
                     _productsFeed.GetDiscountProductsAsync(
-                        parameter.Properties.GetValueAs<int>("ChildCount", childCounts.DefaultIfEmpty().Max()), "DEFAULT", true)
+                        childCounts.DefaultIfEmpty().Max(), "DEFAULT", true)
                         .RunAsync(products =>
                         {
                             var productModels = products?.Select(p => p.ToProductComponentModel(_businessSettings.CurrencySymbol, _wishList.ToggleToWishList, ServerTime, _infoUser.IsAuthenticated, _businessSettings.BusinessTax)).ToList();
@@ -615,6 +622,11 @@ namespace SharedUI.Shared.Builders
                                 _messagingCenter.Send<object, List<ProductItemModel>>(this, parameter.Properties.Id, productProduct);
                             }
                         }
+                    }
+
+                    if (products == null)
+                    {
+                        return;
                     }
 
                     foreach (var product in products)
