@@ -1,6 +1,7 @@
 /*
  * Styled checkbox whose Checked setter is the single place change notifications are raised. The
- * input's binding, a parent setting the parameter and SetCheck all pass through that setter. It
+ * input's binding, a parent setting the parameter and SetCheck (unless triggerChange is false) all
+ * pass through that setter. It
  * raises the three bool callbacks and Click with the Id only when the value actually differs.
  */
 using Microsoft.AspNetCore.Components;
@@ -51,7 +52,10 @@ namespace SharedUI.Shared.Controls
 
         public void SetCheck(bool check, bool triggerChange = true)
         {
-            Checked = check;
+            if (triggerChange)
+                Checked = check;
+            else
+                _checked = check;
             // A direct call doesn't come from a UI event, so the component must request its own
             // re-render.
             StateHasChanged();
