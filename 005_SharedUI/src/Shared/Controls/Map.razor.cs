@@ -23,6 +23,8 @@ namespace SharedUI.Shared.Controls
         [Inject] private IJSRuntime _jsRuntime { get; set; }
         private ElementReference? Element { get; set; }
 
+        private DotNetObjectReference<Map> _markerReference;
+
         public string Keywords { get; set; }
 
         public System.Timers.Timer TimerSearch { get; set; }
@@ -92,17 +94,17 @@ namespace SharedUI.Shared.Controls
 
         public async Task AddMarker(MarkerIcon marker)
         {
-            await _jsRuntime.InvokeVoidAsync("mapAddress.addMarker", Element, DotNetObjectReference.Create(this), marker);
+            await _jsRuntime.InvokeVoidAsync("mapAddress.addMarker", Element, _markerReference ??= DotNetObjectReference.Create(this), marker);
         }
 
         public async Task AddMarkers(List<MarkerIcon> markers, bool clearAll)
         {
-            await _jsRuntime.InvokeVoidAsync("mapAddress.addMarkers", Element, DotNetObjectReference.Create(this), markers, clearAll);
+            await _jsRuntime.InvokeVoidAsync("mapAddress.addMarkers", Element, _markerReference ??= DotNetObjectReference.Create(this), markers, clearAll);
         }
 
         public async Task UpdateMarkerPosition(string id, List<LocationsDTO> positions)
         {
-            await _jsRuntime.InvokeVoidAsync("mapAddress.updateMarkerPosition", Element, DotNetObjectReference.Create(this), id, positions);
+            await _jsRuntime.InvokeVoidAsync("mapAddress.updateMarkerPosition", Element, _markerReference ??= DotNetObjectReference.Create(this), id, positions);
         }
 
         public async Task ClearMarkers()
@@ -132,11 +134,11 @@ namespace SharedUI.Shared.Controls
         {
             if (string.IsNullOrEmpty(Keywords?.Trim()))
             {
-                ClearPredictions();
+                InvokeAsync(ClearPredictions);
                 return;
             }
 
-            _google.AutoComplete(Keywords).RunAsync(autComplete => { Predictions = autComplete?.Predictions?.ToList() ?? new List<Prediction>(); InvokeAsync(StateHasChanged); });
+            _google.AutoComplete(Keywords).RunAsync(autComplete => { InvokeAsync(() => { Predictions = autComplete?.Predictions?.ToList() ?? new List<Prediction>(); StateHasChanged(); }); });
         }
 
         private void ClickOnLocation(Prediction prediction)
@@ -145,7 +147,7 @@ namespace SharedUI.Shared.Controls
 
             _google.Detail(prediction.PlaceId).RunAsync(detail =>
             {
-                ClearPredictions();
+                InvokeAsync(ClearPredictions);
 
                 if (detail?.Result?.Geometry?.Location is null)
                 {
