@@ -1,5 +1,6 @@
 using System;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 
@@ -22,11 +23,19 @@ namespace SharedUI.Shared.Controls
             Body = ModalContent();
             CascadingModal?.AddModal(this);
 
-            _navigationManager.LocationChanged += (s, e) => { Close(); };
+            _navigationManager.LocationChanged += OnLocationChanged;
 
             InvokeAsync(StateHasChanged);
 
 
+        }
+
+        private void OnLocationChanged(object sender, LocationChangedEventArgs e)
+        {
+            if (IsVisible)
+            {
+                Close();
+            }
         }
 
         private void CloseOnClikBackdrop()
@@ -61,7 +70,7 @@ namespace SharedUI.Shared.Controls
 
         public void Toggle(bool toggle)
         {
-            if (PreventClose)
+            if (PreventClose && !toggle)
             {
                 return;
             }
@@ -144,6 +153,7 @@ namespace SharedUI.Shared.Controls
 
         public void Dispose()
         {
+            _navigationManager.LocationChanged -= OnLocationChanged;
             CascadingModal?.RemoveModal(this);
         }
 
