@@ -1,11 +1,12 @@
 using System;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.JSInterop;
 using SharedUI.Extensions;
 
 namespace SharedUI.Shared.Controls
 {
-    public partial class OffPageRenderer : BaseModal
+    public partial class OffPageRenderer : BaseModal, IDisposable
     {
 
         [Inject] private NavigationManager _navigationManager { get; set; }
@@ -18,7 +19,7 @@ namespace SharedUI.Shared.Controls
             Body = ModalContent();
             CascadingModal?.AddModal(this);
 
-            _navigationManager.LocationChanged += (s, e) => { Close(); };
+            _navigationManager.LocationChanged += OnLocationChanged;
 
             InvokeAsync(StateHasChanged);
         }
@@ -79,6 +80,14 @@ namespace SharedUI.Shared.Controls
         }
 
         public RenderFragment ModalContent() => ChildContent;
+
+        private void OnLocationChanged(object sender, LocationChangedEventArgs e) => Close();
+
+        public void Dispose()
+        {
+            _navigationManager.LocationChanged -= OnLocationChanged;
+            CascadingModal?.RemoveModal(this);
+        }
 
     }
 }
