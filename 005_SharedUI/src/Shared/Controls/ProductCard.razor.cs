@@ -90,18 +90,24 @@ namespace SharedUI.Shared.Controls
 
             builder.OpenElement(14, "div");
             builder.AddAttribute(15, "class", "product-info-container");
-            builder.OpenElement(16, "span");
-            builder.AddAttribute(17, "class", "product-name");
-            builder.AddContent(18, ProductComponentModel.ProductName);
-            builder.CloseElement();
+            if (ShowProductName)
+            {
+                builder.OpenElement(16, "span");
+                builder.AddAttribute(17, "class", "product-name");
+                builder.AddContent(18, ProductComponentModel.ProductName);
+                builder.CloseElement();
+            }
             builder.AddMarkupContent(19, "\r\n\r\n        ");
 
             builder.OpenElement(20, "div");
             builder.AddAttribute(21, "class", "product-price-button");
-            builder.OpenElement(22, "span");
-            builder.AddAttribute(23, "class", "product-price-span mb-2");
-            builder.AddContent(24, ProductComponentModel.PriceFormatted);
-            builder.CloseElement();
+            if (ShowProductPrice)
+            {
+                builder.OpenElement(22, "span");
+                builder.AddAttribute(23, "class", "product-price-span mb-2");
+                builder.AddContent(24, ProductComponentModel.PriceFormatted);
+                builder.CloseElement();
+            }
             builder.AddMarkupContent(25, "\r\n            ");
             builder.OpenComponent<StyleButton>(26);
             builder.AddComponentParameter(27, "Product", ProductComponentModel);
@@ -117,10 +123,16 @@ namespace SharedUI.Shared.Controls
 
         protected override void OnInitialized()
         {
-            // The model is built only here, so later changes to Product or ServerDate do not
-            // rebuild it.
+            // The model is built here and rebuilt in OnParametersSet, so later changes to Product
+            // or ServerDate are reflected.
             BuildProductModel();
             base.OnInitialized();
+        }
+
+        protected override void OnParametersSet()
+        {
+            BuildProductModel();
+            base.OnParametersSet();
         }
 
         private void BuildProductModel()
