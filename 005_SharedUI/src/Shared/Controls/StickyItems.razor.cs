@@ -19,7 +19,7 @@ using TelvoFen.Shared.ViewModels;
 
 namespace SharedUI.Shared.Controls
 {
-    public class StickyItems : ComponentBase
+    public class StickyItems : ComponentBase, IDisposable
     {
         [Inject]
         private ICart _cart { get; set; }
@@ -27,6 +27,8 @@ namespace SharedUI.Shared.Controls
         private IJSRuntime _jsRuntime { get; set; }
         [Inject]
         private IBusinessSettings _businessSettings { get; set; }
+
+        private DotNetObjectReference<StickyItems> _objRef;
 
         /// <summary>
         /// Starts at 0 and changes only through the cart's UpdatedItemCount event, so the badge
@@ -106,7 +108,8 @@ namespace SharedUI.Shared.Controls
             {
                 // The DotNetObjectReference lets the script call back into this instance. The
                 // method name passed must match the JSInvokable identifier on OnUpdateAvailable.
-                await _jsRuntime.InvokeAsync<object>("registerForUpdateAvailableNotification", DotNetObjectReference.Create(this), nameof(OnUpdateAvailable));
+                _objRef = DotNetObjectReference.Create(this);
+                await _jsRuntime.InvokeAsync<object>("registerForUpdateAvailableNotification", _objRef, nameof(OnUpdateAvailable));
             }
             catch (Exception) { }
         }
@@ -141,6 +144,12 @@ namespace SharedUI.Shared.Controls
             // Fire-and-forget. The returned task is not awaited, so script errors are not observed
             // here.
             _jsRuntime.InvokeVoidAsync("stickyItems.scrollTop");
+        }
+
+        public void Dispose()
+        {
+            _cart.UpdatedItemCount -= Cart_UpdatedItemCount;
+            _objRef?.Dispose();
         }
     }
 }
