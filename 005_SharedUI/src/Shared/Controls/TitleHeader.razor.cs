@@ -4,13 +4,14 @@
  * every parameter update and after every render. A callback is also installed on
  * Views.Header.OnLoad to send them again when that fires.
  */
+using System;
 using Microsoft.AspNetCore.Components;
 using TelvoFen.Components.Utils;
 using TelvoFen.Shared.Feed;
 
 namespace SharedUI.Shared.Controls
 {
-    public class TitleHeader : ComponentBase
+    public class TitleHeader : ComponentBase, IDisposable
     {
         [Inject]
         private IMessagingCenter _messageCenter { get; set; }
@@ -43,6 +44,11 @@ namespace SharedUI.Shared.Controls
             base.OnParametersSet();
 
             SetTitle();
+        }
+
+        public void Dispose()
+        {
+            Views.Header.OnLoad = null;
         }
 
         private void SetTitle()
