@@ -19,7 +19,7 @@ using SharedUI.Shared.Controls.Dialog;
 
 namespace SharedUI.Shared.Controls;
 
-public class UpdateChecker : ComponentBase
+public class UpdateChecker : ComponentBase, IDisposable
 {
     #region Injects
     [Inject]
@@ -41,6 +41,7 @@ public class UpdateChecker : ComponentBase
     private string UpdateMode { get; set; }
     private bool DisabledButton { get; set; }
     private int VersionCode { get; set; }
+    private DotNetObjectReference<UpdateChecker> _objRef;
     #endregion
 
     #region Render
@@ -83,7 +84,7 @@ public class UpdateChecker : ComponentBase
         try
         {
             await _jsRuntime.InvokeAsync<object>(
-                "registerForUpdateAvailableNotification", DotNetObjectReference.Create(this), nameof(OnUpdateAvailable));
+                "registerForUpdateAvailableNotification", _objRef ??= DotNetObjectReference.Create(this), nameof(OnUpdateAvailable));
         }
         catch (Exception)
         {
@@ -185,6 +186,11 @@ public class UpdateChecker : ComponentBase
         await Task.Delay(5000);
         // Passing true forces a full load of the current URI rather than in-app navigation.
         _navigationManager.NavigateTo(_navigationManager.Uri, true);
+    }
+
+    public void Dispose()
+    {
+        _objRef?.Dispose();
     }
     #endregion
 }
