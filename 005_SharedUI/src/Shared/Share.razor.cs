@@ -17,7 +17,7 @@ using TelvoFen.Shared.Services;
 using System;
 namespace SharedUI.Shared
 {
-    public class Share : ComponentBase
+    public class Share : ComponentBase, IDisposable
     { 
         /// <summary>
         /// Starts false, so the panel is present in the markup but hidden until OnToggle or Show
@@ -189,6 +189,11 @@ namespace SharedUI.Shared
             // refreshes every link after a location change.
             NavigationManager.LocationChanged += NavigationManager_LocationChanged;
         }
+        public void Dispose()
+        {
+            ShareLink.OnToggle -= ShareLink_OnToggle;
+            NavigationManager.LocationChanged -= NavigationManager_LocationChanged;
+        }
         public void NavigationManager_LocationChanged(object sender, EventArgs e)
         {
             StateHasChanged();
@@ -223,8 +228,15 @@ namespace SharedUI.Shared
         /// </summary>
         public async void Copy(string text)
         {
-            await ClipboardService.WriteTextAsync(text);
-            await McToast.Show(_localizationService.GetString("UrlSuccessFullyCopied"), "success");
+            try
+            {
+                await ClipboardService.WriteTextAsync(text);
+                await McToast.Show(_localizationService.GetString("UrlSuccessFullyCopied"), "success");
+            }
+            catch (Exception)
+            {
+                // Copying is best effort; a denied clipboard or a failed toast leaves the page as it is.
+            }
         }
     }
 }
