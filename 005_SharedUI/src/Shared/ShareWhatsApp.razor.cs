@@ -17,7 +17,7 @@ using SharedUI.Shared.Controls;
 
 namespace SharedUI.Shared
 {
-    public class ShareWhatsApp : ComponentBase
+    public class ShareWhatsApp : ComponentBase, IDisposable
     {
         private OffPageRenderer RenderModal { get; set; }
         private bool IsVisible { get; set; }
@@ -150,6 +150,10 @@ namespace SharedUI.Shared
         public void Hide()
         {
             Toggle(false);
+        }
+        public void Dispose()
+        {
+            NavigationManager.LocationChanged -= NavigationManager_LocationChanged;
         }
     }
 }
