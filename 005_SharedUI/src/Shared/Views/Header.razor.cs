@@ -48,6 +48,7 @@ public partial class Header : IDisposable
     public static Action OnLoad { get; set; }
 
     private DateTime ServerTime { get; set; }
+    private DotNetObjectReference<Header> _objRef;
 
     private PageBuilder PageBuilder { get; set; }
 
@@ -119,7 +120,7 @@ public partial class Header : IDisposable
         if(string.IsNullOrEmpty(param.Keywords))
             _navigationManager.NavigateTo("/Search");
         else
-            _navigationManager.NavigateTo($"/Search/{param.Keywords}/{param.CategoryCode}");
+            _navigationManager.NavigateTo($"/Search/{Uri.EscapeDataString(param.Keywords)}/{param.CategoryCode}");
     }
 
     private void GoToSignOut(object sender, bool param) => _navigationManager.NavigateTo($"/SignOut");
@@ -130,7 +131,7 @@ public partial class Header : IDisposable
 
     private void RequestData() => _cart.GetItemCount();
 
-    private void OnGoBack(object sender, bool param) => _jSRuntime.InvokeVoidAsync("JsgGoBack", DotNetObjectReference.Create(this));
+    private void OnGoBack(object sender, bool param) => _jSRuntime.InvokeVoidAsync("JsgGoBack", _objRef ??= DotNetObjectReference.Create(this));
 
     private void OnShare(object sender, bool param)
     {
@@ -164,6 +165,9 @@ public partial class Header : IDisposable
     void IDisposable.Dispose()
     {
         _startup.OnReadyRequiredService -= StartupOnReadyPages;
+        _cart.UpdatedItemCount -= Cart_UpdatedItemCount;
+        _catalog.OnPropertyChanged -= Catalog_OnPropertyChanged;
+        _objRef?.Dispose();
     }
 
     private void SendNotificationCount()
