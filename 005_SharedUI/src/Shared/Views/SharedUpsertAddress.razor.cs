@@ -29,11 +29,12 @@ public partial class SharedUpsertAddress
     public List<string> Cities { get; set; } = null!;
     public BranchOfficeModel DeliveryBranchOffice { get; set; } = null!;
 
-    protected override async void OnInitialized()
+    protected override async Task OnInitializedAsync()
 
     {
         await base.OnInitializedAsync();
 
+        Routes = [];
         Countries = [];
         Departments = [];
         Cities = [];
@@ -219,8 +220,8 @@ public partial class SharedUpsertAddress
     void ChecktCurrentAddress()
     {
         if (AddressViewModel.AddressId == _branchOfficeSettings.UserAddress?.AddressId &&
-            AddressViewModel.Latitude != _branchOfficeSettings.UserAddress?.Latitude &&
-            AddressViewModel.Longitude != _branchOfficeSettings.UserAddress?.Longitude)
+            (AddressViewModel.Latitude != _branchOfficeSettings.UserAddress?.Latitude ||
+            AddressViewModel.Longitude != _branchOfficeSettings.UserAddress?.Longitude))
         {
             _branchOfficeFeed.SaveSelectedAddress(AddressViewModel);
 
