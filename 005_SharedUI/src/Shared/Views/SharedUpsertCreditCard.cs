@@ -1196,19 +1196,21 @@ else
 
         CreditCardViewModel.CreditCardId = CreditCardViewModel.CreditCard.CCNumber.MaskCreditCard();
         CreditCardViewModel.CreditCardType = CreditCardViewModel.CreditCard.CCNumber.GetCreditCardType();
-        if (IsUpdate && CreditCardViewModel.CreditCardIdHasChanged)
-        {
-            var resultDelete = await CreditCardFeed.DeleteCreditCard(CreditCardViewModel.CreditCardIdToEdit);
-            if (!resultDelete)
-            {
-                DialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("GenericErrorMessage"), null, null, _localizationService.GetString("Accept"), string.Empty);
-            }
-        }
-
         CreditCardFeed.Upsert(CreditCardViewModel).RunAsync(result =>
         {
             InvokeAsync(async () =>
             {
+                if (result.Success && IsUpdate && CreditCardViewModel.CreditCardIdHasChanged)
+                {
+                    var resultDelete = await CreditCardFeed.DeleteCreditCard(CreditCardViewModel.CreditCardIdToEdit);
+                    if (!resultDelete)
+                    {
+                        DialogService.Close();
+                        DialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("GenericErrorMessage"), null, null, _localizationService.GetString("Accept"), string.Empty);
+                        return;
+                    }
+                }
+
                 DialogService.Close();
                 if (result.Success)
                 {
