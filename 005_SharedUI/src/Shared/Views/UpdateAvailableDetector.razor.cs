@@ -4,13 +4,14 @@
  * registerForUpdateAvailableNotification. The script later calls OnUpdateAvailable, which sets the
  * flag the markup checks and re-renders.
  */
+using System;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using TelvoFen.Components.Services;
 
 namespace SharedUI.Shared.Views
 {
-    public partial class UpdateAvailableDetector : ComponentBase
+    public partial class UpdateAvailableDetector : ComponentBase, IDisposable
     {
         [Inject]
         private ILocalizationService _localizationService { get; set; }
@@ -18,6 +19,7 @@ namespace SharedUI.Shared.Views
         private IJSRuntime _jsRuntime { get; set; }
 
         private bool _newVersionAvailable;
+        private DotNetObjectReference<UpdateAvailableDetector> _selfReference;
 
         protected override async Task OnInitializedAsync()
         {
@@ -25,7 +27,14 @@ namespace SharedUI.Shared.Views
         }
         private async Task RegisterForUpdateAvailableNotification()
         {
-            await _jsRuntime.InvokeAsync<object>("registerForUpdateAvailableNotification", DotNetObjectReference.Create(this), nameof(OnUpdateAvailable));
+            _selfReference?.Dispose();
+            _selfReference = DotNetObjectReference.Create(this);
+            await _jsRuntime.InvokeAsync<object>("registerForUpdateAvailableNotification", _selfReference, nameof(OnUpdateAvailable));
+        }
+        public void Dispose()
+        {
+            _selfReference?.Dispose();
+            _selfReference = null;
         }
         [JSInvokable(nameof(OnUpdateAvailable))]
         public Task OnUpdateAvailable()
