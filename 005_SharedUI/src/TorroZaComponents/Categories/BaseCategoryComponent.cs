@@ -13,13 +13,13 @@ namespace SharedUI.TorroZaComponents.Categories
 
         [Inject] public ICatalogFeed CatalogFeed { get; set; }
 
-        protected override Task OnReadyPage()
+        protected override async Task OnReadyPage()
         {
-            GetTreeCategory();
-            return base.OnReadyPage();
+            await GetTreeCategory();
+            await base.OnReadyPage();
         }
 
-        private async void GetTreeCategory()
+        private async Task GetTreeCategory()
         {
             categoryTreeModels = await CatalogFeed.GetCategoryTreesAsync(CategoryCode);
             this.Refresh(null);
