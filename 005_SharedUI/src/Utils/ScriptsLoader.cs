@@ -23,7 +23,7 @@ public class ScriptsLoader : IScriptsLoader
 
         foreach (var source in toAdd)
         {
-            await _runtime.InvokeVoidAsync(LoadScriptInteropFunction, sources.ToList());
+            await _runtime.InvokeVoidAsync(LoadScriptInteropFunction, new List<string> { source });
             _loadedScripts.Add(source);
         }
     }
