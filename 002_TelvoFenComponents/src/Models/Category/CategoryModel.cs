@@ -74,10 +74,9 @@ public class CategoriesModel {
   }
   
   public static CategoriesModel GetPlaceholderWithImage() {
-    // Mutates the shared PLACEHOLDER, so after the first call it and every list built from it
-    // report Placeholder false.
-    PLACEHOLDER.Placeholder = false;
+    var placeholder = (CategoriesModel)PLACEHOLDER.MemberwiseClone();
+    placeholder.Placeholder = false;
     
-    return PLACEHOLDER;
+    return placeholder;
   }
 }
