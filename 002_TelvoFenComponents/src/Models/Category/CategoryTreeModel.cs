@@ -43,10 +43,10 @@ public class CategoryTreeItemModel {
   }
 
   public static CategoryTreeItemModel GetPlaceholderWithImage() {
-    // Changes the flag on the shared node, which every list already built from it also sees.
-    PLACEHOLDER.Placeholder = false;
+    var placeholder = (CategoryTreeItemModel)PLACEHOLDER.MemberwiseClone();
+    placeholder.Placeholder = false;
 
-    return PLACEHOLDER;
+    return placeholder;
   }
 }
 
