@@ -138,18 +138,20 @@ namespace TelvoFen.Components.PartialViews.Contact
 
             if (!Validate())
             {
-                await GoogleReCaptcha.ResetCaptcha();
+                if (GoogleReCaptcha != null)
+                    await GoogleReCaptcha.ResetCaptcha();
                 return;
             }
 
-            if (!await GoogleReCaptcha.Validate())
+            if (GoogleReCaptcha != null && !await GoogleReCaptcha.Validate())
             {
                 await GoogleReCaptcha.ResetCaptcha();
                 _messagingCenter.Send<object, object>(this, "ContactError", null);
                 return;
             }
 
-            await GoogleReCaptcha.ResetCaptcha();
+            if (GoogleReCaptcha != null)
+                await GoogleReCaptcha.ResetCaptcha();
             _messagingCenter.Send<object, ContactViewModel>(this, "ContactSubmit", ContactViewModel);
             ClearText();
             Refresh();
