@@ -5,7 +5,7 @@ using System.Net;
 
 namespace TelvoFen.Components.PartialViews.Header.WebSimple
 {
-    public partial class WebHeaderComponent : HeaderComponentBase
+    public partial class WebHeaderComponent : HeaderComponentBase, IDisposable
     {
         [CascadingParameter]
         public IUser User { get; set; }
@@ -26,6 +26,15 @@ namespace TelvoFen.Components.PartialViews.Header.WebSimple
             if (Component != null)
             {
                 Component.PropertyChanged += Component_PropertyChanged;
+            }
+        }
+
+        void IDisposable.Dispose()
+        {
+            MessagingCenter.Unsubscribe<WebHeaderComponent>(this);
+            if (Component != null)
+            {
+                Component.PropertyChanged -= Component_PropertyChanged;
             }
         }
 
