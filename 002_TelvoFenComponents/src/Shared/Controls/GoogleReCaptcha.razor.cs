@@ -34,9 +34,9 @@ public class GoogleReCaptcha : GoogleReCaptchaBaseComponent
         base.OnInitialized();
     }
     
-    protected override async void OnParametersSet()
+    protected override async Task OnParametersSetAsync()
     {
-        base.OnParametersSet();
+        await base.OnParametersSetAsync();
 
         // A form that hands in no key (the /Contact page) gets it from the reCAPTCHA service.
         if (string.IsNullOrEmpty(ReCaptchaPublicKey))
