@@ -22,7 +22,7 @@ namespace TelvoFen.Utils.Data.Feed
         {
             var m = await _dataSync.Get<HttpResult>(new DataModel<HttpResult>()
             {
-                Uri = $"api/Wallet/SetCodeRedeemUser/{_businessSettings.BusinessId}/{_infoUser.Id}/{code}",
+                Uri = $"api/Wallet/SetCodeRedeemUser/{_businessSettings.BusinessId}/{_infoUser.Id}/{System.Uri.EscapeDataString(code ?? string.Empty)}",
                 RequestType = RequestTypes.Add,
                 SourceType = SourceType.Online
             });
