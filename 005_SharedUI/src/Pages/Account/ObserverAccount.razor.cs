@@ -8,7 +8,7 @@ using SharedUI.Shared.Controls;
 
 namespace SharedUI.Pages.Account;
 
-public partial class ObserverAccount : ComponentBase
+public partial class ObserverAccount : ComponentBase, IDisposable
 {
     [Inject]
     private NavigationManager _navigationManager { get; set; }
@@ -32,6 +32,11 @@ public partial class ObserverAccount : ComponentBase
     private void OnLocationChanged(object sender, EventArgs e)
     {
         IsLockedAccount();
+    }
+
+    public void Dispose()
+    {
+        _navigationManager.LocationChanged -= OnLocationChanged;
     }
     
     private void OnSuccessFullyUpdate()
