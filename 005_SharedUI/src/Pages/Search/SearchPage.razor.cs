@@ -18,7 +18,7 @@ using System.Web;
 namespace SharedUI.Pages.Search;
 
 [Route("/Search/{Keywords?}/{CategoryCode?}")]
-public partial class SearchPage
+public partial class SearchPage : IDisposable
 {
     [Inject]
     ILocalizationService _localizationService { get; set; }
@@ -63,6 +63,11 @@ public partial class SearchPage
     private async void ReadySecondaryResourcesRequired(object sender, EventArgs e)
     {
         await _analyticsService.TrackSearchEvent(Keywords);
+    }
+
+    public void Dispose()
+    {
+        _startup.OnReadySecondaryResourcesRequired -= ReadySecondaryResourcesRequired;
     }
 
     protected override async Task OnInitializedAsync()
