@@ -25,6 +25,8 @@ namespace SharedUI.Shared.Controls
 
         private bool IsVisible { get; set; }
 
+        private DotNetObjectReference<InstallPrompt> _objRef;
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (!IsVisible)
@@ -63,7 +65,7 @@ namespace SharedUI.Shared.Controls
         {
             if (firstRender)
             {
-                await _jsRuntime.InvokeVoidAsync("installPrompt.register", DotNetObjectReference.Create(this));
+                await _jsRuntime.InvokeVoidAsync("installPrompt.register", _objRef = DotNetObjectReference.Create(this));
             }
         }
 
@@ -89,6 +91,7 @@ namespace SharedUI.Shared.Controls
         public void Dispose()
         {
             _messagingCenter.Unsubscribe<object, bool>(this, "InstallPrompt");
+            _objRef?.Dispose();
         }
     }
 }
