@@ -72,7 +72,7 @@ public class CatalogPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
     }
 
     [Fact]
-    public async Task Offline_the_catalog_kept_in_the_browser_is_filtered_by_category_brand_and_price_and_paged()
+    public async Task Offline_the_catalog_kept_in_the_browser_is_filtered_by_category_brand_and_price_sorted_and_paged()
     {
         await StartAsync();
         var catalog = Get<ICatalogFeed>();
@@ -89,11 +89,14 @@ public class CatalogPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
         for (var page = 1; page <= 3; page++)
             pages.Add((await catalog.FindAsync(new FilterCatalogDTO { BusinessId = "TELVOFEN", CategoryCode = "DESPENSA", PageSize = 3, PageIndex = page }))
                 .Products.Select(p => p.ProductCode).ToList());
+        var cheapest = await catalog.FindAsync(new FilterCatalogDTO { BusinessId = "TELVOFEN", CategoryCode = "DESPENSA", OrderBy = "PRICE", PageSize = 3, PageIndex = 1 });
 
         // CAFE's subcategories count, brands match in any case, the range is on the list price: not P003 ($6.90), not P002 ($22).
         Assert.Equal(["01-0100009", "P001", "P004"], coffee.Products.Select(p => p.ProductCode));
         Assert.Equal([3, 3, 1], pages.Select(p => p.Count));
         Assert.Equal(7, pages.SelectMany(p => p).Distinct().Count());
+        // The page is cut from the sorted list: the three cheapest of the seven.
+        Assert.Equal(["03-0200015", "03-0100013", "P008"], cheapest.Products.Select(p => p.ProductCode));
     }
 
     private static async Task WaitUntil(Func<bool> condition, TimeSpan timeout)

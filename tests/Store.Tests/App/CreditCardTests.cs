@@ -80,6 +80,26 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
         Assert.Equal("AMERICANEXPRESS", Assert.Single(cards, c => c.CreditCardId == "***********0005").CreditCardType);
     }
 
+    [Fact]
+    public async Task Editing_a_card_to_a_number_that_is_refused_keeps_the_card_saved_under_the_old_one()
+    {
+        await SignInAsync();
+        var app = await RenderAppAsync("/CreditCards/Upsert");
+        Fill(app, "4000 0566 5566 5556", "123", bank: "Banco Andino");
+        On(app, () => app.Find("form").Submit());
+        Card(app, "************5556");
+
+        ChooseOption(app, "************5556", 1);
+        app.WaitForAssertion(() => Assert.Equal("Ana Gomez", Inputs(app)[0].GetAttribute("value")), Wait);
+        On(app, () => Eye(app, 0).Click());
+        On(app, () => Eye(app, 1).Click());
+        Fill(app, "4111 1111 1111 1112", "4321");
+        On(app, () => app.Find("form").Submit());
+
+        app.WaitForAssertion(() => Assert.Equal("Error", app.Find(".confirmation-dialog .main-color").TextContent.Trim()), Wait);
+        Assert.Contains(await Get<ICreditCardFeed>().CreditCardList(), c => c.CreditCardId == "************5556");
+    }
+
     [Theory]
     [InlineData("4111-1111 1111 1111", "************1111", "fab fa-cc-visa")]
     [InlineData("5555 5555 5555 4444", "************4444", "fab fa-cc-mastercard")]

@@ -37,6 +37,20 @@ public class AndroidAppTests
     }
 
     [Fact]
+    public async Task A_value_stored_right_after_its_removal_is_read_back_by_a_fresh_storage()
+    {
+        var storage = _app.Launch().Services.GetRequiredService<ILocalStorageService>();
+        await storage.SetItem("removed-then-set", "old");
+
+        storage.RemoveItemAsync("removed-then-set");
+        await storage.SetItem("removed-then-set", "new");
+        await Task.Delay(500);
+
+        using var fresh = _app.Launch().Services.GetRequiredService<IServiceScopeFactory>().CreateScope();
+        Assert.Equal("new", await fresh.ServiceProvider.GetRequiredService<ILocalStorageService>().GetItemAsync<string>("removed-then-set"));
+    }
+
+    [Fact]
     public async Task The_push_token_reaches_the_app_once_its_start_is_ready()
     {
         var main = _app.Launch();
@@ -64,6 +78,26 @@ public class AndroidAppTests
         Assert.Equal("Cambio de estado de orden", notification.ContentTitle);
         Assert.Equal("El estado de tu orden 'ORD-3001' a cambiado a 'Enviado'", notification.ContentText);
         Assert.DoesNotContain(shown, n => n.Notification.ContentText?.Contains("ORD-3002") == true);
+    }
+
+    [Fact]
+    public async Task A_push_whose_image_can_t_be_loaded_keeps_its_text_and_the_app_s_colour()
+    {
+        var main = _app.Launch();
+        await main.Services.GetRequiredService<ILocalStorageService>().SetItem("_claim", new UserAccountDTO { Id = "user-1001" }, true);
+        var messaging = new MyFirebaseMessagingService();
+        var shown = ((NotificationManager)messaging.GetSystemService(Context.NotificationService)).Shown;
+        var message = new Dictionary<string, string>(OrderStatusChange("user-1001", "ORD-3003|Enviado").Data)
+        {
+            ["HasImage"] = "true",
+            ["UrlImage"] = new Uri(Path.Combine(_app.AppData, "missing.png")).AbsoluteUri,
+        };
+
+        messaging.OnMessageReceived(new RemoteMessage(message));
+
+        var (_, notification) = Assert.Single(shown, n => n.Notification.ContentText?.Contains("ORD-3003") == true);
+        Assert.Equal("El estado de tu orden 'ORD-3003' a cambiado a 'Enviado'", notification.BigText);
+        Assert.Equal(unchecked((int)0xFF512BD4), notification.Color);
     }
 
     [Fact]

@@ -90,6 +90,17 @@ public class LocalStorageCartTests : IDisposable
     }
 
     [Fact]
+    public async Task Offline_adding_a_product_already_in_the_cart_queues_the_line_with_both_quantities()
+    {
+        await _store.SetOnline(false);
+
+        _cart.AddToCart("EGG12", 2, "PRODUCT", "");
+
+        await Eventually.True(() => Pending()?.Count > 0);
+        Assert.Equal(("EGG12", 4m), (Pending().Last().ItemCart.ProductCode, Pending().Last().ItemCart.Quantity));
+    }
+
+    [Fact]
     public async Task Back_online_the_queue_is_sent_once_and_cleared_when_the_server_accepts_it()
     {
         _store.Server.On("POST api/Cart/UpdatePendingChanges", _ => FakeHttpHandler.Json(new HttpResult { Success = true }));
