@@ -3,7 +3,7 @@ using StoreApi.Endpoints;
 
 namespace Store.Tests.App;
 
-/// <summary>The contact form and its page-builder twin, the subscription form, and the content pages (issue 12).</summary>
+/// <summary>The contact form and its page-builder twin, the subscription form, and the content pages.</summary>
 public class ContactAndContentPagesTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
     public ContactAndContentPagesTests(StoreAppFixture api) : base(api)

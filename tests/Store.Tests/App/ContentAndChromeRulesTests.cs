@@ -8,7 +8,7 @@ using TelvoFen.Shared.ViewModels;
 
 namespace Store.Tests.App;
 
-/// <summary>The rules under issue 12's jobs: the update checker's version comparison, the culture choice, the page lookup by name.</summary>
+/// <summary>The rules under the content and chrome jobs: the update checker's version comparison, the culture choice, the page lookup by name.</summary>
 public class ContentAndChromeRulesTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
     public ContentAndChromeRulesTests(StoreAppFixture api) : base(api) { }

@@ -13,7 +13,7 @@ using TelvoFen.Shared.Services;
 
 namespace Store.Tests.App;
 
-/// <summary>The page editor's preview, clearing the storage, and the app's own chrome: culture, update offer, footer and header (issue 12).</summary>
+/// <summary>The page editor's preview, clearing the storage, and the app's own chrome: culture, update offer, footer and header.</summary>
 public class PreviewAndChromeTests : StoreAppTest, IClassFixture<StoreAppFixture>
 {
     public PreviewAndChromeTests(StoreAppFixture api) : base(api) { }
