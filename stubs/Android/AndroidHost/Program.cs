@@ -1,4 +1,4 @@
-// Plays the Android host for 001_AppStore40: the system starting MainActivity, Firebase handing the
+// Plays the Android host for AppStore40: the system starting MainActivity, Firebase handing the
 // push token and delivering push messages, the user tapping a notification and sharing a link.
 // Prints what the app does at each step.
 //   dotnet run --project stubs/Android/AndroidHost
