@@ -11,7 +11,7 @@ namespace TelvoFen.Shared.Services
 {
     public class RSAEncryptor
     {
-        public const int DEFAULTKEYSIZE = 1024;
+        public const int DEFAULTKEYSIZE = 2048;
         public bool IsInitializePrivateKey { get; set; } = false;
         public bool IsInitializePublicKey { get; set; } = false;
 
