@@ -60,8 +60,8 @@ public class CategoriesModel {
   }
   
   /// <summary>
-  /// Returns quantity references to the one PLACEHOLDER object; zero or a negative quantity gives
-  /// an empty list.
+  /// Returns quantity copies of PLACEHOLDER, each marked as not a placeholder; zero or a negative
+  /// quantity gives an empty list.
   /// </summary>
   public static List<CategoriesModel> GetPlaceholdersWithImage(int quantity = 12) {
     var items = new List<CategoriesModel>();
