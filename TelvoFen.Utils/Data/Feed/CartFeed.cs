@@ -155,6 +155,22 @@ namespace TelvoFen.Utils.Data.Feed
 
                 await _dataSync.Get(data);
             }
+            else
+            {
+                await _cartLocalStorage.SaveInLocalStorage(new ItemCartDTO
+                {
+                    BusinessId = _businessSettings.BusinessId,
+                    CartCookie = _infoUser.OrderId,
+                    UserEmail = _infoUser.Email,
+                    Language = _businessSettings.Language,
+                    ProductCode = item.ProductCode,
+                    ProductType = item.ProductType,
+                    GroupItemId = item.GroupItemID,
+                    Quantity = item.Quantity,
+                    ComboExtraJson = item.Json ?? string.Empty,
+                    IP = string.Empty
+                }, EnumCart.UpdateTypes.Update, false);
+            }
         }
 
         /// <summary>

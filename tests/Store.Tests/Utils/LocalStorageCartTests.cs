@@ -1,5 +1,7 @@
 using System.Text.Json;
 using Store.Tests.Fakes;
+using ProductInCart = TelvoFen.Components.Models.Product.ProductInCart;
+using TelvoFen.Components.Utils;
 using TelvoFen.Shared.DTO;
 using TelvoFen.Shared.Enums;
 using TelvoFen.Shared.Feed;
@@ -98,6 +100,19 @@ public class LocalStorageCartTests : IDisposable
 
         await Eventually.True(() => Pending()?.Count > 0);
         Assert.Equal(("EGG12", 4m), (Pending().Last().ItemCart.ProductCode, Pending().Last().ItemCart.Quantity));
+    }
+
+    [Fact]
+    public async Task Offline_an_upsert_from_a_product_card_is_queued_with_the_card_s_quantity()
+    {
+        await _store.SetOnline(false);
+
+        _store.Get<IMessagingCenter>().Send<object, ProductInCart>(this, "UpsertInCart",
+            new ProductInCart { ProductCode = "EGG12", GroupItemId = "g-EGG12", ProductType = "PRODUCT", Quantity = 3 });
+
+        await Eventually.True(() => Pending()?.Count > 0);
+        Assert.Equal(("EGG12", 3m), (Pending().Last().ItemCart.ProductCode, Pending().Last().ItemCart.Quantity));
+        Assert.Equal(3, LocalOrder().ItemCount);
     }
 
     [Fact]
