@@ -248,13 +248,13 @@ public class CatalogFeed : ICatalogFeed, IDisposable
 
     public async Task<List<TreeCategoryModel>> GetCategoryTreesAsync(string catalog, string categoryCode, bool saveInLocalStorage = true, bool isCatalog = true)
     {
-        var _api = await _dataSync.Get(GetTreeCategoryDataSync(catalog, categoryCode, saveInLocalStorage), back: false);
+        var _api = await _dataSync.Get(GetTreeCategoryDataSync(catalog, categoryCode, saveInLocalStorage, isCatalog), back: false);
         return _api?.Result;
     }
 
     public async Task<List<TreeCategoryModel>> GetCategoryTreesAsync(string categoryCode, bool isCatalog = true)
     {
-        var _api = await _dataSync.Get(GetTreeCategoryDataSync(categoryCode, string.Empty, false), back: false);
+        var _api = await _dataSync.Get(GetTreeCategoryDataSync(categoryCode, string.Empty, false, isCatalog), back: false);
         return _api?.Result;
     }
 
@@ -427,6 +427,7 @@ public class CatalogFeed : ICatalogFeed, IDisposable
 
     private void DataSync_DataResult(DataResult<CatalogModel> result)
     {
+        BuildIsStart = false;
         UpdateProducts(result.Result);
     }
 

@@ -59,6 +59,8 @@ public sealed class TestStore : IDisposable
         services.AddScoped<IProductsFeed, ProductsFeed>();
         services.AddScoped<IOrderFeed, OrderFeed>();
         services.AddScoped<ICartFeed, CartFeed>();
+        services.AddScoped<IWishListFeed, WishListFeed>();
+        services.AddScoped<ICatalogFeed, CatalogFeed>();
         services.AddScoped<ILocalizationService, LocalizationService>();
         services.AddScoped<CacheStrategyService>();
         services.AddScoped<LocalStorageCart>();
