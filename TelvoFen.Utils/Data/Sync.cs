@@ -68,8 +68,13 @@ namespace TelvoFen.Utils.Data
             result.DataSourceType = DataSourceTypes.Local;
             if (data == null || string.IsNullOrEmpty(model.LocalStorageName) || (model.ValidateForGetApi != null && await model.ValidateForGetApi(data).ConfigureAwait(false)))
             {                
-                data = await GetRequest<T>(model).ConfigureAwait(false);
-                result.DataSourceType = DataSourceTypes.Api;
+                var apiData = await GetRequest<T>(model).ConfigureAwait(false);
+                // A request that yields nothing (offline, failed) leaves the stored value in place.
+                if (apiData != null || data == null)
+                {
+                    data = apiData;
+                    result.DataSourceType = DataSourceTypes.Api;
+                }
             }
             result.Result = data;
 

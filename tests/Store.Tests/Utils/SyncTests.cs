@@ -123,6 +123,21 @@ public class SyncTests : IDisposable
     }
 
     [Fact]
+    public async Task Offline_a_stored_value_judged_stale_is_answered_and_kept()
+    {
+        _store.Storage.Items["MenuMain"] = new HttpResult { Data = "local" };
+        var model = Model(SourceType.OnlyLocalStorageIfExist);
+        model.ValidateForGetApi = stored => Task.FromResult(stored.Data == "local");
+        await _store.SetOnline(false);
+
+        var result = await _sync.Get(model);
+        await Task.Delay(300);
+
+        Assert.Equal((DataSourceTypes.Local, "local"), (result.DataSourceType, result.Result.Data));
+        Assert.Equal("local", Stored());
+    }
+
+    [Fact]
     public async Task A_background_refresh_that_the_save_condition_refuses_leaves_the_stored_value()
     {
         _store.Storage.Items["MenuMain"] = new HttpResult { Data = "local" };
