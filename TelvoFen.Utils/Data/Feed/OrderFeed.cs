@@ -339,7 +339,7 @@ namespace TelvoFen.Utils.Data.Feed
             
             order.ShippingAmount = _orderData.ShippingAmount = deliveryRoute?.ShippingAmount ?? 0;
             
-            if (policy.Discount && _orderData.ShippingAmount > 0)
+            if (policy?.Discount == true && _orderData.ShippingAmount > 0)
             {
                 decimal shippingAmountDiscount = _orderData.ShippingAmount * policy.PercentageDiscount;
                 _orderData.ShippingAmount = order.ShippingAmount = _orderData.ShippingAmount - shippingAmountDiscount;

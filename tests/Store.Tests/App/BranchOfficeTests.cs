@@ -127,6 +127,18 @@ public class BranchOfficeTests : StoreAppTest, IClassFixture<BranchOfficeFixture
     }
 
     [Fact]
+    public async Task Without_an_answer_from_the_shipping_policy_the_office_fare_is_charged_in_full()
+    {
+        FailRequestsTo("api/BranchOfficeCart/ZenleZoPolicyDiscount");
+        await DeliverToAnAddressInCentroArea();
+
+        var large = new OrderModel { SubTotal = 60 };
+        await Get<IOrderFeed>().SetShippingAmount(large);
+
+        Assert.Equal(2.5m, large.ShippingAmount);
+    }
+
+    [Fact]
     public async Task A_cart_moved_to_another_office_takes_its_prices_and_stock()
     {
         await StartAsync();

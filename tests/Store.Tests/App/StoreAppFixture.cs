@@ -159,6 +159,16 @@ public abstract class StoreAppTest : BunitContext
 
     public StoreAppFixture Api { get; }
 
+    /// <summary>The network drops every request to the path, as a lost connection does. Call it before the first Get or render.</summary>
+    protected void FailRequestsTo(string path) =>
+        Services.AddTransient(_ => new HttpClient(new FailingHandler(path, Cookies)) { BaseAddress = Api.BaseAddress });
+
+    private sealed class FailingHandler(string path, CookieContainer cookies) : DelegatingHandler(new HttpClientHandler { CookieContainer = cookies })
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+            request.RequestUri!.AbsolutePath.Contains(path) ? throw new HttpRequestException("no connection") : base.SendAsync(request, cancellationToken);
+    }
+
     public IConfiguration Configuration { get; }
 
     /// <summary>The browser's cookies (the server's session cookie after sign-in).</summary>
