@@ -175,20 +175,27 @@ namespace SharedUI.Pages.Contact
 
         private async void SubmitContact()
         {
-            if (await GoogleReCaptcha.Validate())
+            try
             {
-                if (await ContactModel.SendMessage(ContactViewModel))
+                if (await GoogleReCaptcha.Validate())
                 {
-                    DialogService.ShowConfirmation(_localizationService.GetString("Sent"), _localizationService.GetString("YourMessageHasBeenSent"), SubmitAction: null, SubmitButtonText: _localizationService.GetString("Accept"), CancelButtonText: string.Empty);
+                    if (await ContactModel.SendMessage(ContactViewModel))
+                    {
+                        DialogService.ShowConfirmation(_localizationService.GetString("Sent"), _localizationService.GetString("YourMessageHasBeenSent"), SubmitAction: null, SubmitButtonText: _localizationService.GetString("Accept"), CancelButtonText: string.Empty);
+                    }
+                    else
+                    {
+                        DialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("YourMessageHasNotBeenSent"), SubmitAction: null, SubmitButtonText: _localizationService.GetString("Accept"), CancelButtonText: string.Empty);
+                    }
                 }
                 else
                 {
-                    DialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("YourMessageHasNotBeenSent"), SubmitAction: null, SubmitButtonText: _localizationService.GetString("Accept"), CancelButtonText: string.Empty);
+                    DialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("CaptchaRequired"), SubmitAction: null, SubmitButtonText: _localizationService.GetString("Accept"), CancelButtonText: string.Empty);
                 }
             }
-            else
+            catch (Exception)
             {
-                DialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("CaptchaRequired"), SubmitAction: null, SubmitButtonText: _localizationService.GetString("Accept"), CancelButtonText: string.Empty);
+                DialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("YourMessageHasNotBeenSent"), SubmitAction: null, SubmitButtonText: _localizationService.GetString("Accept"), CancelButtonText: string.Empty);
             }
         }
     }

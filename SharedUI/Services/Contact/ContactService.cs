@@ -45,11 +45,17 @@ namespace SharedUI.Services.Contact
 
         async void Contact(object arg1, ContactViewModel contactViewModel)
         {
-            if (await _contactModel.SendMessage(contactViewModel).ConfigureAwait(true))
-                _dialogService.ShowConfirmation(_localizationService.GetString("Sent"), _localizationService.GetString("YourMessageHasBeenSent"), confirmText: _localizationService.GetString("Accept"), cancelText: string.Empty, cancelOnOverlayClick: true);
-            else
+            try
+            {
+                if (await _contactModel.SendMessage(contactViewModel).ConfigureAwait(true))
+                    _dialogService.ShowConfirmation(_localizationService.GetString("Sent"), _localizationService.GetString("YourMessageHasBeenSent"), confirmText: _localizationService.GetString("Accept"), cancelText: string.Empty, cancelOnOverlayClick: true);
+                else
+                    _dialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("YourMessageHasNotBeenSent"), confirmText: _localizationService.GetString("Accept"), cancelText: string.Empty, cancelOnOverlayClick: true);
+            }
+            catch (Exception)
+            {
                 _dialogService.ShowConfirmation(_localizationService.GetString("Error"), _localizationService.GetString("YourMessageHasNotBeenSent"), confirmText: _localizationService.GetString("Accept"), cancelText: string.Empty, cancelOnOverlayClick: true);
-
+            }
         }
 
         void ErrorCaptchaSubscription(object arg1, object arg2)

@@ -1,5 +1,6 @@
 using AngleSharp.Dom;
 using StoreApi.Endpoints;
+using Microsoft.AspNetCore.Components;
 
 namespace Store.Tests.App;
 
@@ -47,6 +48,25 @@ public class ContactAndContentPagesTests : StoreAppTest, IClassFixture<StoreAppF
         await Click(app, "main button.btn-primary");
         app.WaitForAssertion(() => Assert.Contains("Tu mensaje fue enviado", app.Markup), TimeSpan.FromSeconds(10));
         Assert.Contains(Outbox(), m => m.Subject == "Contacto: Pedido" && m.Body.Contains("ana@correo.com") && m.Body.Contains("¿Cuándo llega mi pedido?"));
+    }
+
+    [Fact]
+    public async Task A_message_lost_on_the_way_is_told_as_not_sent_by_the_contact_page_and_its_cms_twin()
+    {
+        FailRequestsTo("api/Contact/SendMessage");
+        var app = await RenderAppAsync("/Contact");
+        app.WaitForElement("main .google-recaptcha", TimeSpan.FromSeconds(20));
+        await Fill(app, "main", "Ana Pérez", "ana@correo.com", "Pedido", "¿Cuándo llega mi pedido?");
+        await Click(app, "main button.btn-primary");
+        app.WaitForAssertion(() => Assert.Contains("No se pudo enviar tu mensaje", app.Markup), TimeSpan.FromSeconds(10));
+        await Click(app, ".confirmation-dialog button");
+        app.WaitForAssertion(() => Assert.DoesNotContain("No se pudo enviar tu mensaje", app.Markup));
+
+        Get<NavigationManager>().NavigateTo("/Page/Nosotros");
+        app.WaitForElement("section[data-id=about-contact] .google-recaptcha", TimeSpan.FromSeconds(20));
+        await Fill(app, "section[data-id=about-contact]", "Luis", "luis@correo.com", "Mayoreo", "Quiero comprar por bulto.");
+        await Click(app, "section[data-id=about-contact] button");
+        app.WaitForAssertion(() => Assert.Contains("No se pudo enviar tu mensaje", app.Markup), TimeSpan.FromSeconds(10));
     }
 
     [Fact]
