@@ -178,8 +178,10 @@ public static class StartEndpoints
             return Results.Json(post == null ? null : Post(categoryId, post));
         });
         // Like the S3 folder listing it stands in for, the answer starts with the folder itself, which the Reglamentos page drops.
-        app.MapAny("api/S3/Regulations", (Store s) =>
-            Results.Json(s.Seed.Regulations.Prepend(new TelvoFen.Shared.DTO.S3.RegulationDTO { Name = "Regulations/", Url = "docs/" })));
+        // The seeded regulations are the seeded businesses'; another business's folder is empty.
+        app.MapAny("api/S3/Regulations", (Store s, string businessId) =>
+            Results.Json(s.Seed.Businesses.Any(b => string.Equals(b.BusinessId, businessId, StringComparison.OrdinalIgnoreCase))
+                ? s.Seed.Regulations.Prepend(new TelvoFen.Shared.DTO.S3.RegulationDTO { Name = "Regulations/", Url = "docs/" }) : []));
 
         // ----- application version, visits, device -----
         app.MapAny("api/Manifest/Version", () => Results.Json(Api.Done(updateMode, appVersion.ToString(CultureInfo.InvariantCulture))));
