@@ -17,7 +17,7 @@ public class CategoryModel : BaseComponent {
   public int RoundedImage => GetProperty(0);
   public string Background => GetProperty(string.Empty);
   public bool ShowCategoryName => GetProperty(false);
-  public int TotalCategories => GetProperty(6);
+  public int TotalCategories => GetProperty(6) is var total && total != 0 ? total : 6;
   public int Gap => GetProperty(0);
   public StretchImage Stretch => GetProperty(StretchImage.None);
   public FitImage FitImage => GetProperty(FitImage.Auto);

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using TelvoFen.Components.Models.Category;
 using TelvoFen.Components.Models.Component;
 using TelvoFen.Components.PartialViews.Text;
 using TelvoFen.Components.Shared;
@@ -28,6 +29,19 @@ public class ComponentRendererTests : BunitContext
 
         Assert.Single(rendered.FindComponents<TextComponent>());
         Assert.Contains("Fresh eggs", rendered.Markup);
+    }
+
+    [Fact]
+    public void A_category_grid_left_at_zero_categories_shows_the_default_six()
+    {
+        var component = new PropertyComponentModel { Id = "c1", Type = "TelvoFen.Components.PartialViews.Categories.ExploreCategoryComponent", IsVisible = true };
+        component.SetValueAs("TotalCategories", 0, false);
+        var rendered = Render<ComponentRenderer>(p => p.Add(c => c.Component, component));
+        Assert.Equal(6, rendered.FindAll("figure").Count); // placeholders, until the categories come
+
+        Services.GetRequiredService<IMessagingCenter>().Send<object, List<CategoriesModel>>(this, "c1", Enumerable.Range(1, 8).Select(i => new CategoriesModel { CategoryName = "C" + i }).ToList());
+
+        rendered.WaitForAssertion(() => Assert.Equal(6, rendered.FindAll("figure a").Count));
     }
 
     [Theory]
