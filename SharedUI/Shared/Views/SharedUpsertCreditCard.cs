@@ -1354,6 +1354,8 @@ else
 
         if (string.IsNullOrEmpty(CreditCardViewModel?.CreditCard?.CCExpMonth?.Trim())) return false;
 
+        if (!System.ComponentModel.DataAnnotations.Validator.TryValidateObject(CreditCardViewModel.CreditCard, new System.ComponentModel.DataAnnotations.ValidationContext(CreditCardViewModel.CreditCard), null, true)) return false;
+
         return true;
     }
 #line default

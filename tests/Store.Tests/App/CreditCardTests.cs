@@ -59,6 +59,18 @@ public class CreditCardTests : StoreAppTest, IClassFixture<StoreAppFixture>
     }
 
     [Fact]
+    public async Task A_card_whose_security_code_is_too_short_is_refused_by_the_form_and_not_saved()
+    {
+        await SignInAsync();
+        var app = await RenderAppAsync("/CreditCards/Upsert");
+        Fill(app, "4242 4242 4242 4242", "12", bank: "Banco Andino");
+        On(app, () => app.Find("form").Submit());
+
+        app.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations["mcToasts.show"], i => Equals(i.Arguments[0], "Completa todos los campos.")), Wait);
+        Assert.DoesNotContain(await Get<ICreditCardFeed>().CreditCardList(), c => c.CreditCardId.EndsWith("4242"));
+    }
+
+    [Fact]
     public async Task Editing_a_card_to_a_new_number_replaces_the_card_saved_under_the_old_one()
     {
         await SignInAsync();
